@@ -1,0 +1,8 @@
+using System;
+
+public class MonoPInvokeCallbackAttribute : Attribute
+{
+	public MonoPInvokeCallbackAttribute(System.Type t)
+	{
+	}
+}

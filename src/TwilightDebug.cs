@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Runtime.InteropServices;			// needed to access dll
+
+public class TwilightDebug
+{
+	private const string DLL_NAME = "TwilightLib";
+
+	public delegate void DebugDelegate(string str);
+	[DllImport(DLL_NAME)]
+	public static extern void SetDebugFunction(DebugDelegate pDebugDelegate);
+
+	public static void Initialize()
+	{
+		SetDebugFunction(DebugCallBackFunction);
+	}
+
+	private static void DebugCallBackFunction(string str)
+	{
+#if UNITY_EDITOR
+        Debug.Log("C++ DEBUG: "+str);
+#endif
+	}
+}
