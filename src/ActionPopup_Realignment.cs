@@ -536,11 +536,11 @@ public class ActionPopup_Realignment : Popup_Base
 				}
 				else if (list[l].bDisplayUSA)
 				{
-					m_rolls[l].influenceDisplay.SetInfluenceUSA(-1 * list[l].infLost);
+					m_rolls[l].influenceDisplay.SetInfluenceUSA(-1 * list[l].infLost, false);
 				}
 				else
 				{
-					m_rolls[l].influenceDisplay.SetInfluenceUSSR(-1 * list[l].infLost);
+					m_rolls[l].influenceDisplay.SetInfluenceUSSR(-1 * list[l].infLost, false);
 				}
 			}
 		}

@@ -6,6 +6,22 @@ using UnityEngine.UI;
 //========================================================================
 public struct GameOptions
 {
+    public const int k_gameObjectInstanceIDOffset = 100;    // card instance id = offset + card definition index (ECard)
+    public enum InstanceType { CardInPlay = InstanceProperty.CARDINPLAY_INSTANCE }
+    // the option hints named by what the card interface shows for them; the values are SelectionHint's
+    public enum ESelectionHint : ushort
+    {
+        INDIVIDUAL_TUTORIAL_BACKUP = SelectionHint.CANCEL, TRADE_IN = SelectionHint.SELECT_STATECRAFT_CARD,
+        STANDARD_CHALLENGE = SelectionHint.PLAY_EVENT_CARD, STANDARD_CONQUER_RESTRICTION = SelectionHint.PLAY_EVENT_CARD_OPPONENT,
+        STANDARD_INFLUENCE_RESTRICTION = SelectionHint.PLAY_EVENT_CARD_REVEALED, STANDARD_COUP_RESTRICTION = SelectionHint.PLAY_EVENT_CARD_INTERVENTION,
+        DISPLAY_SCORING = SelectionHint.PLAY_SCORING_CARD, DISPLAY_HEADLINE = SelectionHint.SELECT_HEADLINE_EVENT, STANDARD_PLAY_CARD = SelectionHint.ADD_CARD_TO_HAND,
+        DISPLAY_TAKE_ACTION = SelectionHint.SELECT_PLAY_EVENT, STANDARD_OPPONENT_EVENT = SelectionHint.SELECT_RESOLVE_OPPONENT_EVENT,
+        DISPLAY_INFLUENCE = SelectionHint.SELECT_OPERATIONS_INFLUENCE, DISPLAY_THE_REALIGNMENT = SelectionHint.SELECT_OPERATIONS_REALIGNMENT,
+        DISPLAY_COUP = SelectionHint.SELECT_OPERATIONS_COUP, DISPLAY_SPACE_RACE = SelectionHint.SELECT_SPACE_RACE,
+        DISPLAY_DEFCON = SelectionHint.DISCARD_CARD_FROM_HAND, DISPLAY_TURN_ORDER = SelectionHint.DISCARD_CARD_FROM_OPP_HAND, DISPLAY_MILITARYOPS = SelectionHint.DISCARD_CARD_FROM_DRAW_PILE,
+        DISCARD_CRISIS_TRAP_FROM_COMMAND = SelectionHint.DISCARD_CARD_FOR_TRAP, DISCARD_TRAP_IMMEDIATELY = SelectionHint.DISCARD_CARD_FOR_TRAP_NEW,
+        DISCARD_CRISIS_TRAP_IMMEDIATELY = SelectionHint.PLAY_SCORING_CARD_FOR_TRAP,
+    }
     public delegate void GameOptionsNotifierDelegate(GameOption option, bool bEnable);
 
     public static GameOption[] m_GameOption;

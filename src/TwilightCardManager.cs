@@ -32,7 +32,7 @@ public class TwilightCardManager : CardManager {
 		// Now load the selected art set.
 		InAppPurchaseWrapper iap = GameObject.Find("/InAppPurchase Manager").GetComponent<InAppPurchaseWrapper>();
 		int cardTypeSetting = PlayerPrefs.GetInt("Option_CardType", 0);
-		if ((cardTypeSetting == 1) && iap.IsUnlockedContent("twilight.collectorcardart") == false)
+		if ((cardTypeSetting == 1) && (int)iap.IsUnlockedContent("twilight.collectorcardart") == (int)InAppPurchaseConstants.Purchased.NON_PURCHASED)
 		{
 			// User doesn't have this content, default to standard cards.
 			cardTypeSetting = 0;

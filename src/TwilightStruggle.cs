@@ -708,7 +708,7 @@ public class TwilightStruggle : MonoBehaviour
                     {
                         if (m_MagnifiedCard != null)
                         {
-                            m_MagnifiedCard.Unmagnify();
+                            m_MagnifiedCard.Unmagnify(true);
                         }
                         twilightCard.Magnify(true);
                     }
@@ -719,7 +719,7 @@ public class TwilightStruggle : MonoBehaviour
             {
                 if (m_MagnifiedForTutorial)
                 {
-                    m_MagnifiedCard.Unmagnify();
+                    m_MagnifiedCard.Unmagnify(true);
                 }
             }
 
@@ -2565,7 +2565,7 @@ public class TwilightStruggle : MonoBehaviour
                 GameEvent.CardLocation cardLocation = (GameEvent.CardLocation)Marshal.PtrToStructure(unmanagedCurrentTail, typeof(GameEvent.CardLocation));
 
                 ECard card = (ECard)(cardLocation.id - (int)GameData.CardIds.CARD_ID__FIRST);
-                m_GameWorld.SetCardLocation(card, (ECardLocation)cardLocation.location);
+                m_GameWorld.SetCardLocation(card, (ECardLocation)cardLocation.location, false);
 
                 // play sound effects
                 ECardLocation prior_location = (ECardLocation)cardLocation.location;
@@ -2894,7 +2894,7 @@ public class TwilightStruggle : MonoBehaviour
 
                 GameEvent.ChinaCard chinacardevent = (GameEvent.ChinaCard)Marshal.PtrToStructure(unmanagedCurrentTail, typeof(GameEvent.ChinaCard));
 
-                m_GameWorld.SetChinaCard(chinacardevent.instanceID, (EPlayer)chinacardevent.player, chinacardevent.faceup > 0);
+                m_GameWorld.SetChinaCard(chinacardevent.instanceID, (EPlayer)chinacardevent.player, chinacardevent.faceup > 0, false);
             }
             break;
 
@@ -2964,7 +2964,7 @@ public class TwilightStruggle : MonoBehaviour
 
                 GameEvent.PushResolveCard push_resolve_card = (GameEvent.PushResolveCard)Marshal.PtrToStructure(unmanagedCurrentTail, typeof(GameEvent.PushResolveCard));
 
-                m_GameWorld.PushResolveCard((ECard)(push_resolve_card.card - (int)GameData.CardIds.CARD_ID__FIRST));
+                m_GameWorld.PushResolveCard((ECard)(push_resolve_card.card - (int)GameData.CardIds.CARD_ID__FIRST), false);
             }
             break;
 
@@ -2984,7 +2984,7 @@ public class TwilightStruggle : MonoBehaviour
 
                 GameEvent.PushRevealCard push_reveal_card = (GameEvent.PushRevealCard)Marshal.PtrToStructure(unmanagedCurrentTail, typeof(GameEvent.PushRevealCard));
 
-                m_GameWorld.PushRevealedCard((ECard)(push_reveal_card.card - (int)GameData.CardIds.CARD_ID__FIRST));
+                m_GameWorld.PushRevealedCard((ECard)(push_reveal_card.card - (int)GameData.CardIds.CARD_ID__FIRST), true);
             }
             break;
 

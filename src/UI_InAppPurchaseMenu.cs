@@ -206,7 +206,7 @@ public class UI_InAppPurchaseMenu : MonoBehaviour
 						m_InfoPanelContentNode.SetActive(true);
 					}
 
-					List<string> ContentNames = m_InAppPurchase.GetPackageContentList(iap_package_id);
+					string[] ContentNames = m_InAppPurchase.GetPackageContentList(iap_package_id);
 					foreach (string ittContentName in ContentNames)
 					{
 						String strFinalDisplayName = m_InAppPurchase.GetContentLocalizedName(ittContentName);

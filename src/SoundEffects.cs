@@ -1,0 +1,32 @@
+/*
+ * The game's sound effects; MusicHandler_Twilight plays one by its index into its sound list.
+ */
+public enum SoundEffects
+{
+	CardDrawn,
+	CardSelected,
+	CardReleased,
+	MagnifyCard,
+	TakeAction,
+	PlaceInfluence,
+	ScoreCard,
+	OpenScore,
+	OpenTray,
+	CardStateBanner_Coup,
+	Coup,
+	Victory,
+	Defeat,
+	Realignment,
+	IntelReveal,
+	ActionDeferred,
+	SpaceRace,
+	DieRollSuccess,
+	DieRollFailure,
+	WarCard,
+	Success,
+	Fail,
+	DefconChange,
+	SpaceDetails,
+	TurnMenu,
+	EndTurn
+}
