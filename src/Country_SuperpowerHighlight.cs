@@ -58,7 +58,7 @@ public class Country_SuperpowerHighlight : MonoBehaviour {
 			while (itr.MoveNext())
 			{
 				var c = itr.Current as Country;
-				c.m_adjacentGlow.SetActive(false);
+				c.m_adjacentGlow.SetActive(true);
 			}
 		}
 	}

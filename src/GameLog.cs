@@ -309,7 +309,7 @@ public class GameLog : MonoBehaviour {
 				{
 					Int32 logOldDefconLevel = gtl.entries [eventIndex].logSourceInstanceID;
 					Int32 logNewDefconLevel = gtl.entries [eventIndex].logTargetInstanceID;
-					logItemDetail = logItemDetail + "DEFCON " + (logOldDefconLevel > logNewDefconLevel ? "improves to " : "degrades to ") + logOldDefconLevel.ToString () + "\n";
+					logItemDetail = logItemDetail + "DEFCON " + (logOldDefconLevel > logNewDefconLevel ? "degrades to " : "improves to ") + logNewDefconLevel.ToString () + "\n";
 					continue;
 				}
 			case GameEvent.EventType.LogVPTrack:
@@ -320,15 +320,15 @@ public class GameLog : MonoBehaviour {
 					{
 						logItemDetail = logItemDetail + "No VP awarded. ";
 					} else {
-						logItemDetail = logItemDetail + ((logOldVPTrack > logNewVPTrack) ? "US gains " : "USSR gains ") + Math.Abs(logOldVPTrack - logNewVPTrack).ToString () + " VP. ";
+						logItemDetail = logItemDetail + ((logOldVPTrack > logNewVPTrack) ? "USSR gains " : "US gains ") + Math.Abs(logOldVPTrack - logNewVPTrack).ToString () + " VP. ";
 					}
-					if (logOldVPTrack > 0)
+					if (logNewVPTrack > 0)
 					{
-						logItemDetail = logItemDetail + "Score is US " + logOldVPTrack.ToString () + ".\n";
+						logItemDetail = logItemDetail + "Score is US " + logNewVPTrack.ToString () + ".\n";
 					}
-					else if (logOldVPTrack < 0)
+					else if (logNewVPTrack < 0)
 					{
-						logItemDetail = logItemDetail + "Score is USSR " + (-logOldVPTrack).ToString () + ".\n";
+						logItemDetail = logItemDetail + "Score is USSR " + (-logNewVPTrack).ToString () + ".\n";
 					}
 					else
 					{

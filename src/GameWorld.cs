@@ -498,7 +498,7 @@ public class GameWorld
             // Associate current cards 
             foreach (TwilightCardInPlay oldCardObject in replacedCardsinPlay)
             {
-                if (oldCardObject.GetInstanceID() == cardInPlay.cardinplay_instance_id)
+                if (oldCardObject.GetCardInPlayInstanceID() == cardInPlay.cardinplay_instance_id)
                 {
                     replacedCardsinPlay.Remove(oldCardObject);
 

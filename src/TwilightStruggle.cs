@@ -4529,7 +4529,7 @@ public class TwilightStruggle : MonoBehaviour
         TwilightCard cardB = b.GetComponent<TwilightCard>();
         if (cardB == null)
         {
-            AnimatePlaceholder animatePlaceholder = a.GetComponent<AnimatePlaceholder>();
+            AnimatePlaceholder animatePlaceholder = b.GetComponent<AnimatePlaceholder>();
             if (animatePlaceholder == null)
             {
                 return 1;
@@ -4539,7 +4539,6 @@ public class TwilightStruggle : MonoBehaviour
             {
                 return 1;
             }
-            return -1;
         }
 
         TwilightCardDefinition definitionA = TwilightCardDefinitions.GetCardDefinition(cardA.DefinitionIndex);

@@ -150,7 +150,6 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         m_cardTypeStandard.isOn = _savedUserOptionAnn == 0;
         m_cardTypeCollectors.isOn = _savedUserOptionAnn == 1;
 
-        PlayerPrefs.SetInt("Option_MapType", (int)MapImageionManager.MapType.MT_STANDARD);
         _savedUserOptionAnn = PlayerPrefs.GetInt("Option_MapType", (int)MapImageionManager.MapType.MT_STANDARD);
         // Same lock for the collector map, but there is no lock icon here, only greyed text and a
         // disabled toggle.
