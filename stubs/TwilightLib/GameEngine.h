@@ -105,7 +105,7 @@ struct Roll				// the die roll a popup shows until its result is applied
 
 struct LogItem { int16_t first, count; };
 
-constexpr int kMaxTasks = 64, kMaxLog = 6000, kMaxLogItems = 400, kMaxInPlay = 16;
+constexpr int kMaxTasks = 64, kMaxLog = 3000, kMaxLogItems = 256, kMaxInPlay = 16;
 
 struct State
 {
@@ -134,7 +134,7 @@ struct State
 	uint8_t opsStart[kMaxCountries];	// influence action: countries where the side had influence at its start
 	int32_t pause, waitCommit, over, winner, winType;	// winner: side, -1 none, 2 draw
 	uint8_t played[11][2][9];			// cards played per turn: [turn][side][0 headline, 1.. action rounds]
-	int32_t logCount, logItemCount, arLogEntry;	// arLogEntry: the LogBeginActionRound entry of the round
+	int32_t logCount, logItemCount, arLogEntry;	// arLogEntry: first entry of the action round's log item, -1 none yet
 	LogItem logItems[kMaxLogItems];
 	GameData::GameTurnLog::Entry log[kMaxLog];
 };
@@ -149,14 +149,13 @@ struct Option { uint16_t hint, id; std::string text; };
 // Engine (GameRules.cpp). Decisions are asked of player slots (players[0], players[1]).
 void NewGame(const GameParameters& params, const AppPlayerData players[2], uint32_t seed);
 void Advance();									// runs the tasks until a decision, a pause or the end
+extern uint32_t g_advanceSteps;					// tasks Advance has run or ended (not saved)
 bool DecisionPending(int slot);
 void Options(int slot, std::vector<Option>& options, std::string& prompt);
 bool Apply(int slot, int optionIndex, uint32_t data);	// false when the option does not exist
 int AIChoose(int slot, uint32_t& data);			// the option index the AI takes
 int Opp(int side);
-int SlotOfSide(int side);						// -1 before the sides are set
-int PlayerID(int side);
-bool Controls(int side, int country);
+int PlayerID(int side);							// 0 before the sides are set
 bool InGame(int country);
 bool CoupAllowed(int country);					// not closed by DEFCON
 int RealignModifier(int side, int country, int32_t* adjacentList);
@@ -168,8 +167,13 @@ void FinalScoreState(GameData::GameFinalScoreState& s);
 bool EventPlayable(int side, int card);
 
 // Events and log (GameExports.cpp)
+constexpr int kMaxEventPayload = 40;
 void EmitRaw(GameEvent::EventType type, const void* payload, int size);
-template <typename T> inline void Emit(GameEvent::EventType type, const T& payload) { EmitRaw(type, &payload, sizeof(T)); }
+template <typename T> inline void Emit(GameEvent::EventType type, const T& payload)
+{
+	static_assert(sizeof(T) <= kMaxEventPayload, "event payload");
+	EmitRaw(type, &payload, sizeof(T));
+}
 void Log(GameEvent::EventType type, int source, int target, int data);
 void LogItemBegin();
 std::string CardName(int card);

@@ -27,6 +27,7 @@ namespace Engine
 {
 
 State g;
+uint32_t g_advanceSteps = 0;
 
 using EV = GameEvent::EventType;
 
@@ -51,7 +52,7 @@ int Opp(int side)
 	return 1 - side;
 }
 
-int SlotOfSide(int side)
+static int SlotOfSide(int side)
 {
 	for (int i = 0; i < 2; ++i)
 	{
@@ -90,7 +91,7 @@ bool InGame(int country)
 		(country != g_data.chinaCountry || g.params.scenario == GameData::EARLY_WAR_SHORT_GAME);
 }
 
-bool Controls(int side, int country)
+static bool Controls(int side, int country)
 {
 	return g.inf[country][side] - g.inf[country][Opp(side)] >= Country(country).stability && g.inf[country][side] > 0;
 }
@@ -214,13 +215,14 @@ static void SetWinner(int side, int type)
 	}
 }
 
-static void SetVP(int vp, bool checkWin)
+static void SetVP(int vp, bool checkWin, int card = 0)
 {
 	if (vp == g.vp)
 	{
 		return;
 	}
 	Log(EV::LogVPTrack, g.vp, vp, 0);
+	Emit(EV::OutputEventAnimationVictoryPoints, GameEvent::OutputEventAnimationVictoryPoints{ vp - g.vp, card ? 100 + card : 0 });
 	g.vp = vp;
 	Emit(EV::VPTrack, GameEvent::VPTrack{ vp });
 	if (checkWin && (vp >= 20 || vp <= -20))
@@ -229,9 +231,9 @@ static void SetVP(int vp, bool checkWin)
 	}
 }
 
-static void AddVP(int side, int amount)
+static void AddVP(int side, int amount, int card)
 {
-	SetVP(g.vp + (side == kUS ? amount : -amount), true);
+	SetVP(g.vp + (side == kUS ? amount : -amount), true, card);
 }
 
 // DEFCON 1 ends the game: the side whose action caused it loses.
@@ -478,7 +480,7 @@ bool EventPlayable(int side, int card)
 	return card != g_data.chinaCard;
 }
 
-static bool HasRealignTarget(int side)
+static bool HasTarget(int side)
 {
 	for (int c = 3; c < (int)g_data.countries.size(); ++c)
 	{
@@ -608,7 +610,7 @@ static void ScoreCard(int side, int card)
 		SetWinner(s.player_score_state_usa == GameData::ESCORESTATE__CONTROL ? kUS : kUSSR, END_EUROPE);
 		return;
 	}
-	AddVP(kUS, s.region_victory_points_usa - s.region_victory_points_ussr);
+	AddVP(kUS, s.region_victory_points_usa - s.region_victory_points_ussr, card);
 }
 
 // The event of a card played by side (the side whose event it is). Cards other than the scoring
@@ -665,11 +667,12 @@ void NewGame(const GameParameters& params, const AppPlayerData players[2], uint3
 	g.params = params;
 	g.seed = seed;
 	g.rng = seed != 0 ? seed : 0x9E3779B9u;
+	const bool ownIDs = players[0].id > 0 && players[1].id > 0 && players[0].id != players[1].id;	// else 1 and 2
 	for (int i = 0; i < 2; ++i)
 	{
 		g.players[i].app = players[i];
 		g.players[i].app.name[sizeof(players[i].name) - 1] = 0;
-		g.players[i].id = (players[i].id != 0 && players[i].id != players[1 - i].id) ? players[i].id : i + 1;
+		g.players[i].id = ownIDs ? players[i].id : i + 1;
 		g.players[i].side = -1;
 	}
 	g.phasing = -1;
@@ -747,13 +750,13 @@ static void ResolveBids()
 //------------------------------------------------------------------------
 // Playing a card
 
+// The card of an action round leaves the hand: the round's log item begins with it.
 static void BeginPlay(int side, int card)
 {
 	MoveCard(card, LOC_RESOLVING, ANNOUNCE_OPPONENT_CARD);
-	if (g.arLogEntry >= 0 && g.arLogEntry < g.logCount)
-	{
-		g.log[g.arLogEntry].logTargetInstanceID = 100 + card;
-	}
+	LogItemBegin();
+	g.arLogEntry = g.logCount;
+	Log(EV::LogBeginActionRound, PlayerID(side), 100 + card, ((g.turn & 0xFF) << 8) | (g.ar & 0xFF));
 	if (g.turn >= 1 && g.turn <= 10 && g.ar >= 1 && g.ar <= 8)
 	{
 		g.played[g.turn][side][g.ar] = (uint8_t)card;
@@ -912,7 +915,7 @@ void Options(int slot, std::vector<Option>& options, std::string& prompt)
 				}
 			}
 			options.push_back({ SelectionHint::SELECT_OPERATIONS_INFLUENCE, id, OpsText("Place Influence", card) });
-			if (HasRealignTarget(side))
+			if (HasTarget(side))
 			{
 				options.push_back({ SelectionHint::SELECT_OPERATIONS_REALIGNMENT, id, OpsText("Realignment", card) });
 				options.push_back({ SelectionHint::SELECT_OPERATIONS_COUP, id, OpsText("Coup", card) });
@@ -1121,6 +1124,7 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 		{
 			top.a--;
 			int c = o.id;
+			Emit(EV::OutputEventAnimationTargetCountry, GameEvent::OutputEventAnimationTargetCountry{ PlayerID(side), 100 + t.card, c, 2 });
 			g.roll = Roll{ 2, (int8_t)side, (uint8_t)t.card, (uint8_t)c, 0, 0, { (int8_t)Die(), (int8_t)Die() }, { g.inf[c][kUSSR], g.inf[c][kUS] }, 0 };
 			Emit(EV::Realignment, GameEvent::Realignment{ PlayerID(side), c });
 			PushSeq({ MakeTask(T_REALIGN_RESOLVE, side, t.card, c) });
@@ -1132,6 +1136,7 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 		{
 			int c = o.id;
 			int bonus = (t.card == g_data.chinaCard && InRegion(c, REG_ASIA)) ? 1 : 0;
+			Emit(EV::OutputEventAnimationTargetCountry, GameEvent::OutputEventAnimationTargetCountry{ PlayerID(side), 100 + t.card, c, 1 });
 			g.roll = Roll{ 1, (int8_t)side, (uint8_t)t.card, (uint8_t)c, (int8_t)t.a, (int8_t)bonus, { (int8_t)Die(), 0 }, { g.inf[c][kUSSR], g.inf[c][kUS] }, 0 };
 			Emit(EV::CoupRoll, GameEvent::CoupRoll{ PlayerID(side), c, g.roll.die[0] });
 			Pop();
@@ -1363,17 +1368,17 @@ static void Execute()
 			g.phasing = side;
 			Emit(EV::ActionRound, GameEvent::ActionRound{ 0, t.a, side + 1, PlayerID(side), 0, 0, ScoringCardsInHand(side), (t.a == ActionRounds() && side == kUS) ? 1 : 0 });
 			Emit(EV::PhasingPlayer, GameEvent::PhasingPlayer{ side + 1 });
-			LogItemBegin();
-			g.arLogEntry = g.logCount;
-			Log(EV::LogBeginActionRound, PlayerID(side), 0, ((g.turn & 0xFF) << 8) | (t.a & 0xFF));
 			PushSeq({ MakeTask(T_CHOOSE_CARD, side), MakeTask(T_COMMIT), MakeTask(T_AR_END, side, 0, t.a) });
 			break;
 		}
 
 		case T_AR_END:
 			Pop();
+			if (g.arLogEntry >= 0)
+			{
+				Log(EV::LogEndActionRound, 0, 0, 0);
+			}
 			g.arLogEntry = -1;
-			Log(EV::LogEndActionRound, 0, 0, 0);
 			PushSeq({ side == kUSSR ? MakeTask(T_AR, kUS, 0, t.a) : MakeTask(T_AR, kUSSR, 0, t.a + 1) });
 			break;
 
@@ -1454,7 +1459,7 @@ static void Execute()
 				g.space[side] = box;
 				Emit(EV::SpaceRaceTrack, GameEvent::SpaceRaceTrack{ g.space[kUSSR], g.space[kUS] });
 				Log(EV::LogSpaceRaceAdvance, PlayerID(side), box, 0);
-				AddVP(side, g.space[Opp(side)] >= box ? vp2 : vp1);
+				AddVP(side, g.space[Opp(side)] >= box ? vp2 : vp1, card);
 			}
 			g.roll.kind = 0;
 			Log(EV::LogEndOps, 0, 0, 0);
@@ -1479,7 +1484,7 @@ static void Execute()
 
 void Advance()
 {
-	while (!g.over && !g.waitCommit && g.taskCount > 0)
+	while (!g.over && !g.waitCommit)
 	{
 		if (g.winner >= 0)
 		{
@@ -1493,7 +1498,7 @@ void Advance()
 			Emit(EV::GameOver, GameEvent::GameOver{ g.winner <= kUS ? PlayerID(g.winner) : 0, g.winType });
 			return;
 		}
-		if (g.pause && !FastForward())
+		if ((g.pause && !FastForward()) || g.taskCount == 0)
 		{
 			return;
 		}
@@ -1504,6 +1509,7 @@ void Advance()
 			bool pending[2] = { DecisionPending(0), DecisionPending(1) };
 			if (!pending[0] && !pending[1])
 			{
+				g_advanceSteps++;
 				if (t.type == T_INFLUENCE || t.type == T_REALIGN || t.type == T_COUP)
 				{
 					EndOps();
@@ -1521,6 +1527,7 @@ void Advance()
 			}
 			return;
 		}
+		g_advanceSteps++;
 		Execute();
 	}
 }
