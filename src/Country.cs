@@ -6,6 +6,7 @@
  * and one for superpower adjacency, and under InfluenceMarker one marker per side (USSRInfluence01,
  * USAInfluence01) that shows control once the side leads by the stability number.
  * CreateTemporaryCountry builds the same display, unplaced, for the coup, realignment and war popups.
+ * A click on a selectable country selects the option of that country.
  */
 using System;
 using System.IO;
@@ -25,6 +26,7 @@ public class Country : MonoBehaviour
 	public GenericInfluence m_USSRInfluenceMarker;
 	public GenericInfluence m_USInfluenceMarker;
 
+	private int m_CountryIndex;
 	private int m_Stability;
 	private int m_USSRInfluence;
 	private int m_USInfluence;
@@ -74,6 +76,7 @@ public class Country : MonoBehaviour
 		CountryDefinition definition = s_Definitions[countryDefIndex];
 		GameObject go = new GameObject(definition.PrefabName);
 		Country country = go.AddComponent<Country>();
+		country.m_CountryIndex = countryDefIndex;
 
 		country.m_goGlow = CreateChild(go, "Glow");
 		country.m_goGlow.SetActive(false);
@@ -109,6 +112,13 @@ public class Country : MonoBehaviour
 	public static string GetPathName(int calloutIndex)
 	{
 		return k_MapPath + "/" + s_Definitions[calloutIndex].PrefabName;
+	}
+
+	// Unity sends this when the player clicks the country; its collider is enabled only while the
+	// country is an option (GameWorld.MakeCountrySelectable), and the country's id is that option.
+	void OnMouseUpAsButton()
+	{
+		GameOptions.SelectOptionByInstanceID((ushort)m_CountryIndex);
 	}
 
 	public void SetBattleground(bool bBattleground)

@@ -1,9 +1,12 @@
 /*
  * Knows what is being dragged on the game screen and its drop zones. m_DragTargetZones holds the
- * zones by slot (1 generic play, 2 play event, 3 influence, 4 realignment, 5 coup, 6 space race,
- * 7 opponent event, 9 headline, 10 discard, 11 scoring card, 12 statecraft), filled by the action
- * banners and the crisis popup for the local side. While an object is dragged, only the zones that
- * offer an option for it take drops. The enabled manager is the one drag objects report to.
+ * zones at their drag target type (InterfaceSelectionHints.EDragTargetType: 1 generic play, 2 play
+ * event, 3 influence, 4 realignment, 5 coup, 6 space race, 7 opponent event, 8 trap, 9 headline,
+ * 10 discard, 11 scoring card, 12 statecraft, 13 the player's hand), filled by the action banners
+ * and the crisis popup for the local side; one zone may stand for several types. An option's hint
+ * goes to the zone of the type InterfaceSelectionHints maps it to. While an object is dragged,
+ * only the zones with an option for it take drops. The enabled manager is the one drag objects
+ * report to.
  */
 using UnityEngine;
 
@@ -11,7 +14,7 @@ public class DragManager : MonoBehaviour
 {
 	internal static DragManager s_ActiveDragManager;
 
-	public DragTargetZone[] m_DragTargetZones = new DragTargetZone[13];
+	public DragTargetZone[] m_DragTargetZones = new DragTargetZone[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_PLAYERHAND + 1];
 
 	private DragObject m_DraggedObject;
 
@@ -40,9 +43,25 @@ public class DragManager : MonoBehaviour
 		{
 			if (zone != null)
 			{
-				zone.enabled = zone.GetDropSelectionHint(selectionID) != 0;
+				zone.enabled = GetDropSelectionHint(zone, selectionID) != 0;
 			}
 		}
+	}
+
+	// The hint of the selection id's option that a drop on the zone selects, or 0 if it has none.
+	public ushort GetDropSelectionHint(DragTargetZone zone, ushort selectionID)
+	{
+		foreach (ushort hint in GameOptions.GetSelectionHints(selectionID))
+		{
+			foreach (DragSelectionHintDefinition definition in InterfaceSelectionHints.m_DragSelectionHintMapping)
+			{
+				if (definition.m_SelectionHint == hint && m_DragTargetZones[definition.m_DragTargetZoneIndex] == zone)
+				{
+					return hint;
+				}
+			}
+		}
+		return 0;
 	}
 
 	internal void BeginDrag(DragObject dragObject)

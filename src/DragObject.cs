@@ -146,7 +146,7 @@ public class DragObject : AnimateObject
 		m_bDragging = false;
 
 		DragTargetZone zone = (eventData.pointerEnter != null) ? eventData.pointerEnter.GetComponentInParent<DragTargetZone>() : null;
-		m_DragSelectionHint = (zone != null && zone.enabled) ? zone.GetDropSelectionHint(m_DragSelectionID) : (ushort)0;
+		m_DragSelectionHint = (zone != null && zone.enabled) ? GetDragManager().GetDropSelectionHint(zone, m_DragSelectionID) : (ushort)0;
 		GetDragManager().EndDrag();
 
 		foreach (Action<DragObject, PointerEventData> callback in m_OnEndDrag.ToArray())

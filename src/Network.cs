@@ -1,10 +1,10 @@
 /*
  * The online client. One instance (m_Network) sits on a front-end object that lives while the
- * game runs. SetLogin (or CreateAccount) logs in to the server behind TwilightLib's Network*
- * functions; every frame Update collects the server's NetworkEvents with NetworkUpdate and hands
- * each one to the handlers added with AddNetworkEventHandler. On login it records the local user
- * for the online screens and leaves the connecting screen for the online lobby (or goes back when
- * the login is refused). The static members are the requests the online screens make.
+ * game runs. SetLogin logs in to the server behind TwilightLib's Network* functions; every frame
+ * Update collects the server's NetworkEvents with NetworkUpdate and hands each one to the handlers
+ * added with AddNetworkEventHandler. On login it records the local user for the online screens and
+ * leaves the connecting screen (which the login screen opens) for the online lobby, or goes back
+ * when the login is refused. The static members are the requests the online screens make.
  */
 using System;
 using System.Collections.Generic;
@@ -13,10 +13,10 @@ using UnityEngine;
 
 public class Network : MonoBehaviour
 {
-	// Why a login or a new account was refused (data of Event_ConnectFailed).
+	// Why a login, or a new account (TwilightLib.NetworkCreateAccount), was refused (data of
+	// Event_ConnectFailed).
 	public enum EConnectError
 	{
-		E_CONNECT_OK = 0,
 		E_CONNECT_BAD_LOGIN = 1,		// no account with that e-mail, or a wrong password
 		E_CONNECT_EMAIL_IN_USE = 2,
 		E_CONNECT_NAME_IN_USE = 3,
@@ -32,7 +32,6 @@ public class Network : MonoBehaviour
 	public static bool m_bPausedDuringNetworkSession = false;
 
 	public bool m_bConnectedToServer = false;
-	public EConnectError m_lastConnectError = EConnectError.E_CONNECT_OK;
 
 	private List<Action<NetworkEvent.EventType, int>> m_eventHandlers = new List<Action<NetworkEvent.EventType, int>>();
 
@@ -83,7 +82,6 @@ public class Network : MonoBehaviour
 		if (evt.eventType == NetworkEvent.EventType.Event_Connected)
 		{
 			m_bConnectedToServer = true;
-			m_lastConnectError = EConnectError.E_CONNECT_OK;
 			UI_NetworkBase.m_localUserID = (uint)evt.eventData;
 			GetLocalPlayerProfileInfo(out UI_NetworkBase.m_localPlayerProfile);
 			Debug.Log("Network: logged in as " + UI_NetworkBase.m_localPlayerProfile.displayName);
@@ -92,8 +90,7 @@ public class Network : MonoBehaviour
 		else if (evt.eventType == NetworkEvent.EventType.Event_ConnectFailed)
 		{
 			m_bConnectedToServer = false;
-			m_lastConnectError = (EConnectError)evt.eventData;
-			Debug.Log("Network: login refused (" + m_lastConnectError + ")");
+			Debug.Log("Network: login refused (" + (EConnectError)evt.eventData + ")");
 			ScreenManager.instance.PopScene("Connecting_Refused");
 		}
 	}
@@ -115,12 +112,6 @@ public class Network : MonoBehaviour
 	public static void SetLogin(string email, string password)
 	{
 		TwilightLib.NetworkLogin(email, password, string.Empty);
-	}
-
-	// Makes a new account and logs in with it; Event_Connected or Event_ConnectFailed follows.
-	public static void CreateAccount(string email, string password, string userName)
-	{
-		TwilightLib.NetworkCreateAccount(email, password, userName, string.Empty);
 	}
 
 	public static void Disconnect()

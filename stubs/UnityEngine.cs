@@ -433,6 +433,11 @@ namespace UnityEngine
 			{
 				child.gameObject.DestroyHierarchy();
 			}
+			// OnDisable runs while the object's other components are still there, as in Unity.
+			foreach (Behaviour b in m_components.OfType<Behaviour>().ToArray())
+			{
+				b.Refresh(false);
+			}
 			foreach (Component c in m_components.ToArray())
 			{
 				c.DestroyComponent();
