@@ -1,9 +1,11 @@
-// Shared test helper: builds in code what the game's Unity scenes would hold (no scene files exist).
-// Place puts a real component on an object at a path; Wake fills every field the inspector would
-// have set that is still unset (a Unity object: a fresh child carrying it, or the placed component
-// of that type; an array: k_ArrayCount of them; a string: "") and then activates the new roots, so
-// Awake and OnEnable run as on a scene load. BuildGameScreen builds the game screen; BuildScreen a
-// front-end screen; Reset starts a clean world; AssertNoExceptions fails on a logged exception.
+// Shared test helper: builds in code what the game's Unity scenes would hold (no scene files exist),
+// with the game's real components. Place/Add put a component on an object at a path ("/A/B");
+// Wake fills every field the inspector would have set that is still unset and activates the new
+// roots, so Awake and OnEnable run as on a scene load: a Unity object field gets the component of
+// its type on its own object, else the placed one, else a fresh child carrying it (filled in turn,
+// a few levels deep); an array gets k_ArrayCount of them; a string "". BuildGameScreen builds the
+// game screen, StartOfflineGame starts a game the player's way and builds it, BuildScreen<T> a
+// front-end screen. Reset starts a clean world; AssertNoExceptions fails on a logged exception.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,9 +22,8 @@ public static class GameScene
 	public const string HUD = "/Canvas/GameRoot/uGui_HUD/";
 	public const string Popups = "/Canvas/GameRoot/Popups/";
 
-	// Inspector arrays get this many entries: the most the game walks or indexes (the 18 flags of a
-	// region's non-battleground countries),
-	// or one for each value of the enum that indexes them.
+	// Inspector arrays get this many entries, the most the game walks or indexes (the flags of a
+	// region's non-battleground countries), or one for each value of the enum that indexes them.
 	const int k_ArrayCount = 18;
 	static readonly Dictionary<string, Type> s_EnumArrays = new Dictionary<string, Type> { { "sounds", typeof(SoundEffects) } };
 	const int k_FillDepth = 3;
@@ -215,10 +216,13 @@ public static class GameScene
 			("m_AnimateTargetCountryPrefab", Prefab("TargetMarker", typeof(AnimateObject), typeof(MarkerTargetCountry))),
 			("m_AnimateVictoryPointsPrefab", Prefab("VictoryPointsMarker", typeof(AnimateObject), typeof(MarkerVictoryPoints))),
 			("m_PauseScreen", Add<UI_InGamePause>(Popups + "PauseScreen").gameObject),
+			("m_Popup_ProfileView", Place<UIP_ProfilePopup>(Popups + "ProfileView").gameObject),
 			("m_Popup_Chat", Add<Popup_Chat>(Popups + "Chat").gameObject),
 			("m_OptionPromptBar", Add<Text>(HUD + "OptionPromptBar").gameObject));
 		Place<TwilightCardManager>(game, ("m_Prefab_CardBack", cardBack),
 			("m_Prefab_CardInPlay", Prefab("CardInPlay", typeof(TwilightCardInPlay), typeof(TwilightAnimationLocator))));
+		Place<MusicHandler_Twilight>(game + "/Music");
+		Place<AmbianceController>(game + "/Ambiance");
 		Place<AnimationManager>(game);
 		Place<DragManager>(game);
 		ActionBannerManager banners = Place<ActionBannerManager>(game);
@@ -253,7 +257,7 @@ public static class GameScene
 				}
 			}
 		}
-		foreach (GameObject inactive in new[] { popupManager.m_base, At(Popups + "PauseScreen"), At(Popups + "Chat") })
+		foreach (GameObject inactive in new[] { popupManager.m_base, At(Popups + "PauseScreen"), At(Popups + "Chat"), At(Popups + "ProfileView") })
 		{
 			inactive.SetActive(false);
 		}
@@ -415,8 +419,9 @@ public static class GameScene
 		{
 			Type element = type.GetElementType();
 			bool fillable = element == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(element) || IsInspectorStruct(element);
+			// (the lists inside an inspector struct are left empty)
 			Type index;
-			Array array = Array.CreateInstance(element, !fillable ? 0 : s_EnumArrays.TryGetValue(name, out index) ? Enum.GetValues(index).Length : k_ArrayCount);
+			Array array = Array.CreateInstance(element, (!fillable || !(self is Component)) ? 0 : s_EnumArrays.TryGetValue(name, out index) ? Enum.GetValues(index).Length : k_ArrayCount);
 			for (int i = 0; i < array.Length; i++)
 			{
 				array.SetValue(Make(element, name + i, self, owner, depth), i);

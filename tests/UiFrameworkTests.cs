@@ -1,6 +1,7 @@
 // Tests of the game's UI framework (popups, animation, drag and drop, screens, localized text,
 // avatars) as the game screen and the front end join it, on scenes built by GameScene.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using TMPro;
@@ -53,7 +54,7 @@ public class UiFrameworkTests
 		TwilightStruggle ts = GameScene.BuildGameScreen();
 		Host.RunFrame();
 		PopupManager popups = ts.m_PopupManager;
-		var changes = new System.Collections.Generic.List<(EPopups, EPopups)>();
+		var changes = new List<(EPopups, EPopups)>();
 		popups.AddOnCurrentPopupChangedCallback((now, before) => changes.Add((now, before)));
 		ActionPopup_Coup coup = (ActionPopup_Coup)popups.GetPopup(EPopups.COUP);
 
@@ -119,6 +120,7 @@ public class UiFrameworkTests
 		Assert.True(coupBanner.activeSelf);
 
 		// a banner without an option for the card takes no drop: the card goes back to the hand
+		influenceBanner.SetActive(true);
 		var pointer = new PointerEventData(null) { pointerEnter = influenceBanner };
 		card.OnBeginDrag(pointer);
 		Assert.False(influenceBanner.GetComponent<DragTargetZone>().enabled);
@@ -149,7 +151,7 @@ public class UiFrameworkTests
 		AnimationManager animation = ts.GetAnimationManager();
 		ECard drawn = ts.m_GameWorld.m_CardList[(int)ECardLocation.DECK][0];
 		AnimateObject card = ts.m_GameWorld.GetCardObject(drawn).GetComponent<AnimateObject>();
-		var heard = new System.Collections.Generic.List<string>();
+		var heard = new List<string>();
 		card.AddOnBeginAnimationCallback((o, from, to) => heard.Add("begin " + to.name));
 		card.AddOnReachDestinationCallback((o, from, to) => heard.Add("reach " + to.name));
 		card.AddOnEndAnimationCallback((o, from, to) => heard.Add("end " + to.name));
