@@ -11,6 +11,14 @@
 // moves that came in meanwhile. A commit saves the game (save callback) and, online, hands the
 // player's moves to the server; the AI's moves save it at once.
 //
+// Event stream: a card's move to a place other than a hand is followed by an OutputEventPause
+// (kWaitForDestination): UpdateGame ends its batch there, so the game shows the move before it
+// takes the next events, and the player's next options are sent once the queue is empty.
+//
+// Tutorial (StartTutorial): the scripted set-up and the deal of turn 1 are done before the game
+// loads; the AI takes its scripted steps and each of its moves is preceded by a
+// TutorialAISelectedOption record in the same batch.
+//
 // Save data: the engine's State struct as it is (GameEngine.h; magic, version kStateVersion =
 // ShortSaveStruct.worldDataVersion, size), with a ShortSaveStruct describing it.
 #include "GameEngine.h"
@@ -232,6 +240,7 @@ void ApplyRemoteMoves()
 	}
 }
 
+// One move of the AI; a tutorial tells the game which option it took first, in the same batch.
 void AIStep()
 {
 	for (int slot = 0; slot < 2; ++slot)
@@ -240,6 +249,13 @@ void AIStep()
 		{
 			uint32_t data;
 			int option = AIChoose(slot, data);
+			if (g.tutorial)
+			{
+				std::vector<Option> options;
+				std::string prompt;
+				Options(slot, options, prompt);
+				Emit(EV::TutorialAISelectedOption, GameEvent::TutorialAISelectedOption{ options[option].hint, options[option].id });
+			}
 			ApplyMove(slot, option, data, 1, MOVE_AI);
 			return;
 		}
@@ -249,18 +265,22 @@ void AIStep()
 int WriteEvents(uint8_t* buffer, int size)
 {
 	int used = 0, count = 0;
-	while (!g_queue.empty() && buffer != nullptr && used + 4 + g_queue.front().size <= size)
+	bool pause = false;
+	while (!pause && !g_queue.empty() && buffer != nullptr && used + 4 + g_queue.front().size <= size)
 	{
 		const Record& r = g_queue.front();
 		std::memcpy(buffer + used, &r.type, 4);
 		std::memcpy(buffer + used + 4, r.payload, r.size);
 		used += 4 + r.size;
 		++count;
+		pause = r.type == (int32_t)EV::OutputEventPause;	// the rest after the wait is over
 		g_queue.pop_front();
 	}
 	return count;
 }
 
+// Makes the game current and runs it to its first decision (a tutorial: through its scripted set-up
+// and the deal of turn 1) before the game screen loads.
 void Begin(bool online)
 {
 	g.online = online ? 1 : 0;
@@ -270,8 +290,12 @@ void Begin(bool online)
 	g_remoteMoves.clear();
 	g_localSlot = 0;
 	g_reported = {};
-	g_fastForward = true;
+	g_fastForward = !g.tutorial;
 	Advance();
+	while (g.tutorial && !g.pause && TutorialSetupStep())
+	{
+		Advance();
+	}
 	g_fastForward = false;
 	g_queue.clear();
 	g_loggedCount = g.logCount;
@@ -352,6 +376,21 @@ EXPORT void StartGame(const GameParameters* pGameParameters, int32_t numPlayers,
 	Save();
 }
 
+EXPORT void StartTutorial(const GameParameters* pGameParameters, int32_t numPlayers, const AppPlayerData* pAppPlayerData, uint32_t randomSeed,
+	int32_t tutorialSetupStepCount, const TutorialAIStep* pTutorialSetupSteps, int32_t tutorialAIStepCount, const TutorialAIStep* pTutorialAISteps,
+	int32_t drawDeckOrderCount, const uint16_t* pDrawDeckOrder, int32_t randomDieResultCount, const uint8_t* pRandomDieResults)
+{
+	if (pGameParameters == nullptr || pAppPlayerData == nullptr || numPlayers < 2 || !LoadData())
+	{
+		return;
+	}
+	NewGame(*pGameParameters, pAppPlayerData, randomSeed);
+	SetTutorial(pTutorialSetupSteps, pTutorialSetupSteps ? tutorialSetupStepCount : 0, pTutorialAISteps, pTutorialAISteps ? tutorialAIStepCount : 0,
+		pDrawDeckOrder, pDrawDeckOrder ? drawDeckOrderCount : 0, pRandomDieResults, pRandomDieResults ? randomDieResultCount : 0);
+	g.gameID = randomSeed;
+	Begin(false);
+}
+
 EXPORT void ResumeGame(const void* pGameWorldData, int32_t size, int32_t worldDataVersion)
 {
 	const State* s = (const State*)pGameWorldData;
@@ -420,7 +459,7 @@ EXPORT int32_t UpdateGame(uint8_t* pGameEvents, int32_t maxEvents)
 		Emit(EV::LogUpdated, GameEvent::LogUpdated{ 0 });
 	}
 	int count = WriteEvents(pGameEvents, maxEvents);
-	if (g_changes != g_sentChanges)
+	if (g_changes != g_sentChanges && g_queue.empty())	// the choices come after the events that lead to them
 	{
 		SendOptions();
 	}
@@ -697,9 +736,9 @@ EXPORT int32_t GetGamePlayerCoupCountryState(int32_t playerID, int32_t countryID
 		s.coup_country_before_influence_ussr = g.roll.before[kUSSR];
 		s.coup_country_before_influence_usa = g.roll.before[kUS];
 	}
-	else if (g.taskCount > 0 && g.tasks[g.taskCount - 1].type == T_COUP && g.tasks[g.taskCount - 1].side == side)
+	else if (const Task* coup = ChoiceTask(T_COUP, side))
 	{
-		const Task& t = g.tasks[g.taskCount - 1];
+		const Task& t = *coup;
 		card = t.card;
 		s.coup_operations_points = t.a;
 		s.coup_operations_bonus = (card == g_data.chinaCard && (c.regions & R_ASIA)) ? 1 : 0;
@@ -707,6 +746,7 @@ EXPORT int32_t GetGamePlayerCoupCountryState(int32_t playerID, int32_t countryID
 	s.coup_source_card_id = card ? 100 + card : 0;
 	s.coup_gain_military_ops = s.coup_operations_points + s.coup_operations_bonus;
 	s.coup_degrade_defcon = c.battleground ? 1 : 0;
+	s.coup_cuban_missile_crisis = CubanMissileCrisis(side) ? 1 : 0;
 	s.coup_current_defcon = g.defcon;
 	return WriteState(s, pData, maxDataSize);
 }
@@ -733,20 +773,27 @@ EXPORT int32_t GetGamePlayerRealignmentCountryState(int32_t playerID, int32_t co
 	return WriteState(s, pData, maxDataSize);
 }
 
-// No war, trap or Turn Zero crisis is ever under way in the core game: nothing to show.
-EXPORT int32_t GetGamePlayerWarCountryState(int32_t, int32_t, void*, int32_t)
+// The war the player is choosing (preview) or has rolled in that country, 0 when none.
+EXPORT int32_t GetGamePlayerWarCountryState(int32_t playerID, int32_t countryID, void* pData, int32_t maxDataSize)
 {
-	return 0;
+	GameData::PlayerWarCountryState s;
+	int side = SideOfID(playerID);
+	return (side >= 0 && ValidCountry(countryID) && WarState(side, countryID, s)) ? WriteState(s, pData, maxDataSize) : 0;
 }
 
-EXPORT int32_t GetGamePlayerTrapState(int32_t, void*, int32_t)
+// The trap (Bear Trap, Quagmire) the player is in, 0 when none.
+EXPORT int32_t GetGamePlayerTrapState(int32_t playerID, void* pData, int32_t maxDataSize)
 {
-	return 0;
+	GameData::PlayerTrapState s;
+	int side = SideOfID(playerID);
+	return (side >= 0 && TrapState(side, s)) ? WriteState(s, pData, maxDataSize) : 0;
 }
 
-EXPORT int32_t GetCrisisCardResolutionState(void*, int32_t)
+// The Turn Zero crises of a Turn Zero game, 0 in other games.
+EXPORT int32_t GetCrisisCardResolutionState(void* pData, int32_t maxDataSize)
 {
-	return 0;
+	GameData::CrisisCardResolutionState s;
+	return (g_active && CrisisState(s)) ? WriteState(s, pData, maxDataSize) : 0;
 }
 
 EXPORT int32_t GetPendingDefconLevel(int32_t)
@@ -964,7 +1011,9 @@ EXPORT int32_t GetInstanceData(int32_t instanceType, int32_t instanceID, void* p
 			{
 				if (g.inPlay[i].cardinplay_instance_id == instanceID)
 				{
-					return WriteState(GameData::CardInPlayData{}, pData, maxDataSize);
+					GameData::CardInPlayData d;
+					CardInPlayAbilities(instanceID, d);
+					return WriteState(d, pData, maxDataSize);
 				}
 			}
 			return 0;

@@ -1,23 +1,33 @@
 // GameRules.cpp - the course of the game: set-up, turns, headline, action rounds, the uses of a card
 // (event, influence, realignment, coup, space race), scoring, end of turn, final scoring and the
-// ends of the game, as a stack of tasks (see GameEngine.h), and the plain AI.
+// ends of the game, as a stack of tasks (see GameEngine.h), the plain AI and the tutorial's script.
 //
 // Decisions and their options (selectionHint / selectionID / what the option does):
 //  T_BID          SELECT_BIDFORSIDES / 0 / data = (influence + 1) * (+1 for the US, -1 for the USSR)
-//  T_PLACE        PLACE_INFLUENCE_COUNTRY / country: one set-up or additional influence there
+//  T_PLACE        PLACE_INFLUENCE_COUNTRY / country: one set-up, additional or event influence there
 //  T_HEADLINE     SELECT_HEADLINE_EVENT / card: the side's headline card
 //  T_CHOOSE_CARD  PLAY_EVENT_CARD / card: the card to play next (its uses follow), PLAY_SCORING_CARD /
-//                 card: plays a scoring card at once, NONE: pass (only the China card is left)
-//  T_CHOOSE_USE   SELECT_PLAY_EVENT, SELECT_RESOLVE_OPPONENT_EVENT (the opponent's event, then the
-//                 operations), SELECT_OPERATIONS_INFLUENCE / _REALIGNMENT / _COUP, SELECT_SPACE_RACE
-//                 (rolls at once) / card; CANCEL / 0: back to the choice of a card
+//                 card: plays a scoring card at once, NONE: pass (only the China card is left),
+//                 USE_ABILITY / ability id: an ability of a card in play (GameCards.cpp)
+//  T_CHOOSE_USE   SELECT_PLAY_EVENT, SELECT_RESOLVE_OPPONENT_EVENT (the opponent's event, then
+//                 PLAY_EVENT_CARD_REVEALED / card picks the card again for its operations),
+//                 SELECT_OPERATIONS_INFLUENCE / _REALIGNMENT / _COUP, SELECT_SPACE_RACE (rolls at
+//                 once) / card; CANCEL / 0: back to the choice of a card
 //  T_INFLUENCE    OPERATIONS_INFLUENCE_COUNTRY / country: one influence (1 or 2 operations points)
 //  T_REALIGN      SELECT_REALIGNMENT_COUNTRY / country: rolls one realignment there
 //  T_COUP         SELECT_COUP_COUNTRY / country: rolls the coup there
-// Task parameters: T_PLACE a = influence left, b = region flags (0: countries with own influence);
-// T_TURN a = turn; T_AR / T_AR_END a = action round; T_CHOOSE_USE flags 1 = card in play, 2 = its
-// opponent event done; T_INFLUENCE / T_REALIGN / T_COUP a = operations left (b = Asia-only bonus);
-// T_CARD_DONE flags 1 = its event took place; T_REALIGN_RESOLVE / T_COUP_RESOLVE a = country.
+//  T_CONFIRM      a human's choice of T_REALIGN, T_COUP or T_WAR opens its popup's preview (CoupRoll
+//                 roll 0, Realignment, WarRoll before the roll) and waits here: the same hint / country
+//                 rolls (the popup's Roll button), CANCEL / 0 goes back to the choice
+// The card events' decisions: GameCards.cpp.
+// Task parameters: T_PLACE a = influence left, b = region flags (0: countries with own influence,
+// < 0: countries adjacent to country -b), flags 1 = not where the opponent has control, 2 = one per
+// country, 4 = two per country (counted in State::placed); T_TURN / T_ANNOUNCE a = turn; T_AR /
+// T_AR_END a = action round; T_CHOOSE_USE flags 1 = card in play, 2 = its opponent event done, 4 =
+// picked again after it, 8 = extra operations of its event (a = their points, no discard);
+// T_INFLUENCE / T_REALIGN / T_COUP a = operations left (b = bonus while all are spent in Asia);
+// T_CARD_DONE flags 1 = its event took place, 2 = it has settled (T_SETTLE) already; T_REALIGN_RESOLVE /
+// T_COUP_RESOLVE a = country; T_CONFIRM a = country, b = hint of the choice.
 #include "GameEngine.h"
 
 #include <algorithm>
@@ -42,9 +52,9 @@ static uint32_t Random()
 	return g.rng;
 }
 
-static int Die()
+int Die()
 {
-	return 1 + (int)(Random() % 6);
+	return g.diceNext < g.diceCount ? g.dice[g.diceNext++] : 1 + (int)(Random() % 6);
 }
 
 int Opp(int side)
@@ -70,12 +80,12 @@ int PlayerID(int side)
 	return slot >= 0 ? g.players[slot].id : 0;
 }
 
-static const CardDef& Card(int card)
+const CardDef& Card(int card)
 {
 	return g_data.cards[card];
 }
 
-static const CountryDef& Country(int country)
+const CountryDef& Country(int country)
 {
 	return g_data.countries[country];
 }
@@ -91,22 +101,22 @@ bool InGame(int country)
 		(country != g_data.chinaCountry || g.params.scenario == GameData::EARLY_WAR_SHORT_GAME);
 }
 
-static bool Controls(int side, int country)
+bool Controls(int side, int country)
 {
 	return g.inf[country][side] - g.inf[country][Opp(side)] >= Country(country).stability && g.inf[country][side] > 0;
 }
 
-static bool InRegion(int country, int region)
+bool InRegion(int country, int region)
 {
 	return (Country(country).regions & RegionMask(region)) != 0;
 }
 
-static bool IsScoring(int card)
+bool IsScoring(int card)
 {
 	return Card(card).type == 1;
 }
 
-static int HandLoc(int side)
+int HandLoc(int side)
 {
 	return side == kUS ? LOC_USHAND : LOC_USSRHAND;
 }
@@ -124,7 +134,7 @@ static bool CardInGame(int card)
 		(c.set == 0 || (g.params.additionalCardFlags & setFlags[c.set]) != 0);
 }
 
-static std::string CountryName(int country)
+std::string CountryName(int country)
 {
 	return Country(country).name;
 }
@@ -132,23 +142,23 @@ static std::string CountryName(int country)
 //------------------------------------------------------------------------
 // Tasks
 
-static Task& Top()
+Task& Top()
 {
 	return g.tasks[g.taskCount - 1];
 }
 
-static void Pop()
+void Pop()
 {
 	g.taskCount--;
 }
 
-static Task MakeTask(TaskType type, int side = -1, int card = 0, int a = 0, int b = 0, int flags = 0)
+Task MakeTask(TaskType type, int side, int card, int a, int b, int flags)
 {
 	return Task{ (uint8_t)type, (int8_t)side, (uint8_t)card, (uint8_t)flags, (int16_t)a, (int16_t)b };
 }
 
 // Pushes the tasks so that the first one listed runs first.
-static void PushSeq(std::initializer_list<Task> tasks)
+void PushSeq(std::initializer_list<Task> tasks)
 {
 	for (auto it = tasks.end(); it != tasks.begin();)
 	{
@@ -164,10 +174,10 @@ static bool IsDecision(int type)
 {
 	switch (type)
 	{
-		case T_BID: case T_PLACE: case T_HEADLINE: case T_CHOOSE_CARD: case T_CHOOSE_USE: case T_INFLUENCE: case T_REALIGN: case T_COUP:
+		case T_BID: case T_PLACE: case T_HEADLINE: case T_CHOOSE_CARD: case T_CHOOSE_USE: case T_INFLUENCE: case T_REALIGN: case T_COUP: case T_CONFIRM:
 			return true;
 	}
-	return false;
+	return IsCardDecision(type);
 }
 
 //------------------------------------------------------------------------
@@ -180,7 +190,7 @@ static void InfluenceLog(int country, int side, int amount, bool removed)
 
 static void CheckChinaCountry();
 
-static void AddInfluence(int side, int country, int amount, int card)
+void AddInfluence(int side, int country, int amount, int card)
 {
 	if (amount <= 0)
 	{
@@ -193,7 +203,7 @@ static void AddInfluence(int side, int country, int amount, int card)
 	CheckChinaCountry();
 }
 
-static void RemoveInfluence(int side, int country, int amount, int card)
+void RemoveInfluence(int side, int country, int amount, int card)
 {
 	amount = std::min(amount, (int)g.inf[country][side]);
 	if (amount <= 0)
@@ -206,7 +216,7 @@ static void RemoveInfluence(int side, int country, int amount, int card)
 	InfluenceLog(country, side, amount, true);
 }
 
-static void SetWinner(int side, int type)
+void SetWinner(int side, int type)
 {
 	if (g.winner < 0)
 	{
@@ -215,7 +225,7 @@ static void SetWinner(int side, int type)
 	}
 }
 
-static void SetVP(int vp, bool checkWin, int card = 0)
+void SetVP(int vp, bool checkWin, int card)
 {
 	if (vp == g.vp)
 	{
@@ -231,13 +241,13 @@ static void SetVP(int vp, bool checkWin, int card = 0)
 	}
 }
 
-static void AddVP(int side, int amount, int card)
+void AddVP(int side, int amount, int card)
 {
 	SetVP(g.vp + (side == kUS ? amount : -amount), true, card);
 }
 
 // DEFCON 1 ends the game: the side whose action caused it loses.
-static void SetDefcon(int level, int actor)
+void SetDefcon(int level, int actor)
 {
 	level = std::max(1, std::min(5, level));
 	if (level == g.defcon)
@@ -253,14 +263,14 @@ static void SetDefcon(int level, int actor)
 	}
 }
 
-static void SetMilops(int side, int value)
+void SetMilops(int side, int value)
 {
 	g.milops[side] = std::min(value, 5);
 	Log(EV::LogMilitaryOps, side, g.milops[side], 0);
 	Emit(EV::MilitaryOps, GameEvent::MilitaryOps{ g.milops[kUSSR], g.milops[kUS] });
 }
 
-static void EmitChinaCard()
+void EmitChinaCard()
 {
 	if (g.chinaHolder >= 0)
 	{
@@ -268,12 +278,16 @@ static void EmitChinaCard()
 	}
 }
 
-// Where a card location is on the screen (EAnimationLocator and its instance), 0 when nowhere.
-static int AnimLocation(int loc, int& instance)
+// Where a card's location is on the screen (EAnimationLocator and its instance), 0 when nowhere.
+static int AnimLocation(int card, int loc, int& instance)
 {
 	instance = 0;
 	switch (loc)
 	{
+		case LOC_STATECRAFT: instance = PlayerID(Card(card).faction - 1); return ANIM_STATECRAFT;
+		case LOC_STATECRAFT_USED: instance = PlayerID(Card(card).faction - 1); return ANIM_STATECRAFT_DISCARD;
+		case LOC_CRISIS: return ANIM_CRISIS;
+		case LOC_CRISIS_DONE: instance = (int)(std::find(g.crisisDone, g.crisisDone + 6, card) - g.crisisDone) + 1; return ANIM_CRISIS_RESULT;
 		case LOC_DECK: return ANIM_DRAW;
 		case LOC_DISCARDED: return ANIM_DISCARD;
 		case LOC_REMOVED: return ANIM_REMOVED;
@@ -286,7 +300,7 @@ static int AnimLocation(int loc, int& instance)
 	return 0;
 }
 
-static void MoveCard(int card, int loc, int animationHint = 0)
+void MoveCard(int card, int loc, int animationHint)
 {
 	int from = g.cardLoc[card];
 	if (from == loc)
@@ -314,11 +328,16 @@ static void MoveCard(int card, int loc, int animationHint = 0)
 		Emit(EV::PushResolveCard, GameEvent::PushResolveCard{ 100 + card });
 	}
 	int fromInstance, toInstance;
-	int fromAnim = AnimLocation(from, fromInstance);
-	int toAnim = AnimLocation(loc, toInstance);
+	int fromAnim = AnimLocation(card, from, fromInstance);
+	int toAnim = AnimLocation(card, loc, toInstance);
 	if (fromAnim != 0 && toAnim != 0)
 	{
 		Emit(EV::OutputEventAnimationCard, GameEvent::OutputEventAnimationCard{ 100 + card, fromAnim, fromInstance, toAnim, toInstance, animationHint });
+		if (toAnim != ANIM_HAND)
+		{
+			// the game shows the move before it takes the next events (cards dealt go on at once)
+			Emit(EV::OutputEventPause, GameEvent::OutputEventPause{ 0, GameEvent::kWaitForDestination, toAnim });
+		}
 	}
 }
 
@@ -471,13 +490,21 @@ static bool SpaceAllowed(int side, int card)
 {
 	int ops, roll, vp1, vp2;
 	SpaceBox(g.space[side], ops, roll, vp1, vp2);
-	return g.space[side] < 8 && SpaceAttemptsLeft(side) > 0 && Card(card).ops >= ops && !IsScoring(card);
+	return g.space[side] < 8 && SpaceAttemptsLeft(side) > 0 && OpsValue(side, card) >= ops && !IsScoring(card);
 }
 
+// Wargames may only be played at DEFCON 2.
 bool EventPlayable(int side, int card)
 {
 	(void)side;
-	return card != g_data.chinaCard;
+	return card != g_data.chinaCard && (card != C_WARGAMES || g.defcon == 2);
+}
+
+// Containment: the US's cards get +1 operations this turn, up to 4.
+int OpsValue(int side, int card)
+{
+	int ops = Card(card).ops;
+	return (side == kUS && ops > 0 && InPlay(C_CONTAINMENT) != nullptr) ? std::min(4, ops + 1) : ops;
 }
 
 static bool HasTarget(int side)
@@ -595,11 +622,12 @@ void FinalScoreState(GameData::GameFinalScoreState& s)
 			closed = closed || (InGame(c) && InRegion(c, region) && !CoupAllowed(c));
 		}
 		f.defcon_restriction = (int16_t)closed;
+		f.chernobyl_in_play = (int16_t)(g.chernobylRegion == region);
 	}
 }
 
 // Scores the region of a scoring card played by side.
-static void ScoreCard(int side, int card)
+void ScoreCard(int side, int card)
 {
 	int region = Card(card).region;
 	GameData::GameRegionScoreState s;
@@ -613,20 +641,10 @@ static void ScoreCard(int side, int card)
 	AddVP(kUS, s.region_victory_points_usa - s.region_victory_points_ussr, card);
 }
 
-// The event of a card played by side (the side whose event it is). Cards other than the scoring
-// cards have no effect here beyond their discard or removal; their events are added here.
-static void ResolveCardEvent(int side, int card)
-{
-	if (IsScoring(card))
-	{
-		ScoreCard(side, card);
-	}
-}
-
 //------------------------------------------------------------------------
 // Set-up
 
-static int CountryByKey(const char* key)
+int CountryByKey(const char* key)
 {
 	for (int c = 1; c < (int)g_data.countries.size(); ++c)
 	{
@@ -716,6 +734,27 @@ void NewGame(const GameParameters& params, const AppPlayerData players[2], uint3
 	PushSeq({ MakeTask(T_START) });
 }
 
+void SetTutorial(const TutorialAIStep* setup, int setupCount, const TutorialAIStep* ai, int aiCount,
+	const uint16_t* drawOrder, int drawCount, const uint8_t* dice, int diceCount)
+{
+	g.tutorial = 1;
+	g.scriptCount[0] = std::max(0, std::min(setupCount, kMaxScript));
+	g.scriptCount[1] = std::max(0, std::min(aiCount, kMaxScript));
+	std::copy(setup, setup + g.scriptCount[0], g.script[0]);
+	std::copy(ai, ai + g.scriptCount[1], g.script[1]);
+	g.diceCount = std::max(0, std::min(diceCount, kMaxScript));
+	std::copy(dice, dice + g.diceCount, g.dice);
+	// the named cards go on top of the draw pile (its end), the first named on top
+	for (int i = drawCount - 1; i >= 0; --i)
+	{
+		uint8_t* card = std::find(g.deck, g.deck + g.deckCount, (uint8_t)(drawOrder[i] - 100));
+		if (drawOrder[i] > 100 && card != g.deck + g.deckCount)
+		{
+			std::rotate(card, card + 1, g.deck + g.deckCount);
+		}
+	}
+}
+
 static void ResolveBids()
 {
 	Player* p = g.players;
@@ -751,7 +790,7 @@ static void ResolveBids()
 // Playing a card
 
 // The card of an action round leaves the hand: the round's log item begins with it.
-static void BeginPlay(int side, int card)
+void BeginPlay(int side, int card)
 {
 	MoveCard(card, LOC_RESOLVING, ANNOUNCE_OPPONENT_CARD);
 	LogItemBegin();
@@ -763,10 +802,9 @@ static void BeginPlay(int side, int card)
 	}
 }
 
-static void OpsTask(TaskType type, int side, int card)
+static void OpsTask(TaskType type, int side, int card, int ops)
 {
 	static const int logType[] = { 0, 2, 1 };	// influence, realignment, coup
-	int ops = Card(card).ops;
 	int bonus = (card == g_data.chinaCard && type == T_INFLUENCE) ? 1 : 0;	// the China card: +1 in Asia
 	Log(EV::LogBeginOps, 0, ops, logType[type == T_INFLUENCE ? 0 : type == T_REALIGN ? 1 : 2]);
 	if (type == T_INFLUENCE)
@@ -790,7 +828,7 @@ static void EndOps()
 
 static bool InfluenceCost(int side, const Task& t, int country, int& cost)
 {
-	if (!InGame(country))
+	if (!InGame(country) || (side == kUSSR && g.chernobylRegion != REG_NONE && InRegion(country, g.chernobylRegion)))
 	{
 		return false;
 	}
@@ -804,9 +842,16 @@ static bool InfluenceCost(int side, const Task& t, int country, int& cost)
 	return reachable && cost <= available;
 }
 
-static std::string OpsText(const char* what, int card)
+static std::string OpsText(const char* what, int ops)
 {
-	return std::string(what) + " (" + std::to_string(Card(card).ops) + " Ops)";
+	return std::string(what) + " (" + std::to_string(ops) + " Ops)";
+}
+
+// T_PLACE: the countries of its area, limited by its flags.
+static bool PlaceAllowed(int side, const Task& t, int c)
+{
+	bool area = t.b > 0 ? (Country(c).regions & (uint32_t)t.b) != 0 : t.b < 0 ? Adjacent(-t.b, c) : g.inf[c][side] > 0;
+	return InGame(c) && area && !((t.flags & 1) && Controls(Opp(side), c)) && !((t.flags & 2) && g.placed[c] >= 1) && !((t.flags & 4) && g.placed[c] >= 2);
 }
 
 static int TaskSide(int slot)
@@ -855,6 +900,10 @@ void Options(int slot, std::vector<Option>& options, std::string& prompt)
 				}
 			}
 			return;
+
+		case T_STATECRAFT:
+			CardOptions(slot, side, t, options, prompt);
+			return;
 	}
 	if (t.side != side || side < 0)
 	{
@@ -864,10 +913,11 @@ void Options(int slot, std::vector<Option>& options, std::string& prompt)
 	{
 		case T_PLACE:
 		{
-			prompt = "Place " + std::to_string(t.a) + " Influence" + (t.b ? (t.b == R_EEUROPE ? " in Eastern Europe" : " in Western Europe") : " where you have Influence");
+			prompt = "Place " + std::to_string(t.a) + " Influence" + (t.b > 0 ? (t.b == R_EEUROPE ? " in Eastern Europe" : " in Western Europe") :
+				t.b < 0 ? " next to " + CountryName(-t.b) : " where you have Influence");
 			for (int c = 3; c < nCountries; ++c)
 			{
-				if (InGame(c) && (t.b ? (Country(c).regions & (uint32_t)t.b) != 0 : g.inf[c][side] > 0))
+				if (PlaceAllowed(side, t, c))
 				{
 					options.push_back({ SelectionHint::PLACE_INFLUENCE_COUNTRY, (uint16_t)c, "Place Influence in " + CountryName(c) });
 				}
@@ -892,6 +942,7 @@ void Options(int slot, std::vector<Option>& options, std::string& prompt)
 			{
 				options.push_back({ SelectionHint::NONE, 0, "Pass" });
 			}
+			AbilityOptions(side, options);
 			return;
 		}
 
@@ -901,7 +952,13 @@ void Options(int slot, std::vector<Option>& options, std::string& prompt)
 			const uint16_t id = (uint16_t)(100 + card);
 			const int faction = Card(card).faction;
 			const bool ownEvent = faction == 0 || faction == side + 1;
+			const int ops = (t.flags & 8) ? t.a : OpsValue(side, card);
 			prompt = "Play " + CardName(card);
+			if ((t.flags & 6) == 2)
+			{
+				options.push_back({ SelectionHint::PLAY_EVENT_CARD_REVEALED, id, "Play " + CardName(card) + " for Operations" });
+				return;
+			}
 			if (!(t.flags & 1))
 			{
 				if (EventPlayable(side, card))
@@ -914,11 +971,11 @@ void Options(int slot, std::vector<Option>& options, std::string& prompt)
 					options.push_back({ SelectionHint::SELECT_SPACE_RACE, id, "Space Race" });
 				}
 			}
-			options.push_back({ SelectionHint::SELECT_OPERATIONS_INFLUENCE, id, OpsText("Place Influence", card) });
+			options.push_back({ SelectionHint::SELECT_OPERATIONS_INFLUENCE, id, OpsText("Place Influence", ops) });
 			if (HasTarget(side))
 			{
-				options.push_back({ SelectionHint::SELECT_OPERATIONS_REALIGNMENT, id, OpsText("Realignment", card) });
-				options.push_back({ SelectionHint::SELECT_OPERATIONS_COUP, id, OpsText("Coup", card) });
+				options.push_back({ SelectionHint::SELECT_OPERATIONS_REALIGNMENT, id, OpsText("Realignment", ops) });
+				options.push_back({ SelectionHint::SELECT_OPERATIONS_COUP, id, OpsText("Coup", ops) });
 			}
 			if (!(t.flags & 1))
 			{
@@ -957,6 +1014,16 @@ void Options(int slot, std::vector<Option>& options, std::string& prompt)
 				}
 			}
 			return;
+
+		case T_CONFIRM:
+			prompt = "Roll the die";
+			options.push_back({ (uint16_t)t.b, (uint16_t)t.a, "Roll in " + CountryName(t.a) });
+			options.push_back({ SelectionHint::CANCEL, 0, "Cancel" });
+			return;
+
+		default:
+			CardOptions(slot, side, t, options, prompt);
+			return;
 	}
 }
 
@@ -974,6 +1041,65 @@ bool DecisionPending(int slot)
 
 //------------------------------------------------------------------------
 // Applying a decision
+
+// A human's choice of the country of a coup, realignment or war shows the popup's preview first
+// (T_CONFIRM: the same option rolls, CANCEL goes back); the AI rolls at once.
+bool PreviewChoice(int slot, int side, const Option& o)
+{
+	const int type = g.players[slot].app.playerType;
+	if (type == PLAYER_AI)
+	{
+		return false;
+	}
+	PushSeq({ MakeTask(T_CONFIRM, side, Top().card, o.id, o.hint) });
+	if (type != PLAYER_REMOTE)
+	{
+		const int32_t player = PlayerID(side);
+		switch (o.hint)
+		{
+			case SelectionHint::SELECT_COUP_COUNTRY: Emit(EV::CoupRoll, GameEvent::CoupRoll{ player, o.id, 0 }); break;
+			case SelectionHint::SELECT_REALIGNMENT_COUNTRY: Emit(EV::Realignment, GameEvent::Realignment{ player, o.id }); break;
+			case SelectionHint::SELECT_WAR_COUNTRY: Emit(EV::WarRoll, GameEvent::WarRoll{ player, o.id }); break;
+		}
+	}
+	return true;
+}
+
+// Rolls the coup, realignment or war the top task chose in country o.id.
+static void RollChoice(int side, const Option& o)
+{
+	Task& top = Top();
+	const Task t = top;
+	const int c = o.id;
+	if (t.type == T_REALIGN)
+	{
+		top.a--;
+		Emit(EV::OutputEventAnimationTargetCountry, GameEvent::OutputEventAnimationTargetCountry{ PlayerID(side), 100 + t.card, c, 2 });
+		g.roll = Roll{ 2, (int8_t)side, (uint8_t)t.card, (uint8_t)c, 0, 0, { (int8_t)Die(), (int8_t)Die() }, { g.inf[c][kUSSR], g.inf[c][kUS] }, 0 };
+		Emit(EV::Realignment, GameEvent::Realignment{ PlayerID(side), c });
+		PushSeq({ MakeTask(T_REALIGN_RESOLVE, side, t.card, c) });
+	}
+	else if (t.type == T_COUP)
+	{
+		int bonus = (t.card == g_data.chinaCard && InRegion(c, REG_ASIA)) ? 1 : 0;
+		Emit(EV::OutputEventAnimationTargetCountry, GameEvent::OutputEventAnimationTargetCountry{ PlayerID(side), 100 + t.card, c, 1 });
+		g.roll = Roll{ 1, (int8_t)side, (uint8_t)t.card, (uint8_t)c, (int8_t)t.a, (int8_t)bonus, { (int8_t)Die(), 0 }, { g.inf[c][kUSSR], g.inf[c][kUS] }, 0 };
+		Emit(EV::CoupRoll, GameEvent::CoupRoll{ PlayerID(side), c, g.roll.die[0] });
+		Pop();
+		PushSeq({ MakeTask(T_COUP_RESOLVE, side, t.card, c) });
+	}
+	else
+	{
+		RollWar(side, c);
+	}
+	g.pause = 1;
+}
+
+const Task* ChoiceTask(int type, int side)
+{
+	const int n = g.taskCount - ((g.taskCount > 0 && Top().type == T_CONFIRM) ? 2 : 1);
+	return (n >= 0 && g.tasks[n].type == type && g.tasks[n].side == side) ? &g.tasks[n] : nullptr;
+}
 
 bool Apply(int slot, int optionIndex, uint32_t data)
 {
@@ -993,7 +1119,7 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 		case T_BID:
 		{
 			int32_t bid = (int32_t)data;
-			g.players[slot].bid = bid == 0 ? 1 : std::max(-21, std::min(21, bid));
+			g.players[slot].bid = bid == 0 ? 1 : std::max(-51, std::min(51, bid));	// the popup bids 0..50
 			if (g.players[1 - slot].bid != 0)
 			{
 				Pop();
@@ -1022,7 +1148,8 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 		}
 
 		case T_PLACE:
-			AddInfluence(side, o.id, 1, 0);
+			g.placed[o.id]++;
+			AddInfluence(side, o.id, 1, t.card);
 			if (--top.a <= 0)
 			{
 				Pop();
@@ -1032,6 +1159,11 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 		case T_CHOOSE_CARD:
 		{
 			int card = o.id - 100;
+			if (o.hint == SelectionHint::USE_ABILITY)
+			{
+				UseAbility(side, o.id);
+				break;
+			}
 			Pop();
 			if (o.hint == SelectionHint::NONE)
 			{
@@ -1060,6 +1192,17 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 				PushSeq({ MakeTask(T_CHOOSE_CARD, side) });
 				break;
 			}
+			if (o.hint == SelectionHint::PLAY_EVENT_CARD_REVEALED)
+			{
+				top.flags |= 4;
+				break;
+			}
+			if (t.flags & 8)
+			{
+				Pop();
+				OpsTask(o.hint == SelectionHint::SELECT_OPERATIONS_INFLUENCE ? T_INFLUENCE : o.hint == SelectionHint::SELECT_OPERATIONS_REALIGNMENT ? T_REALIGN : T_COUP, side, card, t.a);
+				break;
+			}
 			if (!(t.flags & 1))
 			{
 				BeginPlay(side, card);
@@ -1079,8 +1222,8 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 				Pop();
 				int ops, roll, vp1, vp2;
 				SpaceBox(g.space[side], ops, roll, vp1, vp2);
-				Log(EV::LogBeginOps, 0, Card(card).ops, 3);
-				g.roll = Roll{ 3, (int8_t)side, (uint8_t)card, 0, (int8_t)Card(card).ops, 0, { (int8_t)Die(), 0 }, {}, (int8_t)g.space[side] };
+				Log(EV::LogBeginOps, 0, OpsValue(side, card), 3);
+				g.roll = Roll{ 3, (int8_t)side, (uint8_t)card, 0, (int8_t)OpsValue(side, card), 0, { (int8_t)Die(), 0 }, {}, (int8_t)g.space[side] };
 				g.spaced[side]++;
 				Emit(EV::CardsSpaced, GameEvent::CardsSpaced{ g.spaced[kUSSR], g.spaced[kUS] });
 				Emit(EV::SpaceRaceRoll, GameEvent::SpaceRaceRoll{ PlayerID(side), 0, 100 + card, g.roll.die[0] });
@@ -1096,7 +1239,7 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 				{
 					PushSeq({ MakeTask(T_EVENT, Opp(side), card) });
 				}
-				OpsTask(o.hint == SelectionHint::SELECT_OPERATIONS_INFLUENCE ? T_INFLUENCE : o.hint == SelectionHint::SELECT_OPERATIONS_REALIGNMENT ? T_REALIGN : T_COUP, side, card);
+				OpsTask(o.hint == SelectionHint::SELECT_OPERATIONS_INFLUENCE ? T_INFLUENCE : o.hint == SelectionHint::SELECT_OPERATIONS_REALIGNMENT ? T_REALIGN : T_COUP, side, card, OpsValue(side, card));
 			}
 			break;
 		}
@@ -1105,7 +1248,8 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 		{
 			int cost;
 			InfluenceCost(side, t, o.id, cost);
-			if (InRegion(o.id, REG_ASIA) && top.b > 0)
+			top.b = InRegion(o.id, REG_ASIA) ? top.b : 0;		// the China card's bonus needs all of them in Asia
+			if (top.b > 0)
 			{
 				int fromBonus = std::min<int>(cost, top.b);
 				top.b -= fromBonus;
@@ -1121,29 +1265,23 @@ bool Apply(int slot, int optionIndex, uint32_t data)
 		}
 
 		case T_REALIGN:
-		{
-			top.a--;
-			int c = o.id;
-			Emit(EV::OutputEventAnimationTargetCountry, GameEvent::OutputEventAnimationTargetCountry{ PlayerID(side), 100 + t.card, c, 2 });
-			g.roll = Roll{ 2, (int8_t)side, (uint8_t)t.card, (uint8_t)c, 0, 0, { (int8_t)Die(), (int8_t)Die() }, { g.inf[c][kUSSR], g.inf[c][kUS] }, 0 };
-			Emit(EV::Realignment, GameEvent::Realignment{ PlayerID(side), c });
-			PushSeq({ MakeTask(T_REALIGN_RESOLVE, side, t.card, c) });
-			g.pause = 1;
-			break;
-		}
-
 		case T_COUP:
-		{
-			int c = o.id;
-			int bonus = (t.card == g_data.chinaCard && InRegion(c, REG_ASIA)) ? 1 : 0;
-			Emit(EV::OutputEventAnimationTargetCountry, GameEvent::OutputEventAnimationTargetCountry{ PlayerID(side), 100 + t.card, c, 1 });
-			g.roll = Roll{ 1, (int8_t)side, (uint8_t)t.card, (uint8_t)c, (int8_t)t.a, (int8_t)bonus, { (int8_t)Die(), 0 }, { g.inf[c][kUSSR], g.inf[c][kUS] }, 0 };
-			Emit(EV::CoupRoll, GameEvent::CoupRoll{ PlayerID(side), c, g.roll.die[0] });
-			Pop();
-			PushSeq({ MakeTask(T_COUP_RESOLVE, side, t.card, c) });
-			g.pause = 1;
+			if (!PreviewChoice(slot, side, o))
+			{
+				RollChoice(side, o);
+			}
 			break;
-		}
+
+		case T_CONFIRM:
+			Pop();
+			if (o.hint != SelectionHint::CANCEL)
+			{
+				RollChoice(side, o);
+			}
+			break;
+
+		default:
+			return ApplyCardOption(slot, side, o, optionIndex, data);
 	}
 	return true;
 }
@@ -1176,6 +1314,12 @@ static void BeginTurn(int turn)
 		Shuffle();
 	}
 	Deal();
+	PushSeq({ MakeTask(T_ANNOUNCE, -1, 0, turn) });
+	g.pause = g.tutorial && turn == 1;		// the tutorial's board is dealt before it loads; turn 1 is announced after
+}
+
+static void AnnounceTurn(int turn)
+{
 	Emit(EV::TurnNumber, GameEvent::TurnNumber{ 0, turn, HandCount(kUSSR), HandCount(kUS), 0 });
 	LogItemBegin();
 	Log(EV::LogBeginTurn, 0, 0, 0);
@@ -1221,6 +1365,7 @@ static void EndTurn()
 		g.chinaFaceUp = 1;
 		EmitChinaCard();
 	}
+	EndTurnInPlay();
 	SetDefcon(g.defcon + 1, -1);
 	SetMilops(kUSSR, 0);
 	SetMilops(kUS, 0);
@@ -1247,6 +1392,24 @@ static void FinalScoring()
 	}
 	SetVP(vp, false);
 	SetWinner(vp > 0 ? kUS : vp < 0 ? kUSSR : 2, END_FINAL);
+}
+
+// The event of side's headline card (the card's own side's, or the player's for neutral and scoring cards).
+static Task HeadlineEvent(int side)
+{
+	const int card = g.headline[side];
+	const int faction = Card(card).faction;
+	return MakeTask(T_EVENT, (faction == 0 || IsScoring(card)) ? side : faction - 1, card);
+}
+
+// A card that has taken effect settles in the resolving area before it leaves (the game shows it).
+static void Settle(int card)
+{
+	if (g.cardLoc[card] == LOC_RESOLVING)
+	{
+		Emit(EV::OutputEventAnimationCard, GameEvent::OutputEventAnimationCard{ 100 + card, ANIM_EVENTEFFECT, 0, ANIM_EVENTEFFECT, 0, 0 });
+		Emit(EV::OutputEventPause, GameEvent::OutputEventPause{ 0, GameEvent::kWaitForDestination, ANIM_EVENTEFFECT });
+	}
 }
 
 static void Execute()
@@ -1291,14 +1454,14 @@ static void Execute()
 			Pop();
 			const int extraSide = g.extra > 0 ? kUS : kUSSR;
 			const int firstTurn = g.params.scenario == GameData::LATE_WAR_SHORT_GAME ? 8 : 1;
-			const Task turn = MakeTask(T_TURN, -1, 0, firstTurn);
+			PushSeq({ MakeTask(T_TURN, -1, 0, firstTurn) });
+			if (g.params.scenario == GameData::TURN_ZERO_SHORT_GAME)
+			{
+				StartTurnZero();
+			}
 			if (g.extra != 0)
 			{
-				PushSeq({ MakeTask(T_PLACE, extraSide, 0, std::abs(g.extra), 0), MakeTask(T_COMMIT), turn });
-			}
-			else
-			{
-				PushSeq({ turn });
+				PushSeq({ MakeTask(T_PLACE, extraSide, 0, std::abs(g.extra), 0), MakeTask(T_COMMIT) });
 			}
 			PushSeq({ MakeTask(T_PLACE, kUSSR, 0, 6, R_EEUROPE), MakeTask(T_COMMIT), MakeTask(T_PLACE, kUS, 0, 7, R_WEUROPE), MakeTask(T_COMMIT) });
 			break;
@@ -1320,6 +1483,11 @@ static void Execute()
 			BeginTurn(t.a);
 			break;
 
+		case T_ANNOUNCE:
+			Pop();
+			AnnounceTurn(t.a);
+			break;
+
 		case T_HEADLINE_RESOLVE:
 		{
 			Pop();
@@ -1330,31 +1498,46 @@ static void Execute()
 					g.headlineRevealed[s] = 1;
 					g.played[g.turn][s][0] = g.headline[s];
 					Emit(EV::SetHeadlineCardRevealed, GameEvent::SetHeadlineCardRevealed{ PlayerID(s), 1 });
+					// the revealed card is shown on the announcement spot to the other player
+					Emit(EV::OutputEventAnimationCard, GameEvent::OutputEventAnimationCard{ 100 + g.headline[s], ANIM_HEADLINE, PlayerID(s), ANIM_HEADLINE, PlayerID(s), ANNOUNCE_OPPONENT_CARD });
 					Log(EV::LogRevealHeadline, PlayerID(s), 100 + g.headline[s], 0);
 				}
 			}
-			int first = Card(g.headline[kUSSR]).ops > Card(g.headline[kUS]).ops ? kUSSR : kUS;
-			for (int s : { Opp(first), first })
+			// the first card comes forward and takes effect; the second comes forward before the first leaves
+			int order[2], n = 0;
+			const int first = Card(g.headline[kUSSR]).ops > Card(g.headline[kUS]).ops ? kUSSR : kUS;
+			for (int s : { first, Opp(first) })
 			{
 				if (g.headline[s] != 0)
 				{
-					PushSeq({ MakeTask(T_HEADLINE_PLAY, s, g.headline[s]) });
+					order[n++] = s;
 				}
+			}
+			auto play = [](int s) { return MakeTask(T_HEADLINE_PLAY, s, g.headline[s]); };
+			auto done = [](int s, int flags) { return MakeTask(T_CARD_DONE, s, g.headline[s], 0, 0, flags); };
+			if (n == 2)
+			{
+				PushSeq({ play(order[0]), HeadlineEvent(order[0]), MakeTask(T_SETTLE, order[0], g.headline[order[0]]), play(order[1]),
+					done(order[0], 1 | 2), HeadlineEvent(order[1]), done(order[1], 1) });
+			}
+			else if (n == 1)
+			{
+				PushSeq({ play(order[0]), HeadlineEvent(order[0]), done(order[0], 1) });
 			}
 			break;
 		}
 
 		case T_HEADLINE_PLAY:
-		{
 			Pop();
 			g.phasing = side;
 			Emit(EV::PhasingPlayer, GameEvent::PhasingPlayer{ side + 1 });
 			MoveCard(card, LOC_RESOLVING);
-			int faction = Card(card).faction;
-			int eventSide = (faction == 0 || IsScoring(card)) ? side : faction - 1;
-			PushSeq({ MakeTask(T_EVENT, eventSide, card), MakeTask(T_CARD_DONE, side, card, 0, 0, 1) });
 			break;
-		}
+
+		case T_SETTLE:
+			Pop();
+			Settle(card);
+			break;
 
 		case T_AR:
 		{
@@ -1368,7 +1551,7 @@ static void Execute()
 			g.phasing = side;
 			Emit(EV::ActionRound, GameEvent::ActionRound{ 0, t.a, side + 1, PlayerID(side), 0, 0, ScoringCardsInHand(side), (t.a == ActionRounds() && side == kUS) ? 1 : 0 });
 			Emit(EV::PhasingPlayer, GameEvent::PhasingPlayer{ side + 1 });
-			PushSeq({ MakeTask(T_CHOOSE_CARD, side), MakeTask(T_COMMIT), MakeTask(T_AR_END, side, 0, t.a) });
+			PushSeq({ MakeTask(Trapped(side) ? T_TRAP : T_CHOOSE_CARD, side), MakeTask(T_COMMIT), MakeTask(T_AR_END, side, 0, t.a) });
 			break;
 		}
 
@@ -1391,6 +1574,10 @@ static void Execute()
 
 		case T_CARD_DONE:
 			Pop();
+			if (!(t.flags & 2))
+			{
+				Settle(card);
+			}
 			if (card == g_data.chinaCard)
 			{
 				g.chinaHolder = Opp(side);
@@ -1430,6 +1617,10 @@ static void Execute()
 			const int c = t.a;
 			const int ops = g.roll.ops + g.roll.bonus;
 			const int result = g.roll.die[0] + ops - CoupStabilityTarget(c);
+			if (CubanMissileCrisis(side))
+			{
+				SetWinner(Opp(side), END_CMC);
+			}
 			Log(EV::LogCoupResult, 0, c, ((g.roll.die[0] & 0x7F) << 24) | ((ops & 0xFF) << 16) | (Country(c).stability & 0xFF));
 			if (result > 0)
 			{
@@ -1477,7 +1668,7 @@ static void Execute()
 			break;
 
 		default:
-			Pop();
+			ExecuteCardTask(t);
 			break;
 	}
 }
@@ -1569,12 +1760,50 @@ static double InfluenceValue(int side, int c)
 
 static double CoupValue(int side, int c, int ops)
 {
-	if (Country(c).battleground && g.defcon <= 2)
+	if ((Country(c).battleground && g.defcon <= 2) || CubanMissileCrisis(side))
 	{
 		return -1000.0;		// DEFCON 1 would lose the game
 	}
 	double gain = std::max(0.0, ops + 3.5 - CoupStabilityTarget(c));
 	return gain * 2.0 + (Country(c).battleground ? 4.0 : 0.0) + std::min<int>(g.inf[c][Opp(side)], 3) - (Country(c).battleground ? 1.5 : 0.0);
+}
+
+// The tutorial's next scripted step of script (0 the player's set-up, 1 the AI) when it is one of the
+// options: its index (the step is used up), else -1.
+static int ScriptedOption(int script, const std::vector<Option>& options, uint32_t& data)
+{
+	if (g.scriptNext[script] >= g.scriptCount[script])
+	{
+		return -1;
+	}
+	const TutorialAIStep& step = g.script[script][g.scriptNext[script]];
+	for (int i = 0; i < (int)options.size(); ++i)
+	{
+		if (options[i].hint == step.selection_hint && options[i].id == step.selection_id)
+		{
+			g.scriptNext[script]++;
+			data = step.selection_data;
+			return i;
+		}
+	}
+	return -1;
+}
+
+bool TutorialSetupStep()
+{
+	for (int slot = 0; slot < 2; ++slot)
+	{
+		std::vector<Option> options;
+		std::string prompt;
+		Options(slot, options, prompt);
+		uint32_t data = 0;
+		int option = DecisionPending(slot) ? (g.players[slot].app.playerType == PLAYER_AI ? AIChoose(slot, data) : ScriptedOption(0, options, data)) : -1;
+		if (option >= 0)
+		{
+			return Apply(slot, option, data);
+		}
+	}
+	return false;
 }
 
 int AIChoose(int slot, uint32_t& data)
@@ -1583,9 +1812,10 @@ int AIChoose(int slot, uint32_t& data)
 	std::string prompt;
 	Options(slot, options, prompt);
 	data = 0;
-	if (options.empty())
+	const int scripted = ScriptedOption(1, options, data);
+	if (options.empty() || scripted >= 0)
 	{
-		return -1;
+		return options.empty() ? -1 : scripted;
 	}
 	const Task t = Top();
 	const int side = g.players[slot].side;
@@ -1596,7 +1826,7 @@ int AIChoose(int slot, uint32_t& data)
 		return 0;
 	}
 	int best = 0;
-	double bestValue = -1e9;
+	double bestValue = -1e18;
 	for (int i = 0; i < (int)options.size(); ++i)
 	{
 		const Option& o = options[i];
@@ -1614,9 +1844,9 @@ int AIChoose(int slot, uint32_t& data)
 				break;
 
 			case T_CHOOSE_CARD:
-				if (o.hint == SelectionHint::NONE)
+				if (o.hint == SelectionHint::NONE || o.hint == SelectionHint::USE_ABILITY)
 				{
-					value = -5.0;
+					value = o.hint == SelectionHint::NONE ? -5.0 : 0.5;
 				}
 				else if (IsScoring(card))
 				{
@@ -1631,7 +1861,7 @@ int AIChoose(int slot, uint32_t& data)
 
 			case T_CHOOSE_USE:
 			{
-				const int ops = Card(t.card).ops;
+				const int ops = (t.flags & 8) ? t.a : OpsValue(side, t.card);
 				switch (o.hint)
 				{
 					case SelectionHint::SELECT_OPERATIONS_INFLUENCE: value = 5.0; break;
@@ -1663,6 +1893,10 @@ int AIChoose(int slot, uint32_t& data)
 
 			case T_COUP:
 				value = CoupValue(side, o.id, t.a);
+				break;
+
+			default:
+				value = AICardValue(side, t, o);
 				break;
 		}
 		if (value > -500.0)

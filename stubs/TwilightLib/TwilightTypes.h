@@ -55,7 +55,8 @@
 //    option count right after those return.
 //    pOptionPrompt = NUL-terminated prompt for the prompt bar; pOptions = numOptions contiguous
 //    GameOption records (stride sizeof(GameOption)); numOptions <= 140 (the C# array). A list with
-//    numOptions == 0 is ignored. The pointers need only live during the call.
+//    numOptions == 0 empties C#'s list and takes the prompt, but GameOptions.Update() does not
+//    report it. The pointers need only live during the call.
 //  - GameOption.selectionHint: SelectionHint / GameData::EOptionSelectionHint values; selectionID: the
 //    card instance id, country id or other id the option acts on; isHidden: 0 (C# hides some itself).
 //  - SelectGameOption(index) / SelectGameOptionWithData(index, data) pick by index in the last list.
