@@ -51,7 +51,8 @@ int g_tempSlot = -1;
 std::vector<Move> g_tempMoves;
 std::deque<Move> g_remoteMoves;		// the online opponent's moves waiting for their decision
 int g_localSlot = 0;
-uint32_t g_changes = 1, g_sentChanges = 0;	// options are sent again after any change
+uint32_t g_changes = 1, g_sentChanges = 0;	// options are looked at again after any change
+static std::string g_heldOptions;	// the list C# holds: an unchanged list is not sent again
 int g_loggedCount = 0;				// log entries announced with LogUpdated
 OnlineGameStatus g_reported = {};
 const GameParameters k_noParameters = {};
@@ -126,6 +127,12 @@ void SendOptions()
 		records[i].selectionID = options[i].id;
 		std::strncpy(records[i].optionText, options[i].text.c_str(), sizeof(records[i].optionText) - 1);
 	}
+	std::string held = std::to_string(g.players[slot].id) + prompt + std::string((const char*)records.data(), records.size() * sizeof(GameOption));
+	if (held == g_heldOptions)
+	{
+		return;
+	}
+	g_heldOptions = held;
 	g_optionsListener(g.players[slot].id, prompt.c_str(), (int)records.size(), records.data());
 }
 
@@ -285,6 +292,7 @@ void Begin(bool online)
 {
 	g.online = online ? 1 : 0;
 	g_active = true;
+	g_heldOptions.clear();
 	ClearTemp();
 	g_queue.clear();
 	g_remoteMoves.clear();
@@ -486,16 +494,19 @@ EXPORT int32_t ForceUpdateStateMachineInput(uint8_t* pGameEvents, int32_t maxEve
 // A selection that is not (or no longer) an option sends the list again: C# has cleared its copy.
 EXPORT void SelectGameOptionWithData(int32_t optionIndex, uint32_t selectionData)
 {
+	g_heldOptions.clear();
 	g_changes += ApplyMove(LocalSlot(), optionIndex, selectionData, 1, MOVE_LOCAL) ? 0 : 1;
 }
 
 EXPORT void SelectGameOption(int32_t optionIndex)
 {
+	g_heldOptions.clear();
 	g_changes += ApplyMove(LocalSlot(), optionIndex, 0, 0, MOVE_LOCAL) ? 0 : 1;
 }
 
 EXPORT void ResendGameOptionsList()
 {
+	g_heldOptions.clear();
 	SendOptions();
 }
 
@@ -551,6 +562,7 @@ EXPORT void RevertTemporaryMoveBuffer()
 	g_queue.clear();
 	g_loggedCount = g.logCount;
 	g_changes++;
+	g_heldOptions.clear();
 	SendOptions();
 	ReportOnline();
 }
