@@ -290,6 +290,7 @@ public static class GameScene
 		{
 			((GameObject)button.GetValue(ts)).SetActive(false);
 		}
+		ts.m_HotseatScreen.SetIsVisible(false);
 		return ts;
 	}
 
