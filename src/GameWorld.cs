@@ -517,6 +517,7 @@ public class GameWorld
 
             if (currentCardInPlay != null)
             {
+                m_CardInPlayList.Add(currentCardInPlay);
                 PutCardInPlay(currentCardInPlay);
             }
             else
