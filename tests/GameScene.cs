@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
@@ -490,5 +491,20 @@ public static class GameScene
 	static bool IsInspectorStruct(Type type)
 	{
 		return type.Assembly == s_Game && type.IsSerializable && !type.IsEnum && !type.IsPrimitive;
+	}
+
+	// The options as the rules engine's listener hands them over.
+	public static void SendOptions(string prompt, params GameOption[] options)
+	{
+		int size = Marshal.SizeOf(typeof(GameOption));
+		IntPtr buffer = Marshal.AllocHGlobal(size * options.Length);
+		IntPtr text = Marshal.StringToHGlobalAnsi(prompt);
+		for (int i = 0; i < options.Length; i++)
+		{
+			Marshal.StructureToPtr(options[i], buffer + size * i, false);
+		}
+		GameOptions.OnGameOptionsEndList(0, text, options.Length, buffer);
+		Marshal.FreeHGlobal(buffer);
+		Marshal.FreeHGlobal(text);
 	}
 }

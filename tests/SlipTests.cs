@@ -51,21 +51,6 @@ public class SlipTests
 		}
 	}
 
-	// The options as the rules engine's listener hands them over.
-	static void SendOptions(string prompt, params GameOption[] options)
-	{
-		int size = Marshal.SizeOf(typeof(GameOption));
-		IntPtr buffer = Marshal.AllocHGlobal(size * options.Length);
-		IntPtr text = Marshal.StringToHGlobalAnsi(prompt);
-		for (int i = 0; i < options.Length; i++)
-		{
-			Marshal.StructureToPtr(options[i], buffer + size * i, false);
-		}
-		GameOptions.OnGameOptionsEndList(0, text, options.Length, buffer);
-		Marshal.FreeHGlobal(buffer);
-		Marshal.FreeHGlobal(text);
-	}
-
 	[Fact]
 	public void CardInPlayIsKeptWhenTheBoardIsRebuilt()
 	{
@@ -101,7 +86,7 @@ public class SlipTests
 		ts.m_GameWorld.SetCardLocation(ECard.ASIASCORING, ECardLocation.USHAND, true);
 		ushort id = (ushort)(GameOptions.k_gameObjectInstanceIDOffset + ECard.ASIASCORING);
 		// trapped, the player may play a scoring card instead of discarding to escape
-		SendOptions("Discard a card to escape Quagmire",
+		GameScene.SendOptions("Discard a card to escape Quagmire",
 			new GameOption { selectionID = id, selectionHint = SelectionHint.PLAY_SCORING_CARD_FOR_TRAP, optionText = "Play Asia Scoring" });
 		Host.RunFrame();
 		GameObject banner = GameScene.Get<GameObject>(ts.GetComponent<ActionBannerManager>(), "m_BannerScoringCardUS");

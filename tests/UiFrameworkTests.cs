@@ -17,21 +17,6 @@ public class UiFrameworkTests
 		GameScene.Reset();
 	}
 
-	// The options list as the rules engine's listener hands it over.
-	static void SendOptions(string prompt, params GameOption[] options)
-	{
-		int size = Marshal.SizeOf(typeof(GameOption));
-		IntPtr buffer = Marshal.AllocHGlobal(size * options.Length);
-		IntPtr text = Marshal.StringToHGlobalAnsi(prompt);
-		for (int i = 0; i < options.Length; i++)
-		{
-			Marshal.StructureToPtr(options[i], buffer + size * i, false);
-		}
-		GameOptions.OnGameOptionsEndList(0, text, options.Length, buffer);
-		Marshal.FreeHGlobal(buffer);
-		Marshal.FreeHGlobal(text);
-	}
-
 	[Fact]
 	public void LoadingScreenStartsTheGameAndGoesWhenTheEngineHasReplayedIt()
 	{
@@ -113,7 +98,7 @@ public class UiFrameworkTests
 		DragObject card = ts.m_GameWorld.GetCardObject(handCard).GetComponent<DragObject>();
 		GameObject coupBanner = GameScene.Get<GameObject>(ts.GetComponent<ActionBannerManager>(), "m_BannerOpsCoupUS");
 		GameObject influenceBanner = GameScene.Get<GameObject>(ts.GetComponent<ActionBannerManager>(), "m_BannerOpsInfluenceUS");
-		SendOptions("Play a card",
+		GameScene.SendOptions("Play a card",
 			new GameOption { selectionID = id, selectionHint = SelectionHint.SELECT_OPERATIONS_COUP, optionText = "Coup" },
 			new GameOption { selectionID = id, selectionHint = SelectionHint.SELECT_SPACE_RACE, optionText = "Space Race" });
 		Host.RunFrame();
