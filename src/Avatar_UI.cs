@@ -1,7 +1,7 @@
 /*
  * Shows a player's avatar portrait by avatar index (AvatarSpriteNames) in m_image. The sprite is
  * loaded from Resources "Avatars/<name>" and let go again by ReleaseAvatar. m_manager is the
- * AvatarManager on "/ScreenManager", found by Init when not set.
+ * AvatarManager on "/ScreenManager", found when the object wakes if not set (a prefab can't link it).
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,12 +13,16 @@ public class Avatar_UI : MonoBehaviour
 
 	private int m_index;
 
-	public void Init()
+	private void Awake()
 	{
 		if (m_manager == null)
 		{
 			m_manager = GameObject.Find("/ScreenManager").GetComponent<AvatarManager>();
 		}
+	}
+
+	public void Init()
+	{
 		SetAvatar(m_index);
 	}
 

@@ -28,7 +28,10 @@ public class OfflineServicesTests
 		UI_FriendsList friends = GameScene.Place<UI_FriendsList>("/Profiles");
 		UIC_FriendsList list = GameScene.Place<UIC_FriendsList>("/Profiles/List", ("m_friendSlotPrefab", GameScene.Prefab("FriendSlot", typeof(UIP_FriendSlot))));
 		RegisterPopup addPopup = GameScene.Add<RegisterPopup>("/Profiles/Add Friend");
-		UI_AvatarSelect avatars = GameScene.Place<UI_AvatarSelect>("/AvatarSelect", ("m_avatarSlotPrefab", GameScene.Prefab("AvatarSlot", typeof(AvatarButton))));
+		GameObject slotPrefab = GameScene.Prefab("AvatarSlot", typeof(AvatarButton));
+		// a prefab can't link the scene's avatar manager
+		GameScene.Set(slotPrefab.GetComponent<AvatarButton>(), "m_manager", null);
+		UI_AvatarSelect avatars = GameScene.Place<UI_AvatarSelect>("/AvatarSelect", ("m_avatarSlotPrefab", slotPrefab));
 		GameScene.Wake();
 		Host.RunFrame();
 
@@ -47,6 +50,11 @@ public class OfflineServicesTests
 		avatars.OnEnterMenu();
 		Host.RunFrame();
 		Assert.Equal("Alice", avatars.m_playerName.text);
+		List<AvatarButton> slots = GameScene.Get<List<AvatarButton>>(avatars, "m_buttons");
+		Assert.False(slots[1].m_avatarButton.interactable);
+		Assert.True(slots[2].m_avatarButton.interactable);
+		slots[2].m_avatarButton.isOn = true;
+		slots[2].OnClick();
 		avatars.OnChangeNameButtonPressed();
 		avatars.m_playerNameInput.text = "Alicia";
 		avatars.OnChangeNamePopupConfirm();
@@ -65,7 +73,9 @@ public class OfflineServicesTests
 		Host.RunFrame();
 		create.OnEnterMenu();
 		Assert.Equal("Alicia", create.m_Player1Name.text);
-		Assert.Equal(2, GameObject.Find("/ScreenManager").GetComponent<ProfileManager>().Count());
+		ProfileManager profiles = GameObject.Find("/ScreenManager").GetComponent<ProfileManager>();
+		Assert.Equal(2, profiles.Count());
+		Assert.Equal(3u, profiles.GetCurrentProfile().avatarIndex_USSR);
 		GameScene.AssertNoExceptions();
 	}
 
