@@ -169,6 +169,11 @@ public class SpecialEventsTests
 		Play(ts, () => Shows(ts, EPopups.TRAP), () => Option(SelectionHint.OPERATIONS_INFLUENCE_COUNTRY));
 		Assert.Equal("B E A R   T R A P", trap.m_titleText.text.TrimEnd());
 		Assert.False(trap.m_skipButton.activeSelf);
+		// shown as the side that is not trapped (a hot-seat hand-over), it still shows the USSR's trap
+		trap.ReturnCard(false);
+		trap.UpdateDisplay(456, 0);
+		Assert.Equal("B E A R   T R A P", trap.m_titleText.text.TrimEnd());
+		Assert.True(GameScene.Get<GameObject>(trap, "m_USSR_Display").activeSelf);
 		// a card dropped on the trap banner: its option is taken and the popup cleared (TwilightCard)
 		GameOption discard = GameOptions.m_GameOption[Option(SelectionHint.DISCARD_CARD_FOR_TRAP)];
 		GameOptions.SelectOptionByInstanceIDAndHint(discard.selectionID, SelectionHint.DISCARD_CARD_FOR_TRAP);

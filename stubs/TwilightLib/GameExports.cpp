@@ -793,12 +793,13 @@ EXPORT int32_t GetGamePlayerWarCountryState(int32_t playerID, int32_t countryID,
 	return (side >= 0 && ValidCountry(countryID) && WarState(side, countryID, s)) ? WriteState(s, pData, maxDataSize) : 0;
 }
 
-// The trap (Bear Trap, Quagmire) the player is in, 0 when none.
+// The trap (Bear Trap, Quagmire) the player is in, else the one the other side is in (the record
+// names the trapped player), 0 when none.
 EXPORT int32_t GetGamePlayerTrapState(int32_t playerID, void* pData, int32_t maxDataSize)
 {
 	GameData::PlayerTrapState s;
 	int side = SideOfID(playerID);
-	return (side >= 0 && TrapState(side, s)) ? WriteState(s, pData, maxDataSize) : 0;
+	return (side >= 0 && (TrapState(side, s) || TrapState(1 - side, s))) ? WriteState(s, pData, maxDataSize) : 0;
 }
 
 // The Turn Zero crises of a Turn Zero game, 0 in other games.
