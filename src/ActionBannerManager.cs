@@ -188,7 +188,7 @@ public class ActionBannerManager : MonoBehaviour
       // Positive: Card carries an opponent event
       m_DragManager.m_DragTargetZones[7] = m_ActiveBanner_OpponentEvent == null ? null : m_ActiveBanner_OpponentEvent.GetComponent<DragTargetZone>();
       // Negative: Scoring card is played, but starts adjusting influence
-      m_DragManager.m_DragTargetZones[8] = m_ActiveBanner_ScoringCard == null ? null : m_ActiveBanner_ScoringCard.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[11] = m_ActiveBanner_ScoringCard == null ? null : m_ActiveBanner_ScoringCard.GetComponent<DragTargetZone>();
       // Negative: Card is a headline
       m_DragManager.m_DragTargetZones[9] = m_ActiveBanner_Headline == null ? null : m_ActiveBanner_Headline.GetComponent<DragTargetZone>();
       // Negative: Card is dropped as an invalid selection (discard), so just turn off the banner.

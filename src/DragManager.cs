@@ -2,11 +2,11 @@
  * Knows what is being dragged on the game screen and its drop zones. m_DragTargetZones holds the
  * zones at their drag target type (InterfaceSelectionHints.EDragTargetType: 1 generic play, 2 play
  * event, 3 influence, 4 realignment, 5 coup, 6 space race, 7 opponent event, 8 trap, 9 headline,
- * 10 discard, 11 scoring card, 12 statecraft, 13 the player's hand), filled by the action banners
- * and the crisis popup for the local side; one zone may stand for several types. An option's hint
- * goes to the zone of the type InterfaceSelectionHints maps it to. While an object is dragged,
- * only the zones with an option for it take drops. The enabled manager is the one drag objects
- * report to.
+ * 10 discard, 11 scoring card, 12 statecraft, 13 the player's hand), filled by the scene (the trap
+ * popup's zone), the action banners and the crisis popup for the local side; one zone may stand for
+ * several types. An option's hint goes to the zone of the type InterfaceSelectionHints maps it to.
+ * While an object is dragged, only the zones with an option for it take drops. The enabled manager
+ * is the one drag objects report to.
  */
 using UnityEngine;
 

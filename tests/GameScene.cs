@@ -258,6 +258,8 @@ public static class GameScene
 				}
 			}
 		}
+		// the trap popup's drop zone, which the scene gives the drag manager
+		Place<DragManager>(game).m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_TRAP] = Add<DragTargetZone>(Popups + EPopups.TRAP + "/DropZone");
 		foreach (GameObject inactive in new[] { popupManager.m_base, At(Popups + "PauseScreen"), At(Popups + "Chat"), At(Popups + "ProfileView") })
 		{
 			inactive.SetActive(false);

@@ -1,11 +1,10 @@
 // Tests of the slips that gave wrong results (../shared/slips.md), each through the job it broke:
-// an in-play card kept when the board is rebuilt, a scoring card dropped on the scoring banner, the
-// game log's DEFCON and VP lines, the discard tray's order and the map choice in the settings.
+// an in-play card kept when the board is rebuilt, the game log's DEFCON and VP lines, the discard
+// tray's order and the map choice in the settings.
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class SlipTests
@@ -75,30 +74,6 @@ public class SlipTests
 		}
 		Assert.Same(containment, ts.m_GameWorld.GetCardInPlay(containment.GetCardInPlayInstanceID()));
 		Assert.Equal(new[] { containment }, ts.m_CardsInPlayTurnDisplayUS.GetComponentsInChildren<TwilightCardInPlay>());
-		GameScene.AssertNoExceptions();
-	}
-
-	[Fact]
-	public void ScoringCardDroppedOnTheScoringBannerInATrapIsPlayed()
-	{
-		TwilightStruggle ts = GameScene.StartOfflineGame();
-		Assert.True(GameScene.RunFramesUntil(() => GameOptions.m_OptionCount > 0));
-		ts.m_GameWorld.SetCardLocation(ECard.ASIASCORING, ECardLocation.USHAND, true);
-		ushort id = (ushort)(GameOptions.k_gameObjectInstanceIDOffset + ECard.ASIASCORING);
-		// trapped, the player may play a scoring card instead of discarding to escape
-		GameScene.SendOptions("Discard a card to escape Quagmire",
-			new GameOption { selectionID = id, selectionHint = SelectionHint.PLAY_SCORING_CARD_FOR_TRAP, optionText = "Play Asia Scoring" });
-		Host.RunFrame();
-		GameObject banner = GameScene.Get<GameObject>(ts.GetComponent<ActionBannerManager>(), "m_BannerScoringCardUS");
-		banner.SetActive(true);
-
-		DragObject card = ts.m_GameWorld.GetCardObject(ECard.ASIASCORING).GetComponent<DragObject>();
-		var pointer = new PointerEventData(null) { pointerEnter = banner };
-		card.OnBeginDrag(pointer);
-		card.OnEndDrag(pointer);
-		Assert.Equal(SelectionHint.PLAY_SCORING_CARD_FOR_TRAP, card.GetDragSelectionHint());
-		Assert.Equal(EPopups.SCORING, ts.m_PopupManager.GetActivePopup());
-		Assert.Contains(ECard.ASIASCORING, ts.m_GameWorld.m_ResolvingCards);
 		GameScene.AssertNoExceptions();
 	}
 

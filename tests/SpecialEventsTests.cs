@@ -174,10 +174,13 @@ public class SpecialEventsTests
 		trap.UpdateDisplay(456, 0);
 		Assert.Equal("B E A R   T R A P", trap.m_titleText.text.TrimEnd());
 		Assert.True(GameScene.Get<GameObject>(trap, "m_USSR_Display").activeSelf);
-		// a card dropped on the trap banner: its option is taken and the popup cleared (TwilightCard)
+		// a card dragged onto the popup's drop zone: its option is taken and the popup cleared (TwilightCard)
 		GameOption discard = GameOptions.m_GameOption[Option(SelectionHint.DISCARD_CARD_FOR_TRAP)];
-		GameOptions.SelectOptionByInstanceIDAndHint(discard.selectionID, SelectionHint.DISCARD_CARD_FOR_TRAP);
-		ts.m_PopupManager.SetPopup(EPopups.NONE);
+		DragObject card = ts.m_GameWorld.GetCardObject((ECard)(discard.selectionID - 100)).GetComponent<DragObject>();
+		var pointer = new PointerEventData(null) { pointerEnter = trap.transform.Find("DropZone").gameObject };
+		card.OnBeginDrag(pointer);
+		card.OnEndDrag(pointer);
+		Assert.Equal(EPopups.NONE, ts.m_PopupManager.GetActivePopup());
 
 		Play(ts, () => Shows(ts, EPopups.TRAP) && trap.m_rightSideResult.activeSelf);
 		bool escaped = trap.m_dieMessage.text == "SUCCESS!";
