@@ -199,6 +199,18 @@ public class Network : MonoBehaviour
 		return ReadList<ShortSaveStruct>(TwilightLib.NetworkGetAvailableGames, k_maxGames);
 	}
 
+	// The local user's online games, from waiting to finished and not yet closed.
+	public static List<ShortSaveStruct> GetActiveGameList()
+	{
+		return ReadList<ShortSaveStruct>(TwilightLib.NetworkGetActiveGames, k_maxGames);
+	}
+
+	// The local user's waiting quick match requests.
+	public static List<ShortSaveStruct> GetMatchmakingGameList()
+	{
+		return ReadList<ShortSaveStruct>(TwilightLib.NetworkGetMatchmakingGames, k_maxGames);
+	}
+
 	// Event_MatchmakingReply follows.
 	public static void RequestMatchmaking(uint secondsPerPlayer, uint maxRatingRange, uint maxWaitTime, GameParameters gameParameter)
 	{

@@ -18,10 +18,14 @@ public class ScreenManager : MonoBehaviour
 		OnlineLobby,
 		ConnectingScreen,
 		ViewAndJoinGame,
-		Achievements
+		Achievements,
+		OnlineCreateGame,
+		OnlineFindGame,
+		QuickMatch
 	}
 
-	static readonly string[] k_SceneNames = { "MainMenuScreen", "OfflineGameListScreen", "OnlineLobbyScreen", "ConnectingScreen", "ViewAndJoinGameScreen", "AchievementsScreen" };
+	static readonly string[] k_SceneNames = { "MainMenuScreen", "OfflineGameListScreen", "OnlineLobbyScreen", "ConnectingScreen", "ViewAndJoinGameScreen", "AchievementsScreen",
+		"OnlineCreateGame", "OnlineFindGame", "QuickMatchScreen" };
 	const string k_GameSceneName = "GameScreen";
 
 	public static ScreenManager instance;

@@ -362,10 +362,10 @@ public class CoreGameTests
 		GameScene.AssertNoExceptions();
 	}
 
-	[Fact]
-	public void OnlineMovesOfOnePlayerAreHandedToTheOther()
+	// The online server with the accounts Bob and then Alice (logged in), the front end's managers
+	// awake. The server keeps its data in the engine's data folder: a copy of the shipped tables.
+	static uint StartServer()
 	{
-		// the server keeps its data in the engine's data folder: a copy of the shipped tables
 		string folder = Application.persistentDataPath;
 		foreach (string file in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "Lua")))
 		{
@@ -375,18 +375,27 @@ public class CoreGameTests
 		TwilightLib.Initialize(folder, 1);
 		GameScene.BuildManagers();
 		GameScene.Wake();
-		void LogInAs(string name)
-		{
-			Network.Disconnect();
-			Network.SetLogin(name + "@example.com", "secret");
-			Host.RunFrame();
-		}
-
-		// Alice opens a game for the US side, Bob joins it and Alice launches it, as the lobby does
+		uint bob = 0;
 		foreach (string name in new[] { "Bob", "Alice" })
 		{
 			TwilightLib.NetworkCreateAccount(name + "@example.com", "secret", name, "");
+			bob = (bob != 0) ? bob : TwilightLib.NetworkGetLocalID();
 		}
+		return bob;
+	}
+
+	static void LogInAs(string name)
+	{
+		Network.Disconnect();
+		Network.SetLogin(name + "@example.com", "secret");
+		Host.RunFrame();
+	}
+
+	[Fact]
+	public void OnlineMovesOfOnePlayerAreHandedToTheOther()
+	{
+		// Alice opens a game for the US side, Bob joins it and Alice launches it
+		StartServer();
 		Network.CreateGame(2, new uint[] { 0, 0 }, 3600, new GameParameters { chooseSidesMethod = (int)EChooseSidesMethod.CREATORUS });
 		IntPtr games = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(ShortSaveStruct)));
 		Assert.Equal(1, TwilightLib.NetworkGetActiveGames(games, 1));
@@ -417,6 +426,47 @@ public class CoreGameTests
 				Assert.True(GameScene.RunFramesUntil(() => Shown(ts, SelectionHint.SELECT_HEADLINE_EVENT).Length > 0));
 			}
 		}
+		GameScene.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void LobbyListAcceptsLaunchesAndOpensAnInvitedGame()
+	{
+		// Alice invites Bob to a game in which she takes the US
+		uint bob = StartServer();
+		Network.CreateGame(2, new uint[] { bob, 0 }, 3600, new GameParameters { chooseSidesMethod = (int)EChooseSidesMethod.CREATORUS });
+		UIC_OnlineGameList lobby = null;
+		// the lobby the login loads
+		Func<string, UIP_GameSlot> row = name =>
+		{
+			LogInAs(name);
+			Host.RunFrame();
+			lobby = GameScene.BuildScreen<UIC_OnlineGameList>(("m_gameSlotPrefab", GameScene.Prefab("GameSlot", typeof(UIP_GameSlot))));
+			lobby.OnEnterMenu();
+			Assert.Equal(1, lobby.m_contentContainer.childCount);
+			return lobby.m_contentContainer.GetChild(0).GetComponent<UIP_GameSlot>();
+		};
+
+		// Bob accepts from his row on the game details screen; Alice launches from hers
+		row("Bob").OnPressSlot();
+		Assert.Equal("ViewAndJoinGameScreen", UnityEngine.SceneManagement.SceneManager.LoadedScenes.Last());
+		lobby.m_joinGameScreen.OnEnterMenu();
+		lobby.m_joinGameScreen.OnJoinGameButtonPressed();
+		UIP_GameSlot launch = row("Alice");
+		Assert.EndsWith("LAUNCH GAME!", launch.m_gameIDText.text);
+		launch.OnPressSlot();
+		Assert.EndsWith(")", lobby.m_contentContainer.GetChild(lobby.m_contentContainer.childCount - 1).GetComponent<UIP_GameSlot>().m_gameIDText.text);
+
+		// the USSR (Bob) is to set up: his row shows it, and opens the game on his side
+		UIP_GameSlot open = row("Bob");
+		Assert.True(open.m_playerInfoGameObjects[1].m_activePlayerObject.activeSelf);
+		open.OnPressSlot();
+		Host.RunFrame();
+		Assert.Equal("GameScreen", UnityEngine.SceneManagement.SceneManager.LoadedScenes.Last());
+		TwilightStruggle ts = GameScene.BuildGameScreen();
+		Assert.True(GameScene.RunFramesUntil(() => LoadLevelSplashScreen.instance.IsLoadSequenceComplete()));
+		Assert.Equal(EPlayer.USSR, GameWorld.m_LocalPlayerSuperpower);
+		Assert.True(PlayUntil(ts, () => Shown(ts, SelectionHint.PLACE_INFLUENCE_COUNTRY).Any(o => o.selectionID == (ushort)ECountry.POLAND)));
 		GameScene.AssertNoExceptions();
 	}
 }

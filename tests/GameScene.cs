@@ -42,7 +42,7 @@ public static class GameScene
 	// What a script finds on its own object (GetComponent) and a scene object carrying it has too.
 	static readonly Dictionary<Type, Type[]> s_Companions = new Dictionary<Type, Type[]>
 	{
-		{ typeof(AutoTypeTMP), new[] { typeof(TextMeshProUGUI) } },
+		{ typeof(AutoTypeTMP), new[] { typeof(TextMeshProUGUI), typeof(AudioSource) } },
 		{ typeof(UILocalizedText), new[] { typeof(TextMeshProUGUI) } },
 		{ typeof(ScrollRect_AutoScroll), new[] { typeof(ScrollRect) } },
 		{ typeof(Menu), new[] { typeof(Animator), typeof(CanvasGroup) } },

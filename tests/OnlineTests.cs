@@ -234,11 +234,16 @@ public class OnlineTests : IDisposable
 		LogInAs("Alice");
 		Network.CreateGame(2, new uint[] { 0, 0 }, 3600, new GameParameters());
 		LogInAs("Bob");
-		UI_OnlineFindGame find = Build<UI_OnlineFindGame>("FindGame");
-		find.m_joinGameScreen = null;
-		find.m_gameSlotPrefab = Build<UIP_GameSlot>("GameSlot").gameObject;
-		find.OnEnterMenu();
-		Host.RunFrames(100);
+		UI_OnlineFindGame Find()
+		{
+			UI_OnlineFindGame screen = Build<UI_OnlineFindGame>("FindGame");
+			screen.m_joinGameScreen = null;
+			screen.m_gameSlotPrefab = Build<UIP_GameSlot>("GameSlot").gameObject;
+			screen.OnEnterMenu();
+			Host.RunFrames(100);
+			return screen;
+		}
+		UI_OnlineFindGame find = Find();
 		Assert.False(find.m_noGamesMessage.activeSelf);
 		find.m_contentContainer.GetChild(0).GetComponent<UIP_GameSlot>().OnPressSlot();
 		Assert.True(find.m_confirmJoinPopup.activeSelf);
@@ -248,6 +253,8 @@ public class OnlineTests : IDisposable
 
 		ShortSaveStruct game = ActiveGames().Single();
 		Assert.Equal(new[] { (int)m_alice, (int)m_bob }, new[] { game.player1ID, game.player2ID });
+		// a game he sits in is not offered to him again
+		Assert.True(Find().m_noGamesMessage.activeSelf);
 	}
 
 	[Fact]
@@ -269,6 +276,26 @@ public class OnlineTests : IDisposable
 		Assert.Equal((int)UIP_GameSlot.ENetworkGameState.E_GAMESTATE_PLAYING, game.gameState);
 		Assert.Equal(new[] { (int)m_alice, (int)m_bob }, new[] { game.player1ID, game.player2ID });
 		Assert.Equal((int)EChooseSidesMethod.CREATORUS, game.chooseSidesMethod);
+	}
+
+	[Fact]
+	public void QuickMatchRequestIsListedInTheLobbyAndDroppedFromItsRow()
+	{
+		LogInAs("Alice");
+		Network.RequestMatchmaking(3600, 0, 900, new GameParameters());
+		UIC_OnlineGameList lobby = Build<UIC_OnlineGameList>("Lobby");
+		lobby.m_gameSlotPrefab = Build<UIP_GameSlot>("GameSlot").gameObject;
+		lobby.OnEnterMenu();
+		UIP_GameSlot row = lobby.m_contentContainer.GetChild(0).GetComponent<UIP_GameSlot>();
+		Assert.Equal("QUICK MATCH REQUEST", row.m_gameIDText.text);
+		row.OnPressDelete();
+		Host.RunFrame();
+		Assert.Equal(0, lobby.m_contentContainer.childCount);
+
+		// Bob's matching request finds no one waiting
+		LogInAs("Bob");
+		Network.RequestMatchmaking(3600, 0, 900, new GameParameters());
+		Assert.Empty(ActiveGames());
 	}
 
 	[Fact]

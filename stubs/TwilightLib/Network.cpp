@@ -568,6 +568,8 @@ Game& NewGame(uint32_t ownerID, const std::string& params, uint32_t secondsPerPl
 	return g_db.games.back();
 }
 
+// Starts a game: sides left to chance are drawn here, and the player to move is named before a
+// client opens it (the USSR sets up first; in a bid both bid).
 void Launch(Game& g)
 {
 	g.state = GAMESTATE_PLAYING;
@@ -578,6 +580,15 @@ void Launch(Game& g)
 		seat.state = USERSTATE_PLAYING;
 		seat.timeLeft = g.secondsPerPlayer;
 	}
+	GameParameters p = Params(g.params);
+	if (p.chooseSidesMethod == CHOOSE_SIDES_RANDOM)
+	{
+		p.chooseSidesMethod = (g.seed & 1) ? CHOOSE_SIDES_CREATOR_US : CHOOSE_SIDES_CREATOR_USSR;
+		g.params = Bytes(&p, sizeof p);
+	}
+	int ussrSeat = p.chooseSidesMethod == CHOOSE_SIDES_CREATOR_USSR ? 0 : 1;
+	g.status.decisionPlayerFlags = p.chooseSidesMethod == CHOOSE_SIDES_BID ? 3u : 1u << ussrSeat;
+	g.status.ussrPlayerID = p.chooseSidesMethod == CHOOSE_SIDES_BID ? 0 : g.seats[ussrSeat].id;
 }
 
 // Ends a game (winnerID 0: a draw) and rates it: Elo for both players, and their statistics.
@@ -587,6 +598,7 @@ void CompleteGame(Game& g, uint32_t winnerID, uint32_t forfeiterID)
 	g.state = GAMESTATE_COMPLETED;
 	g.forfeiterID = forfeiterID;
 	g.status.gameOver = 1;
+	g.status.decisionPlayerFlags = 0;
 	g.status.winnerPlayerID = winnerID;
 	int type = StatsType(Params(g.params));
 	User* players[2] = { FindUser(g.seats[0].id), FindUser(g.seats[1].id) };
@@ -1007,14 +1019,14 @@ EXPORT int32_t NetworkCreateGame(uint32_t maxPlayerCount, const uint32_t* invita
 	return reply == NETMSG_CREATE_GAME_SUCCESS;
 }
 
-// Lists the waiting games with a free seat, and those the local user sits in.
+// Lists the waiting games with a free seat that the local user does not sit in.
 EXPORT void NetworkRefreshAvailableGames()
 {
 	Sync();
 	g_availableGames.clear();
 	for (const Game& g : g_db.games)
 	{
-		if (g_localUser != 0 && g.state == GAMESTATE_STAGING && (g.seats[1].id == 0 || SeatOf(g, g_localUser) >= 0))
+		if (g_localUser != 0 && g.state == GAMESTATE_STAGING && g.seats[1].id == 0 && SeatOf(g, g_localUser) < 0)
 		{
 			ShortSaveStruct s = Summary(g);
 			int hostStatus = OnlineStatus(g.seats[0].id);
@@ -1178,6 +1190,45 @@ EXPORT int32_t NetworkRequestMatchmaking(uint32_t startPlayerTimer, uint32_t max
 	}
 	Push(Event_MatchmakingReply, reply);
 	return reply == NETMSG_MATCHMAKING_SUCCESS;
+}
+
+// The local user's waiting quick match requests as the game lists show them: the request id, the
+// game wanted, the time per player, the rating range (currentTurnPlayerIndex) and the seconds left
+// before it expires (player1Timer).
+EXPORT int32_t NetworkGetMatchmakingGames(ShortSaveStruct* pGames, int32_t maxGames)
+{
+	Sync();
+	int32_t count = 0;
+	int64_t now = Now();
+	for (const MatchRequest& r : g_db.requests)
+	{
+		if (count < maxGames && r.userID == g_localUser && r.expires > now)
+		{
+			Game g;
+			g.id = r.id;
+			g.params = r.params;
+			g.secondsPerPlayer = r.secondsPerPlayer;
+			g.seats[0].id = r.userID;
+			pGames[count] = Summary(g);
+			pGames[count].currentTurnPlayerIndex = (int32_t)r.ratingRange;
+			pGames[count++].player1Timer = (uint32_t)(r.expires - now);
+		}
+	}
+	return count;
+}
+
+EXPORT int32_t NetworkDeleteMatchmakingGame(uint32_t requestID)
+{
+	Sync();
+	auto& requests = g_db.requests;
+	auto r = std::find_if(requests.begin(), requests.end(), [&](const MatchRequest& m) { return m.id == requestID && m.userID == g_localUser; });
+	if (r == requests.end())
+	{
+		return 0;
+	}
+	requests.erase(r);
+	Save();
+	return 1;
 }
 
 //------------------------------------------------------------------------
