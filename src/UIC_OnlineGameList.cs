@@ -5,9 +5,11 @@
  * matched. A slot's click launches its game, accepts an invitation on the game details screen,
  * opens the game on the game screen, or deletes, withdraws from or forfeits the game or drops the
  * quick match request. The lobby's buttons open the create-game, find-game and quick match
- * screens over the lobby, so that they come back to it.
+ * screens over the lobby, so that they come back to it. Each frame the visible slots that want the
+ * other player's online status are asked for it once, in one request; the slots show the answer.
  */
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using UnityEngine;
 
 public class UIC_OnlineGameList : UI_NetworkBase
@@ -17,6 +19,7 @@ public class UIC_OnlineGameList : UI_NetworkBase
 	public UI_OnlineJoinViewGame m_joinGameScreen;
 
 	private List<UIP_GameSlot> m_gameSlots = new List<UIP_GameSlot>();
+	private HashSet<UIP_GameSlot> m_onlineStatusRequested = new HashSet<UIP_GameSlot>();
 
 	public void OnEnterMenu()
 	{
@@ -26,6 +29,24 @@ public class UIC_OnlineGameList : UI_NetworkBase
 	public void OnExitMenu(bool bUnderPopup)
 	{
 		ClearGameList();
+	}
+
+	void Update()
+	{
+		List<uint> userIds = new List<uint>();
+		foreach (UIP_GameSlot slot in m_gameSlots)
+		{
+			if (slot.NeedsOnlineStatusUpdate() && slot.IsVisible() && m_onlineStatusRequested.Add(slot))
+			{
+				userIds.Add(slot.GetOnlineStatusUpdateUserId());
+			}
+		}
+		if (userIds.Count > 0)
+		{
+			GCHandle ids = GCHandle.Alloc(userIds.ToArray(), GCHandleType.Pinned);
+			TwilightLib.NetworkRequestUsersOnlineStatus(ids.AddrOfPinnedObject(), userIds.Count);
+			ids.Free();
+		}
 	}
 
 	public void OnCreateGamePressed()
@@ -86,6 +107,7 @@ public class UIC_OnlineGameList : UI_NetworkBase
 			Destroy(slot.gameObject);
 		}
 		m_gameSlots.Clear();
+		m_onlineStatusRequested.Clear();
 	}
 
 	private void HandleClickOnSlot(UIP_GameSlot slot, UIP_GameSlot.ClickEventType evt)

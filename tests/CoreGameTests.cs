@@ -460,6 +460,9 @@ public class CoreGameTests
 		// the USSR (Bob) is to set up: his row shows it, and opens the game on his side
 		UIP_GameSlot open = row("Bob");
 		Assert.True(open.m_playerInfoGameObjects[1].m_activePlayerObject.activeSelf);
+		// the lobby asks for Alice's online status; she logged out, and her row shows her offline
+		Assert.True(GameScene.RunFramesUntil(() => open.m_playerInfoGameObjects[0].m_playerStatusIndicatorRoot.activeSelf, 2));
+		Assert.True(open.m_playerInfoGameObjects[0].m_playerStatusOffline.activeSelf);
 		open.OnPressSlot();
 		Host.RunFrame();
 		Assert.Equal("GameScreen", UnityEngine.SceneManagement.SceneManager.LoadedScenes.Last());
