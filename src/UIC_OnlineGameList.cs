@@ -20,6 +20,7 @@ public class UIC_OnlineGameList : UI_NetworkBase
 
 	private List<UIP_GameSlot> m_gameSlots = new List<UIP_GameSlot>();
 	private HashSet<UIP_GameSlot> m_onlineStatusRequested = new HashSet<UIP_GameSlot>();
+	private List<uint> m_onlineStatusUserIds = new List<uint>();
 
 	public void OnEnterMenu()
 	{
@@ -33,18 +34,18 @@ public class UIC_OnlineGameList : UI_NetworkBase
 
 	void Update()
 	{
-		List<uint> userIds = new List<uint>();
+		m_onlineStatusUserIds.Clear();
 		foreach (UIP_GameSlot slot in m_gameSlots)
 		{
 			if (slot.NeedsOnlineStatusUpdate() && slot.IsVisible() && m_onlineStatusRequested.Add(slot))
 			{
-				userIds.Add(slot.GetOnlineStatusUpdateUserId());
+				m_onlineStatusUserIds.Add(slot.GetOnlineStatusUpdateUserId());
 			}
 		}
-		if (userIds.Count > 0)
+		if (m_onlineStatusUserIds.Count > 0)
 		{
-			GCHandle ids = GCHandle.Alloc(userIds.ToArray(), GCHandleType.Pinned);
-			TwilightLib.NetworkRequestUsersOnlineStatus(ids.AddrOfPinnedObject(), userIds.Count);
+			GCHandle ids = GCHandle.Alloc(m_onlineStatusUserIds.ToArray(), GCHandleType.Pinned);
+			TwilightLib.NetworkRequestUsersOnlineStatus(ids.AddrOfPinnedObject(), m_onlineStatusUserIds.Count);
 			ids.Free();
 		}
 	}
