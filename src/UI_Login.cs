@@ -41,7 +41,7 @@ public class UI_Login : MonoBehaviour{
 			m_system.currentSelectedGameObject.GetComponent<UnityEngine.UI.Selectable>().FindSelectableOnDown();
 			if (next != null)
 			{
-				UnityEngine.UI.InputField inputField = next.GetComponent<UnityEngine.UI.InputField>();
+				TMP_InputField inputField = next.GetComponent<TMP_InputField>();
 				if (inputField != null)
 				{
 					inputField.OnPointerClick(new PointerEventData(m_system));
@@ -101,7 +101,18 @@ public class UI_Login : MonoBehaviour{
 		m_emailPrompt.text = PlayerPrefs.GetString("Login_LastUsername", "");
 		if (m_passwordPrompt != null)
 		{
-			m_passwordPrompt.text = bRememberPassword ? PlayerPrefs.GetString("Login_LastPassword", "") : "";
+			m_passwordPrompt.text = "";
+			try
+			{
+				// Kept encrypted for this user of the machine (see StoreSettings); one kept in plain text, or by another user, is not restored.
+				m_passwordPrompt.text = bRememberPassword ? Encoding.UTF8.GetString(ProtectedData.Unprotect(System.Convert.FromBase64String(PlayerPrefs.GetString("Login_LastPassword", "")), null, DataProtectionScope.CurrentUser)) : "";
+			}
+			catch (System.FormatException)
+			{
+			}
+			catch (CryptographicException)
+			{
+			}
 		}
 	}
 
@@ -115,7 +126,7 @@ public class UI_Login : MonoBehaviour{
 			{
 				bRememberPassword = m_rememberPasswordCheckBox.isOn;
 			}
-			PlayerPrefs.SetString("Login_LastPassword", bRememberPassword ? m_passwordPrompt.text : "");
+			PlayerPrefs.SetString("Login_LastPassword", bRememberPassword ? System.Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(m_passwordPrompt.text), null, DataProtectionScope.CurrentUser)) : "");
 			PlayerPrefs.SetInt("Login_RememberPassword", bRememberPassword ? 1 : 0);
 		}
 	}

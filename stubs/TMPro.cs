@@ -1,9 +1,10 @@
 /*
  * Stand-in for TextMesh Pro (namespace TMPro): text that holds its string, and an input field
- * that holds its text and tells its listeners of changes. Nothing is drawn.
+ * that holds its text, tells its listeners of changes and is selected by a click. Nothing is drawn.
  */
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -53,6 +54,12 @@ namespace TMPro
 					onValueChanged.Invoke(value);
 				}
 			}
+		}
+
+		// A click selects the field for typing.
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			EventSystem.current?.SetSelectedGameObject(gameObject);
 		}
 	}
 }

@@ -203,10 +203,19 @@ namespace UnityEngine
 		}
 	}
 
-	// No input device: no keys held, no touches, the mouse at the origin.
+	// No input device: no touches, the mouse at the origin, no key held but the one the host presses
+	// with PressKey, down for the next frame.
 	public static class Input
 	{
 		static readonly Touch[] s_touches = new Touch[0];
+		static KeyCode s_pressedKey;
+		static int s_pressedFrame = -1;
+
+		public static void PressKey(KeyCode key)
+		{
+			s_pressedKey = key;
+			s_pressedFrame = Host.s_frame + 1;
+		}
 
 		public static Vector3 mousePosition
 		{
@@ -230,12 +239,12 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key)
 		{
-			return false;
+			return GetKeyDown(key);
 		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return false;
+			return key == s_pressedKey && Host.s_frame == s_pressedFrame;
 		}
 	}
 
