@@ -534,12 +534,14 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 		m_lossesVSNumLabel.enabled = true;
 		m_winsVSNumLabel.text = profileInfo.wins_vs.ToString();
 		m_lossesVSNumLabel.text = profileInfo.losses_vs.ToString();
+		m_stdRatingNumLabel.text = profileInfo.userGameTypeStats_std.userRating.ToString();
 		m_stdGamesCompletedNumLabel.text = profileInfo.userGameTypeStats_std.completedGames.ToString();
 		m_stdForfeitsNumLabel.text = profileInfo.userGameTypeStats_std.forfeits.ToString();
 		m_stdUSWinsNumLabel.text = profileInfo.userGameTypeStats_std.wins_us.ToString();
 		m_stdUSSRWinsNumLabel.text = profileInfo.userGameTypeStats_std.wins_ussr.ToString();
 		m_stdUSLossesNumLabel.text = profileInfo.userGameTypeStats_std.losses_us.ToString();
 		m_stdUSSRLossesNumLabel.text = profileInfo.userGameTypeStats_std.losses_ussr.ToString();
+		m_altRatingNumLabel.text = profileInfo.userGameTypeStats_alt.userRating.ToString();
 		m_altGamesCompletedNumLabel.text = profileInfo.userGameTypeStats_alt.completedGames.ToString();
 		m_altForfeitsNumLabel.text = profileInfo.userGameTypeStats_alt.forfeits.ToString();
 		m_altUSWinsNumLabel.text = profileInfo.userGameTypeStats_alt.wins_us.ToString();
