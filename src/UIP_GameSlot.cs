@@ -711,7 +711,7 @@ public class UIP_GameSlot : MonoBehaviour
 
         }
 
-        if (slotType == ESlotType.Matchmaking)
+        if (slotType == ESlotType.Matchmaking && m_matchmakingOpponentGameObjectIndex < 0)
         {
             m_matchmakingOpponentGameObjectIndex = (m_player1GameObjectsIndex > 0) ? 0 : 1;
             m_playerInfoGameObjects[m_matchmakingOpponentGameObjectIndex].m_playerText.enabled = true;
@@ -861,6 +861,8 @@ public class UIP_GameSlot : MonoBehaviour
     // When the game slot is in delete mode, show the overlay
     public void TurnOnDeleteMode(bool bDeleteModeOn)
     {
+        m_bDeleteMode = bDeleteModeOn;
+        UpdateStatusText();
         if (m_deleteOverlay != null)
         {
             m_deleteOverlay.SetActive(bDeleteModeOn);

@@ -15,9 +15,9 @@ public class UI_MainMenu : MonoBehaviour{
 			m_FaqButton.SetActive(false); // switch to MoreGames button
 		}
 
-		m_versionText.enabled = true;
 		if(m_versionText != null)
 		{
+			m_versionText.enabled = true;
 			m_versionText.text = VersionManager.instance.GetVersionTextString();
 			m_versionText.GetComponent<AutoTypeTMP>().SetMessage(m_versionText.text);
 		}
