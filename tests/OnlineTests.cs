@@ -168,6 +168,26 @@ public class OnlineTests : IDisposable
 		Assert.True(m_network.m_bConnectedToServer);
 		Assert.Equal(m_alice, UI_NetworkBase.m_localUserID);
 		Assert.Equal("Alice", UI_NetworkBase.m_localPlayerProfile.displayName);
+
+		// Tab moves from the e-mail field to the password field below it.
+		UI_Login menu = Build<UI_Login>("Login");
+		EventSystem.current = new GameObject("EventSystem").AddComponent<EventSystem>();
+		menu.m_emailPrompt.transform.position = new Vector3(0f, 2f, 0f);
+		menu.m_passwordPrompt.transform.position = new Vector3(0f, 1f, 0f);
+		Host.RunFrame();
+		EventSystem.current.SetSelectedGameObject(menu.m_emailPrompt.gameObject);
+		Input.PressKey(KeyCode.Tab);
+		Host.RunFrame();
+		Assert.Same(menu.m_passwordPrompt.gameObject, EventSystem.current.currentSelectedGameObject);
+
+		// A remembered password is not kept readable, and is filled in on the next visit.
+		menu.m_passwordPrompt.text = "secret";
+		menu.m_rememberPasswordCheckBox.isOn = true;
+		menu.OnExitMenu(false);
+		Assert.DoesNotContain("secret", PlayerPrefs.GetString("Login_LastPassword"));
+		menu.m_passwordPrompt.text = "";
+		menu.OnEnterMenu();
+		Assert.Equal("secret", menu.m_passwordPrompt.text);
 	}
 
 	[Fact]
@@ -348,5 +368,14 @@ public class OnlineTests : IDisposable
 		Assert.Equal(new[] { "Alice", "1500", "1516", "16" }, new[] { popup.m_PlayerNameUS.text, popup.m_PreviousRatingUS.text, popup.m_NewRatingUS.text, popup.m_RatingChangeUS.text });
 		Assert.Equal(new[] { "Bob", "1500", "1484", "16" }, new[] { popup.m_PlayerNameUSSR.text, popup.m_PreviousRatingUSSR.text, popup.m_NewRatingUSSR.text, popup.m_RatingChangeUSSR.text });
 		Assert.True(popup.m_RatingArrowUpUS.activeSelf && popup.m_RatingArrowDownUSSR.activeSelf);
+
+		// Alice's friends list shows Bob's rating beside his stats, not hers.
+		UI_FriendsList friends = Build<UI_FriendsList>("Friends");
+		FriendsList(friends.m_friendsList);
+		friends.OnEnterMenu();
+		friends.m_addFriendUserName.text = "Bob";
+		friends.Notified(PopupNotificationType.PopupClosedConfirm, "Add Friend");
+		Host.RunFrames(2);
+		Assert.Equal("1484", friends.m_stdRatingNumLabel.text);
 	}
 }
