@@ -9,9 +9,12 @@ public class TwilightDebug
 	[DllImport(DLL_NAME)]
 	public static extern void SetDebugFunction(DebugDelegate pDebugDelegate);
 
+	// The native library keeps the pointer, so the delegate must stay referenced for it.
+	private static DebugDelegate s_DebugDelegate = DebugCallBackFunction;
+
 	public static void Initialize()
 	{
-		SetDebugFunction(DebugCallBackFunction);
+		SetDebugFunction(s_DebugDelegate);
 	}
 
 	private static void DebugCallBackFunction(string str)

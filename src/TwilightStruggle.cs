@@ -175,6 +175,7 @@ public class TwilightStruggle : MonoBehaviour
     private int[] m_lastScoreStateUSA;
     private int[] m_lastScoreStateUSSR;
     private static ShortSaveStruct m_lastSavedState;
+    private static TwilightLib.SaveWorldDataDelegate m_SaveDataDelegate = OnSaveData;     // kept referenced: the native library holds it
     [HideInInspector]
     public bool m_bFinalScoring;
 
@@ -310,7 +311,7 @@ public class TwilightStruggle : MonoBehaviour
         Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
 
         GameOptions.Initialize();
-        TwilightLib.SetSaveDataFunc(OnSaveData);
+        TwilightLib.SetSaveDataFunc(m_SaveDataDelegate);
 
         m_Buffer = new byte[m_EventBufferLength];
         m_GameWorld = new GameWorld(this);
