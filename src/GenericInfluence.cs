@@ -158,8 +158,6 @@ public class GenericInfluence : MonoBehaviour
 	{
 		m_USSRInfluence = 0;
 		m_USInfluence = 0;
-		
-		m_ZeroInfluence.SetActive( true );
 
 		m_USSRInfluenceBase.SetActive( false );
 		m_USSRInfluenceControl.SetActive( false );

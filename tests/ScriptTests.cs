@@ -126,6 +126,12 @@ public class ScriptTests
 
 		marker.SetZeroInfluence();
 		Assert.Equal(new[] { false, false, false, false, true }, o.Select(g => g.activeSelf));
+
+		// the zero marker is optional: without one, zero hides the side markers
+		marker.m_ZeroInfluence = null;
+		marker.SetInfluenceUSSR(3, true);
+		marker.SetZeroInfluence();
+		Assert.Equal(new[] { false, false, false, false }, o.Take(4).Select(g => g.activeSelf));
 	}
 
 	[Fact]
