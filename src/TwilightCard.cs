@@ -65,10 +65,10 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
             return;
 
         //copy the "Full" transform as a child of this object if it exists
-        GameObject fullTransform = cardbackPrefab.transform.Find("Full").gameObject;
+        Transform fullTransform = cardbackPrefab.transform.Find("Full");
         if (fullTransform != null)
         {
-            GameObject cardBackFull = (GameObject)GameObject.Instantiate(fullTransform);
+            GameObject cardBackFull = (GameObject)GameObject.Instantiate(fullTransform.gameObject);
             if (cardBackFull != null)
             {
                 cardBackFull.transform.SetParent(this.transform);
@@ -77,10 +77,10 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
             }
         }
         //copy the "Half" transform as a child of this object if it exists
-        GameObject halfTransform = cardbackPrefab.transform.Find("Half").gameObject;
+        Transform halfTransform = cardbackPrefab.transform.Find("Half");
         if (halfTransform != null)
         {
-            GameObject cardBackHalf = (GameObject)GameObject.Instantiate(halfTransform);
+            GameObject cardBackHalf = (GameObject)GameObject.Instantiate(halfTransform.gameObject);
             if (cardBackHalf != null)
             {
                 cardBackHalf.transform.SetParent(this.transform);

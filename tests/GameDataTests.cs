@@ -63,7 +63,13 @@ public class GameDataTests
 		GameScene.Reset();
 		PlayerPrefs.SetInt("OfflineCreateGame_Standard", 0);
 		PlayerPrefs.SetInt("OfflineCreateGame_ChineseCivilWar", 1);
-		Assert.True(StartedGame().m_GameWorld.GetCountry(ECountry.CHINA).gameObject.activeSelf);
+		// (and a card back with no half-size face: the cards take its full one alone)
+		TwilightStruggle civilWar = GameScene.StartOfflineGame();
+		UnityEngine.Object.DestroyImmediate(GameScene.At("/Prefabs/CardBack/Half"));
+		Assert.True(GameScene.RunFramesUntil(() => LoadLevelSplashScreen.instance.IsLoadSequenceComplete(), 300));
+		Assert.True(civilWar.m_GameWorld.GetCountry(ECountry.CHINA).gameObject.activeSelf);
+		Assert.Equal("Card: The China Card", civilWar.m_GameWorld.GetCardObject(ECard.THECHINACARD).name);
+		GameScene.AssertNoExceptions();
 	}
 
 	// Two records back to back, as UpdateGame packs them: an int32 type, then the payload.
