@@ -50,7 +50,7 @@ public class MusicHandler_Twilight : MonoBehaviour
 	// Update is called once per frame
 	void LateUpdate()
 	{
-		if(!m_bSwitching)
+		if(!m_bSwitching && !m_audio[0].isPlaying && !m_audio[1].isPlaying)
 		{
 			if(!m_audio[2].isPlaying || !m_audio[3].isPlaying || !m_audio[4].isPlaying || !m_audio[5].isPlaying)
 			{

@@ -201,6 +201,10 @@ public class CoreGameTests
 			Assert.Equal(over.GetIsWinnerUSA(), ts.m_GameWorld.m_VPTrack >= 20);
 		}
 		Assert.Equal("Game Over", GameOptions.m_OptionPrompt);
+		// the winner's music plays alone: the DEFCON tracks are not started again over it
+		Host.RunFrames(2);
+		Assert.True(ts.m_musicHandler.m_audio[over.GetIsWinnerUSA() ? 1 : 0].isPlaying);
+		Assert.DoesNotContain(ts.m_musicHandler.m_audio.Skip(2).Take(4), track => track.isPlaying);
 		GameScene.AssertNoExceptions();
 	}
 

@@ -294,6 +294,11 @@ public static class GameScene
 			((GameObject)button.GetValue(ts)).SetActive(false);
 		}
 		ts.m_HotseatScreen.SetIsVisible(false);
+		// the victory tracks, which the scene gives the music's first two sources
+		foreach (AudioSource victory in ts.m_musicHandler.m_audio.Take(2))
+		{
+			victory.clip = new AudioClip();
+		}
 		return ts;
 	}
 
