@@ -1012,6 +1012,12 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
                 if (drag != null)
                     drag.SetIsDraggable(false);
             }
+            else
+            {
+                DragObject drag = GetComponent<DragObject>();
+                if (drag != null)
+                    drag.SetIsDraggable(m_DragType == ETwilightCardDragType.Always || (m_DragType == ETwilightCardDragType.Selectable && m_bGlowActive));
+            }
         }
     }
 
