@@ -163,7 +163,7 @@ public class GameWorld
     public void PopRevealedCard(ECard e_card)
     {
         // Force return to it's place if it wasn't put away properly 
-        SetCardLocation(e_card, m_CardLocation[(int)e_card], false);
+        SetCardLocation(e_card, m_CardLocation[(int)e_card], true);
     }
 
     public ECardLocation GetCardLocation(ECard e_card)

@@ -72,7 +72,7 @@ public class GameDataTests
 		GameScene.AssertNoExceptions();
 	}
 
-	// Two records back to back, as UpdateGame packs them: an int32 type, then the payload.
+	// Records back to back, as UpdateGame packs them: an int32 type, then the payload.
 	[Fact]
 	public void GameScreenReadsEventRecordsOneAfterAnother()
 	{
@@ -81,11 +81,19 @@ public class GameDataTests
 		{
 			(int)GameEvent.EventType.CountryInfluence, (int)ECountry.ROMANIA, 3, 1,
 			(int)GameEvent.EventType.ChinaCard, GameOptions.k_gameObjectInstanceIDOffset + (int)ECard.THECHINACARD, 2, 1,
+			(int)GameEvent.EventType.PushRevealCard, GameOptions.k_gameObjectInstanceIDOffset + (int)ECard.THECHINACARD,
+			(int)GameEvent.EventType.PopRevealCard, GameOptions.k_gameObjectInstanceIDOffset + (int)ECard.THECHINACARD,
 		};
 		IntPtr buffer = Marshal.AllocHGlobal(records.Length * 4);
 		Marshal.Copy(records, 0, buffer, records.Length);
 		Assert.Equal(16, ts.HandleEvent(buffer));
 		Assert.Equal(16, ts.HandleEvent(buffer + 16));
+		// the card revealed goes to the revealed tray, and back to its place (the player's hand) after
+		Transform china = ts.m_GameWorld.GetCardObject(ECard.THECHINACARD).transform;
+		Assert.Equal(8, ts.HandleEvent(buffer + 32));
+		Assert.Same(ts.m_RevealedCardsTray.transform, china.parent);
+		Assert.Equal(8, ts.HandleEvent(buffer + 40));
+		Assert.Same(ts.m_LocalPlayerHandTray.transform, china.parent);
 		Marshal.FreeHGlobal(buffer);
 
 		// Romania (stability 3): 3 against 1 is no control
