@@ -81,7 +81,7 @@ public class HUD_PlayerDisplay : MonoBehaviour
                         {
                             UpdatePlayerOnlineStatusOverride();
                         }
-                        UpdateHandDisplay();
+                        UpdateHandDisplay(m_playerIDOverride);
                     }
                 }
             }
@@ -104,7 +104,7 @@ public class HUD_PlayerDisplay : MonoBehaviour
                 }
             }
 
-            UpdateHandDisplay();
+            UpdateHandDisplay(m_playerId);
         }
     }
 
@@ -281,9 +281,9 @@ public class HUD_PlayerDisplay : MonoBehaviour
         }
     }
 
-    void UpdateHandDisplay()
+    void UpdateHandDisplay(int playerId)
     {
-        TwilightLib.GetGamePlayerHandState((int)m_playerId, m_bufPtr, k_maxDataSize);
+        TwilightLib.GetGamePlayerHandState(playerId, m_bufPtr, k_maxDataSize);
         GamePlayerHandState handState = (GamePlayerHandState)Marshal.PtrToStructure(m_bufPtr, typeof(GamePlayerHandState));
      
         m_HandSizeText.text = handState.handCardCount.ToString();
