@@ -652,6 +652,12 @@ public class GameLog : MonoBehaviour {
 			Destroy (logItem.gameObject);
 		}
 		m_logItemList.Clear ();
+		foreach( GameLogItem logItem in m_logItemListTurns )
+		{
+			Destroy (logItem.gameObject);
+		}
+		m_logItemListTurns.Clear ();
+		m_logItemCurrent = null;
 
 		UpdateGameLog ();
 	}

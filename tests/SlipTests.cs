@@ -1,6 +1,6 @@
 // Tests of the slips that gave wrong results (../shared/slips.md), each through the job it broke:
-// an in-play card kept when the board is rebuilt, the game log's DEFCON and VP lines, the discard
-// tray's order and the map choice in the settings.
+// an in-play card (and the game log) kept when the board is rebuilt, the game log's DEFCON and VP
+// lines, the discard tray's order and the map choice in the settings.
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -65,6 +65,8 @@ public class SlipTests
 		// its headline event puts it in play for the turn
 		PlayUntil(ts, () => ts.m_GameWorld.m_CardInPlayList.Count > 0, o => o.selectionID == GameOptions.k_gameObjectInstanceIDOffset + (int)ECard.CONTAINMENT);
 		TwilightCardInPlay containment = ts.m_GameWorld.m_CardInPlayList[0];
+		Transform log = GameObject.Find(GameScene.HUD + "HUD_Lower/LogTray").GetComponent<GameLog>().m_grid.transform;
+		Func<string[]> logNames = () => Enumerable.Range(0, log.childCount).Select(i => log.GetChild(i).GetComponent<GameLogItem>().m_LogItemName.text).ToArray();
 
 		// twice the player takes back a decision: each time the board is rebuilt from the engine
 		for (int undo = 0; undo < 2; undo++)
@@ -74,6 +76,9 @@ public class SlipTests
 		}
 		Assert.Same(containment, ts.m_GameWorld.GetCardInPlay(containment.GetCardInPlayInstanceID()));
 		Assert.Equal(new[] { containment }, ts.m_CardsInPlayTurnDisplayUS.GetComponentsInChildren<TwilightCardInPlay>());
+		// the game log is rebuilt too: the turn's header after its headline, as first written
+		Host.RunFrame();
+		Assert.Equal(new[] { "SETUP", "Turn 1, Headline Phase", "TURN 1" }, logNames().Take(3));
 		GameScene.AssertNoExceptions();
 	}
 
