@@ -535,6 +535,7 @@ public class GameLog : MonoBehaviour {
 					{
 						logItemDetail = logItemDetail + "TIE! Sides chosen randomly\n";
 					}
+					pinfo_handle.Free();
 					continue;
 				}
 

@@ -1,7 +1,8 @@
 /*
  * Marks a UI element as having help text and hands its text, pivot, offset and optional delay to a
  * shared Tooltip_Object. Pointer enter claims that object for this element, and pointer exit or
- * disabling releases it. The object then times the hover and shows the box.
+ * disabling releases it (disabling only while this element holds it). The object then times the
+ * hover and shows the box.
  */
 using UnityEngine.EventSystems;
 using UnityEngine;
@@ -15,6 +16,7 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
     public bool m_bUseOverrideTimer;
     public float m_OverrideTooltipHoldTime;
     public Tooltip_Object m_tooltip;
+    private bool m_bHoldsTooltip;
 
     // Start is called before the first frame update
     void Start()
@@ -56,7 +58,10 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
     private void OnDisable()
     {
         // Passing null works because the exit path never reads the event data.
-        OnPointerExit(null);
+        if (m_bHoldsTooltip)
+        {
+            OnPointerExit(null);
+        }
     }
 
     // Have our tooltip show that we are our current tooltip
@@ -67,6 +72,7 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
             return;
         }
         m_tooltip.SetCurrentTooltipLocation(this);
+        m_bHoldsTooltip = true;
     }
 
     // Release our tooltip
@@ -77,5 +83,6 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
             return;
         }
         m_tooltip.ReleaseTooltip();
+        m_bHoldsTooltip = false;
     }
 }

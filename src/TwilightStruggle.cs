@@ -2753,7 +2753,7 @@ public class TwilightStruggle : MonoBehaviour
                         string player1;
                         string player2;
 
-                        if (announce_event.space_race == 0)
+                        if (announce_event.space_race == 1)
                         {
                             player1 = GameObject.Find("/Canvas/GameRoot/uGui_HUD/HUD_Upper/Player_R/PlayerName_R (TMP)").GetComponent<TextMeshProUGUI>().text;
                             player2 = GameObject.Find("/Canvas/GameRoot/uGui_HUD/HUD_Upper/Player_L/PlayerName_L (TMP)").GetComponent<TextMeshProUGUI>().text;
