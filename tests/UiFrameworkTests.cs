@@ -1,8 +1,10 @@
-// Tests of the game's UI framework (popups, animation, drag and drop, screens, localized text,
-// avatars) as the game screen and the front end join it, on scenes built by GameScene.
+// Tests of the game's UI framework (popups, animation, drag and drop, the map's hover glow,
+// screens, localized text, avatars) as the game screen and the front end join it, on scenes built
+// by GameScene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using TMPro;
 using UnityEngine;
@@ -125,6 +127,23 @@ public class UiFrameworkTests
 		Assert.False(coupBanner.activeSelf);
 		Host.RunFrames(60);
 		Assert.Same(ts.m_ResolvingCardsTray.transform, card.transform.parent);
+		GameScene.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void PointerOnASuperpowerLightsTheCountriesNextToIt()
+	{
+		TwilightStruggle ts = GameScene.StartOfflineGame();
+		Assert.True(GameScene.RunFramesUntil(() => GameOptions.m_OptionCount > 0));
+		// the US space on the map, with its neighbours
+		Country[] neighbours = new[] { ECountry.CANADA, ECountry.MEXICO, ECountry.CUBA }.Select(c => ts.m_GameWorld.GetCountry(c)).ToArray();
+		Country_SuperpowerHighlight usa = GameScene.Add<Country_SuperpowerHighlight>("/MapCanvas/Map/GameMap/USA", ("m_adjacentCountries", neighbours), ("m_bIsUSA", true));
+		GameScene.Wake();
+		Host.RunFrame();
+		typeof(Country_SuperpowerHighlight).GetMethod("OnMouseEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(usa, null);
+		Assert.All(neighbours, c => Assert.True(c.m_adjacentGlow.activeSelf));
+		typeof(Country_SuperpowerHighlight).GetMethod("OnMouseExit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(usa, null);
+		Assert.All(neighbours, c => Assert.False(c.m_adjacentGlow.activeSelf));
 		GameScene.AssertNoExceptions();
 	}
 
