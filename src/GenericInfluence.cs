@@ -158,6 +158,11 @@ public class GenericInfluence : MonoBehaviour
 	{
 		m_USSRInfluence = 0;
 		m_USInfluence = 0;
+		
+		if ( m_ZeroInfluence != null )
+		{
+			m_ZeroInfluence.SetActive( true );
+		}
 
 		m_USSRInfluenceBase.SetActive( false );
 		m_USSRInfluenceControl.SetActive( false );
