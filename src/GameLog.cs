@@ -535,6 +535,7 @@ public class GameLog : MonoBehaviour {
 					{
 						logItemDetail = logItemDetail + "TIE! Sides chosen randomly\n";
 					}
+					pinfo_handle.Free();
 					continue;
 				}
 
@@ -652,6 +653,12 @@ public class GameLog : MonoBehaviour {
 			Destroy (logItem.gameObject);
 		}
 		m_logItemList.Clear ();
+		foreach( GameLogItem logItem in m_logItemListTurns )
+		{
+			Destroy (logItem.gameObject);
+		}
+		m_logItemListTurns.Clear ();
+		m_logItemCurrent = null;
 
 		UpdateGameLog ();
 	}

@@ -175,6 +175,7 @@ public class TwilightStruggle : MonoBehaviour
     private int[] m_lastScoreStateUSA;
     private int[] m_lastScoreStateUSSR;
     private static ShortSaveStruct m_lastSavedState;
+    private static TwilightLib.SaveWorldDataDelegate m_SaveDataDelegate = OnSaveData;     // kept referenced: the native library holds it
     [HideInInspector]
     public bool m_bFinalScoring;
 
@@ -310,7 +311,7 @@ public class TwilightStruggle : MonoBehaviour
         Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
 
         GameOptions.Initialize();
-        TwilightLib.SetSaveDataFunc(OnSaveData);
+        TwilightLib.SetSaveDataFunc(m_SaveDataDelegate);
 
         m_Buffer = new byte[m_EventBufferLength];
         m_GameWorld = new GameWorld(this);
@@ -2752,7 +2753,7 @@ public class TwilightStruggle : MonoBehaviour
                         string player1;
                         string player2;
 
-                        if (announce_event.space_race == 0)
+                        if (announce_event.space_race == 1)
                         {
                             player1 = GameObject.Find("/Canvas/GameRoot/uGui_HUD/HUD_Upper/Player_R/PlayerName_R (TMP)").GetComponent<TextMeshProUGUI>().text;
                             player2 = GameObject.Find("/Canvas/GameRoot/uGui_HUD/HUD_Upper/Player_L/PlayerName_L (TMP)").GetComponent<TextMeshProUGUI>().text;

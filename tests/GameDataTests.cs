@@ -63,10 +63,16 @@ public class GameDataTests
 		GameScene.Reset();
 		PlayerPrefs.SetInt("OfflineCreateGame_Standard", 0);
 		PlayerPrefs.SetInt("OfflineCreateGame_ChineseCivilWar", 1);
-		Assert.True(StartedGame().m_GameWorld.GetCountry(ECountry.CHINA).gameObject.activeSelf);
+		// (and a card back with no half-size face: the cards take its full one alone)
+		TwilightStruggle civilWar = GameScene.StartOfflineGame();
+		UnityEngine.Object.DestroyImmediate(GameScene.At("/Prefabs/CardBack/Half"));
+		Assert.True(GameScene.RunFramesUntil(() => LoadLevelSplashScreen.instance.IsLoadSequenceComplete(), 300));
+		Assert.True(civilWar.m_GameWorld.GetCountry(ECountry.CHINA).gameObject.activeSelf);
+		Assert.Equal("Card: The China Card", civilWar.m_GameWorld.GetCardObject(ECard.THECHINACARD).name);
+		GameScene.AssertNoExceptions();
 	}
 
-	// Two records back to back, as UpdateGame packs them: an int32 type, then the payload.
+	// Records back to back, as UpdateGame packs them: an int32 type, then the payload.
 	[Fact]
 	public void GameScreenReadsEventRecordsOneAfterAnother()
 	{
@@ -75,11 +81,19 @@ public class GameDataTests
 		{
 			(int)GameEvent.EventType.CountryInfluence, (int)ECountry.ROMANIA, 3, 1,
 			(int)GameEvent.EventType.ChinaCard, GameOptions.k_gameObjectInstanceIDOffset + (int)ECard.THECHINACARD, 2, 1,
+			(int)GameEvent.EventType.PushRevealCard, GameOptions.k_gameObjectInstanceIDOffset + (int)ECard.THECHINACARD,
+			(int)GameEvent.EventType.PopRevealCard, GameOptions.k_gameObjectInstanceIDOffset + (int)ECard.THECHINACARD,
 		};
 		IntPtr buffer = Marshal.AllocHGlobal(records.Length * 4);
 		Marshal.Copy(records, 0, buffer, records.Length);
 		Assert.Equal(16, ts.HandleEvent(buffer));
 		Assert.Equal(16, ts.HandleEvent(buffer + 16));
+		// the card revealed goes to the revealed tray, and back to its place (the player's hand) after
+		Transform china = ts.m_GameWorld.GetCardObject(ECard.THECHINACARD).transform;
+		Assert.Equal(8, ts.HandleEvent(buffer + 32));
+		Assert.Same(ts.m_RevealedCardsTray.transform, china.parent);
+		Assert.Equal(8, ts.HandleEvent(buffer + 40));
+		Assert.Same(ts.m_LocalPlayerHandTray.transform, china.parent);
 		Marshal.FreeHGlobal(buffer);
 
 		// Romania (stability 3): 3 against 1 is no control
