@@ -249,7 +249,7 @@ public class ActionPopup_Bidding : Popup_Base
       else
       {
         // Neither won or Player 2 won.
-        bLocalPlayerWon = player1BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US;       // Can't bid on the 'neutral'.
+        bLocalPlayerWon = player2BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US;       // Can't bid on the 'neutral'.
       }
     }
     else if (players.displayName == player2Name)
@@ -262,7 +262,7 @@ public class ActionPopup_Bidding : Popup_Base
       else
       {
         // Neither won or Player 1 won.
-        bLocalPlayerWon = player2BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US;       // Can't bid on the 'neutral'.
+        bLocalPlayerWon = player1BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US;       // Can't bid on the 'neutral'.
       }
     }
     else

@@ -324,7 +324,7 @@ public class ActionPopup_Crisis : Popup_Base
     {
 		if (m_ActionButton_Check != null)
 		{
-			m_ActionButton_Check.SetActive(false);
+			m_ActionButton_Check.SetActive(true);
 		}
     }
 

@@ -123,6 +123,10 @@ public class SpecialEventsTests
 		Assert.Equal("2", bidding.m_player1Bid.text);
 		Assert.Equal("USA", bidding.m_localPlayerSideText.text);
 		Assert.Equal(EPlayer.US, ts.m_GameWorld.GetSuperpowerFromPlayerID(k_Player));
+		// outbid for the USSR while bidding for the USA, the player is the USA
+		bidding.UpdateDisplayResults("AI Player", "Player", 3, 2, (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET, (int)ETwilightEnums.ESuperpower.SUPERPOWER_US, 0);
+		Assert.Equal("AI Player", bidding.m_winnerName.text);
+		Assert.Equal("USA", bidding.m_localPlayerSideText.text);
 		GameScene.AssertNoExceptions();
 	}
 
@@ -274,6 +278,11 @@ public class SpecialEventsTests
 		CrisisCardResultDisplay slot = GameScene.Get<CrisisCardResultDisplay[]>(GameScene.Get<CrisisCardResultPanel>(ts, "m_CrisisCardResultPanel"), "m_CrisisCardResultDisplays")[0];
 		Assert.Equal((int)ECard.YALTAANDPOTSDAMCONFERENCES, slot.m_CrisisCardNumber);
 		Assert.Equal(GameScene.Get<TMP_Text>(crisis, "m_ResultValue").text, slot.m_CrisisCardResult.ToString());
+		// the popup's buttons shown again show its check button
+		crisis.OnActionButtonCheck();
+		Assert.False(check.activeSelf);
+		crisis.ShowPopupButtons();
+		Assert.True(check.activeSelf);
 		GameScene.AssertNoExceptions();
 	}
 
