@@ -277,6 +277,7 @@ public class ActionPopup_War : Popup_Base
 
         // War CARD
         TwilightCardManager cardMan = ts.gameObject.GetComponent<TwilightCardManager>();
+        ReturnCard();
         m_playedCard = cardMan.CreateTemporaryCard(warData.war_source_card_id);
         m_playedCard.GetComponent<TwilightCard>().MakeFacedown(false);
         if (m_cardLocator != null)
@@ -471,7 +472,7 @@ public class ActionPopup_War : Popup_Base
 
             // HOW MANY DICE ARE FAILURES
             int x = 1;
-            for( ; x < successRoll ; x++ )
+            for( ; x < successRoll && x <= m_FailureDiceLocators.Length ; x++ )
             {
                 if (m_FailureDiceLocators[x - 1] != null)
                 {
@@ -493,7 +494,7 @@ public class ActionPopup_War : Popup_Base
             m_FailureChanceText.text = failureChance.ToString() + "%";
 
             // HOW MANY DICE ARE SUCCESSES
-            for (x = 1; x < successRoll; x++)
+            for (x = 1; x < successRoll && x <= m_SuccessDiceLocators.Length; x++)
             {
                 if (m_SuccessDiceLocators[x - 1] != null)
                 {
@@ -508,6 +509,10 @@ public class ActionPopup_War : Popup_Base
                 }
             }
             int successChance = ((7 - successRoll) * 100) / 6;
+            if ( successChance < 0 )
+            {
+                successChance = 0;
+            }
             m_SuccessChanceText.text = successChance.ToString() + "%";
 
             // INFLUENCE AFTER

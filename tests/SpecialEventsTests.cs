@@ -19,7 +19,7 @@ public class SpecialEventsTests
 	const int k_Player = 123;
 	static readonly EPopups[] s_RollPopups = { EPopups.COUP, EPopups.REALIGN, EPopups.WAR, EPopups.SPACE_RACE, EPopups.SCORING, EPopups.TRAP, EPopups.RESULTS };
 
-	static TwilightStruggle StartGame(int scenario, int chooseSidesMethod, uint seed)
+	static TwilightStruggle StartGame(int scenario, int chooseSidesMethod, uint seed, int additionalInfluence = 0, int opponentType = 2)
 	{
 		GameScene.Reset();
 		PlayerPrefs.SetInt("Option_Announcements", 0);		// announcements close themselves
@@ -28,18 +28,19 @@ public class SpecialEventsTests
 		{
 			players[i].name = (i == 0) ? "Player" : "AI Player";
 			players[i].id = (i == 0) ? k_Player : 456;
-			players[i].playerType = 2 * i;
+			players[i].playerType = i * opponentType;
 			players[i].userAvatars = new ushort[2];
 			players[i].userRatings = new ushort[2];
 		}
-		GCHandle handle = GCHandle.Alloc(new GameParameters { scenario = scenario, chooseSidesMethod = chooseSidesMethod }, GCHandleType.Pinned);
+		GCHandle handle = GCHandle.Alloc(new GameParameters { scenario = scenario, chooseSidesMethod = chooseSidesMethod, additionalInfluence = additionalInfluence }, GCHandleType.Pinned);
 		TwilightLib.StartGame(handle.AddrOfPinnedObject(), 2, players, seed);
 		handle.Free();
 		return GameScene.BuildGameScreen();
 	}
 
-	// Runs frames until done holds: commits the player's moves, takes the option choose gives (-1 or
-	// no choose: none) when no popup is up, and closes the result popups of the AI's rolls.
+	// Runs frames until done holds: hands a hot-seat screen over, commits the player's moves, takes the
+	// option choose gives (-1 or no choose: none) when no popup is up, and closes the result popups of
+	// the AI's rolls.
 	static void Play(TwilightStruggle ts, Func<bool> done, Func<int> choose = null)
 	{
 		Assert.True(GameScene.RunFramesUntil(() =>
@@ -49,7 +50,11 @@ public class SpecialEventsTests
 				return true;
 			}
 			PopupManager popups = ts.m_PopupManager;
-			if (ts.m_ActionConfirmButton_Commit.activeSelf)
+			if (ts.m_HotseatScreen.m_HotseatBase.activeSelf)
+			{
+				ts.OnHotseatScreenPressed();
+			}
+			else if (ts.m_ActionConfirmButton_Commit.activeSelf)
 			{
 				ts.OnActionConfirmButtonCommitPressed();
 			}
@@ -156,6 +161,39 @@ public class SpecialEventsTests
 		Play(ts, () => ts.m_GameWorld.m_MilitaryOps[(int)EPlayer.USSR] == 2);
 		Country korea = ts.m_GameWorld.GetCountry(ECountry.SOUTHKOREA);
 		Assert.Equal((s.war_country_after_influence_ussr, s.war_country_after_influence_usa), (korea.USSRInfluence, korea.USInfluence));
+		GameScene.AssertNoExceptions();
+
+		// hot-seat (the second player local too): the US places its 3 additional influence in Israel,
+		// takes Jordan and Egypt with the Marshall Plan's operations and Lebanon with NATO's while the
+		// USSR spends its own cards elsewhere; its Arab-Israeli War then needs an 8, out of a die's reach
+		ts = StartGame(0, 0, 5, 3, 1);
+		war = Popup<ActionPopup_War>(ts, EPopups.WAR);
+		war.m_FailureDiceLocators = war.m_FailureDiceLocators.Take(6).ToArray();		// a die's six faces, as the scene has them
+		war.m_SuccessDiceLocators = war.m_SuccessDiceLocators.Take(6).ToArray();
+		var moves = new Queue<(ushort Hint, int ID)>(new (ushort, int)[] {
+			(SelectionHint.SELECT_HEADLINE_EVENT, 115), (SelectionHint.SELECT_HEADLINE_EVENT, 110),
+			(SelectionHint.PLAY_EVENT_CARD, 130), (SelectionHint.SELECT_OPERATIONS_INFLUENCE, 130),
+			(SelectionHint.PLAY_EVENT_CARD, 123), (SelectionHint.SELECT_OPERATIONS_INFLUENCE, 123),
+			(SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, (int)ECountry.JORDAN), (SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, (int)ECountry.JORDAN),
+			(SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, (int)ECountry.EGYPT), (SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, (int)ECountry.EGYPT),
+			(SelectionHint.PLAY_EVENT_CARD, 107), (SelectionHint.SELECT_OPERATIONS_INFLUENCE, 107),
+			(SelectionHint.PLAY_EVENT_CARD, 121), (SelectionHint.SELECT_OPERATIONS_INFLUENCE, 121),
+			(SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, (int)ECountry.LEBANON),
+			(SelectionHint.PLAY_EVENT_CARD, 113), (SelectionHint.SELECT_PLAY_EVENT, 113), (SelectionHint.SELECT_WAR_COUNTRY, (int)ECountry.ISRAEL) });
+		Play(ts, () => Shows(ts, EPopups.WAR), () =>
+		{
+			int i = moves.Count > 0 ? Option(moves.Peek().Hint, moves.Peek().ID) : -1;
+			if (i >= 0)
+			{
+				moves.Dequeue();
+				return i;
+			}
+			return Math.Max(0, Option(SelectionHint.PLACE_INFLUENCE_COUNTRY, (int)ECountry.ISRAEL));
+		});
+		Assert.Equal("-4", war.m_modifierText.text);
+		Assert.Equal("100%", war.m_FailureChanceText.text);
+		Assert.All(war.m_FailureDiceLocators, die => Assert.True(die.activeSelf));
+		Assert.All(war.m_SuccessDiceLocators, die => Assert.False(die.activeSelf));
 		GameScene.AssertNoExceptions();
 	}
 
