@@ -413,6 +413,7 @@ public class ActionPopup_Coup : Popup_Base
 
             //Get the card and place
             TwilightCardManager twilightCardManagerScripts = twilightStruggleScript.gameObject.GetComponent<TwilightCardManager>();
+            ReturnCard();
             m_playedCard = twilightCardManagerScripts.CreateTemporaryCard(stateInfo.coup_source_card_id);
             TwilightCard twilightCardScript = m_playedCard.GetComponent<TwilightCard>();
             twilightCardScript.MakeFacedown(false);

@@ -142,7 +142,7 @@ public class DetailsPopup_TurnTrack : Popup_Base {
 			m_currentTurnText.text = currentDisplayedTurn.ToString().PadLeft( 2, '0' );
 		}
 
-		DisplayTurn(m_TS.m_GameWorld.m_Turn, true);
+		DisplayTurn(currentDisplayedTurn, true);
 
 		GCHandle gch;
 		GameData.GameDeckCounts deckCounts;
