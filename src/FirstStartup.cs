@@ -19,7 +19,7 @@ public class FirstStartup : MonoBehaviour
 		TwilightLib.Initialize(dataPath, SystemInfo.processorCount);
 
 		Debug.Log("    TwilightLib.SetSaveDataFunc:");
-		TwilightLib.SetSaveDataFunc(TwilightStruggle.OnSaveData);
+		TwilightLib.SetSaveDataFunc(TwilightStruggle.m_SaveDataDelegate);
 
 		Debug.Log("    TwilightLib.SetGameOptionsListener:");
 		TwilightLib.SetGameOptionsListener(null);

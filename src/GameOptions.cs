@@ -28,6 +28,7 @@ public struct GameOptions
     public static int m_OptionCount;
     public static String m_OptionPrompt;
     public static bool s_bNewGameOptions;
+    private static TwilightLib.GameOptionsListenerDelegate s_GameOptionsListener = OnGameOptionsEndList;     // kept referenced: the native library holds it
 
     //========================================================================
     [MonoPInvokeCallback(typeof(TwilightLib.GameOptionsListenerDelegate))]
@@ -65,7 +66,7 @@ public struct GameOptions
     //========================================================================
     public static void Initialize()
     {
-        TwilightLib.SetGameOptionsListener(OnGameOptionsEndList);
+        TwilightLib.SetGameOptionsListener(s_GameOptionsListener);
 
         m_GameOption = new GameOption[140];
         m_OptionCount = 0;

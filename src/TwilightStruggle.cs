@@ -175,7 +175,7 @@ public class TwilightStruggle : MonoBehaviour
     private int[] m_lastScoreStateUSA;
     private int[] m_lastScoreStateUSSR;
     private static ShortSaveStruct m_lastSavedState;
-    private static TwilightLib.SaveWorldDataDelegate m_SaveDataDelegate = OnSaveData;     // kept referenced: the native library holds it
+    public static TwilightLib.SaveWorldDataDelegate m_SaveDataDelegate = OnSaveData;     // kept referenced: the native library holds it
     [HideInInspector]
     public bool m_bFinalScoring;
 
