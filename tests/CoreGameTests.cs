@@ -178,13 +178,15 @@ public class CoreGameTests
 	}
 
 	// Plays on until the player (the US) may play a card, then drags the card of his side (or
-	// neither side) with the most operations onto the banner of the use.
+	// neither side) with the most operations onto the banner of the use (for the space race, a card
+	// of two operations or more first, of either side).
 	static void PlayCardFor(TwilightStruggle ts, ushort use)
 	{
 		Assert.True(PlayUntil(ts, () => Shown(ts, SelectionHint.PLAY_EVENT_CARD).Length > 0));
 		Func<ushort, TwilightCardDefinition> card = id => TwilightCardDefinitions.GetCardDefinition(id - GameOptions.k_gameObjectInstanceIDOffset);
 		Drag(ts, Shown(ts, SelectionHint.PLAY_EVENT_CARD).Select(o => o.selectionID).Where(id => id != GameOptions.k_gameObjectInstanceIDOffset + (int)ECard.THECHINACARD)
-			.OrderBy(id => card(id).Faction == TwilightCardDefinition.ECardFaction.E_CARDFACTION_USSR).ThenByDescending(id => card(id).OperationsPoints).First(), use);
+			.OrderBy(id => use == SelectionHint.SELECT_SPACE_RACE && card(id).OperationsPoints < 2).ThenBy(id => card(id).Faction == TwilightCardDefinition.ECardFaction.E_CARDFACTION_USSR)
+			.ThenByDescending(id => card(id).OperationsPoints).First(), use);
 	}
 
 	[Fact]
