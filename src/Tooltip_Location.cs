@@ -16,7 +16,6 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
     public bool m_bUseOverrideTimer;
     public float m_OverrideTooltipHoldTime;
     public Tooltip_Object m_tooltip;
-    private bool m_bHoldsTooltip;
 
     // Start is called before the first frame update
     void Start()
@@ -58,7 +57,7 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
     private void OnDisable()
     {
         // Passing null works because the exit path never reads the event data.
-        if (m_bHoldsTooltip)
+        if (m_tooltip != null && m_tooltip.IsCurrentTooltipLocation(this))
         {
             OnPointerExit(null);
         }
@@ -72,7 +71,6 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
             return;
         }
         m_tooltip.SetCurrentTooltipLocation(this);
-        m_bHoldsTooltip = true;
     }
 
     // Release our tooltip
@@ -83,6 +81,5 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
             return;
         }
         m_tooltip.ReleaseTooltip();
-        m_bHoldsTooltip = false;
     }
 }

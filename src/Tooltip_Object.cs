@@ -79,6 +79,13 @@ public class Tooltip_Object : MonoBehaviour
     }
 
 
+    // Whether the location holds our tooltip now
+    public bool IsCurrentTooltipLocation(Tooltip_Location location)
+    {
+        return m_currentLocation == location;
+    }
+
+
     // Have our tooltip go away
     public void ReleaseTooltip()
     {
