@@ -128,13 +128,13 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         // Card Option
         InAppPurchaseWrapper lInAppPurchaseWrapper = GameObject.Find("/InAppPurchase Manager").GetComponent<InAppPurchaseWrapper>();
 
-        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_CardType", (int)CardImageionManager.CardType.CT_STANDARD);
+        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_CardType", (int)CardArtManager.CardType.CT_STANDARD);
         // When the collector card art is not bought, the saved choice is forced to standard and
         // the collectors toggle is greyed, made non-interactive and shown with its lock. A stored
         // 1 therefore cannot select locked art.
         if ((int)lInAppPurchaseWrapper.IsUnlockedContent("twilight.collectorcardart") == (int)InAppPurchaseConstants.Purchased.NON_PURCHASED)
         {
-            _savedUserOptionAnn = (int)CardImageionManager.CardType.CT_STANDARD;
+            _savedUserOptionAnn = (int)CardArtManager.CardType.CT_STANDARD;
             m_cardTypeCollectors.interactable = false;
             m_cardTypeCollectorsText.color = Color.gray;
             m_cardTypeCollectors_Lock.SetActive(true);
@@ -150,12 +150,12 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         m_cardTypeStandard.isOn = _savedUserOptionAnn == 0;
         m_cardTypeCollectors.isOn = _savedUserOptionAnn == 1;
 
-        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_MapType", (int)MapImageionManager.MapType.MT_STANDARD);
+        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_MapType", (int)MapArtManager.MapType.MT_STANDARD);
         // Same lock for the collector map, but there is no lock icon here, only greyed text and a
         // disabled toggle.
         if ((int)lInAppPurchaseWrapper.IsUnlockedContent("twilight.map_kickstarter") == (int)InAppPurchaseConstants.Purchased.NON_PURCHASED)
         {
-            _savedUserOptionAnn = (int)MapImageionManager.MapType.MT_STANDARD;
+            _savedUserOptionAnn = (int)MapArtManager.MapType.MT_STANDARD;
             m_mapTypeCollectors.interactable = false;
             m_mapTypeCollectorsText.color = Color.gray;
         }

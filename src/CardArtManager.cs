@@ -1,7 +1,7 @@
 /*
  * Card art settings, saved as "Option_CardType": 0 the standard cards, 1 the collector's art.
  */
-public class CardImageionManager
+public class CardArtManager
 {
 	public enum CardType
 	{
