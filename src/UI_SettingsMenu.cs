@@ -103,38 +103,38 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         // The saved announcement value is compared to raw ints: 0 selects Auto, 1 Pause, 2 None.
         // Any other stored value leaves all three toggles off, so the label keeps its previous
         // text and the popup is not closed.
-        int _savedUserOptionAnn = PlayerPrefs.GetInt("Option_Announcements", (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_Pause);
-        m_announcementsNone.isOn = _savedUserOptionAnn == 2;
-        m_announcementsAuto.isOn = _savedUserOptionAnn == 0;
-        m_announcementsPause.isOn = _savedUserOptionAnn == 1;
+        int _savedUserOption = PlayerPrefs.GetInt("Option_Announcements", (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_Pause);
+        m_announcementsNone.isOn = _savedUserOption == 2;
+        m_announcementsAuto.isOn = _savedUserOption == 0;
+        m_announcementsPause.isOn = _savedUserOption == 1;
         // Updates the label and popup title from the toggles just set.
         OnAnnouncementsChanged();
 
         // Same pattern for animation speed: 0 Slow, 1 Medium, 2 Fast, with
         // GameManager.AnimSpeed.SLOW as the default.
-        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_AnimSpeeds", (int)GameManager.AnimSpeed.SLOW);
-        m_animSpeedSlow.isOn = _savedUserOptionAnn == 0;
-        m_animSpeedMed.isOn = _savedUserOptionAnn == 1;
-        m_animSpeedFast.isOn = _savedUserOptionAnn == 2;
+        _savedUserOption = PlayerPrefs.GetInt("Option_AnimSpeeds", (int)GameManager.AnimSpeed.SLOW);
+        m_animSpeedSlow.isOn = _savedUserOption == 0;
+        m_animSpeedMed.isOn = _savedUserOption == 1;
+        m_animSpeedFast.isOn = _savedUserOption == 2;
         OnAnimSpeedChanged();
 
         // Music choice: 0 all tracks, 1 original theme, 2 turn zero theme.
-        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_AudioBlocks", (int)AudioManager.BlockType.BT_ALL);
-        m_audioBlocksAll.isOn = _savedUserOptionAnn == 0;
-        m_audioBlocksClassic.isOn = _savedUserOptionAnn == 1;
-        m_audioBlocksTurnZero.isOn = _savedUserOptionAnn == 2;
+        _savedUserOption = PlayerPrefs.GetInt("Option_AudioBlocks", (int)AudioManager.BlockType.BT_ALL);
+        m_audioBlocksAll.isOn = _savedUserOption == 0;
+        m_audioBlocksClassic.isOn = _savedUserOption == 1;
+        m_audioBlocksTurnZero.isOn = _savedUserOption == 2;
         OnAudioBlockChanged();
 
         // Card Option
         InAppPurchaseWrapper lInAppPurchaseWrapper = GameObject.Find("/InAppPurchase Manager").GetComponent<InAppPurchaseWrapper>();
 
-        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_CardType", (int)CardArtManager.CardType.CT_STANDARD);
+        _savedUserOption = PlayerPrefs.GetInt("Option_CardType", (int)CardArtManager.CardType.CT_STANDARD);
         // When the collector card art is not bought, the saved choice is forced to standard and
         // the collectors toggle is greyed, made non-interactive and shown with its lock. A stored
         // 1 therefore cannot select locked art.
         if ((int)lInAppPurchaseWrapper.IsUnlockedContent("twilight.collectorcardart") == (int)InAppPurchaseConstants.Purchased.NON_PURCHASED)
         {
-            _savedUserOptionAnn = (int)CardArtManager.CardType.CT_STANDARD;
+            _savedUserOption = (int)CardArtManager.CardType.CT_STANDARD;
             m_cardTypeCollectors.interactable = false;
             m_cardTypeCollectorsText.color = Color.gray;
             m_cardTypeCollectors_Lock.SetActive(true);
@@ -147,15 +147,15 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         }
         // 0 selects standard and 1 selects collectors; OnCardTypeChanged below sets the label from
         // these toggles.
-        m_cardTypeStandard.isOn = _savedUserOptionAnn == 0;
-        m_cardTypeCollectors.isOn = _savedUserOptionAnn == 1;
+        m_cardTypeStandard.isOn = _savedUserOption == 0;
+        m_cardTypeCollectors.isOn = _savedUserOption == 1;
 
-        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_MapType", (int)MapArtManager.MapType.MT_STANDARD);
+        _savedUserOption = PlayerPrefs.GetInt("Option_MapType", (int)MapArtManager.MapType.MT_STANDARD);
         // Same lock for the collector map, but there is no lock icon here, only greyed text and a
         // disabled toggle.
         if ((int)lInAppPurchaseWrapper.IsUnlockedContent("twilight.map_kickstarter") == (int)InAppPurchaseConstants.Purchased.NON_PURCHASED)
         {
-            _savedUserOptionAnn = (int)MapArtManager.MapType.MT_STANDARD;
+            _savedUserOption = (int)MapArtManager.MapType.MT_STANDARD;
             m_mapTypeCollectors.interactable = false;
             m_mapTypeCollectorsText.color = Color.gray;
         }
@@ -164,8 +164,8 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
             m_mapTypeCollectors.interactable = true;
             m_mapTypeCollectorsText.color = Color.white;
         }
-        m_mapTypeStandard.isOn = _savedUserOptionAnn == 0;
-        m_mapTypeCollectors.isOn = _savedUserOptionAnn == 1;
+        m_mapTypeStandard.isOn = _savedUserOption == 0;
+        m_mapTypeCollectors.isOn = _savedUserOption == 1;
 
         OnCardTypeChanged();
         OnMapTypeChanged();
@@ -183,9 +183,9 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         m_resolutionListPopup.ClosePopupCancel();
 
         // Miscellaneous Options
-        _savedUserOptionAnn = PlayerPrefs.GetInt("Option_ShowHelpButton", (int)1);
+        _savedUserOption = PlayerPrefs.GetInt("Option_ShowHelpButton", (int)1);
         // The help button shows unless 0 is saved; it defaults to on.
-        m_toggleShowHelp.isOn = _savedUserOptionAnn != 0;
+        m_toggleShowHelp.isOn = _savedUserOption != 0;
 
         // Cleared last, so volume changes the player makes after entry are saved.
         m_bignoreChanges = false;
@@ -202,58 +202,58 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         PlayerPrefs.SetFloat("Settings_AmbianceVolume", m_ambianceVolumeSlider.value);
 
         // Announcements option
-        int _savedUserOptionAnn = 0;
+        int _savedUserOption = 0;
         // Auto is the fallback: 0 is stored unless Pause or None is on. OnEnterMenu compares 1 and
         // 2 for Pause and None, so these enum values must keep those numbers.
         if (m_announcementsPause.isOn)
         {
-            _savedUserOptionAnn = (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_Pause;
+            _savedUserOption = (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_Pause;
         }
         else if (m_announcementsNone.isOn)
         {
-            _savedUserOptionAnn = (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None;
+            _savedUserOption = (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None;
         }
-        PlayerPrefs.SetInt("Option_Announcements", _savedUserOptionAnn);
+        PlayerPrefs.SetInt("Option_Announcements", _savedUserOption);
 
         // Animation Speed Option
-        _savedUserOptionAnn = (int)GameManager.AnimSpeed.SLOW;
+        _savedUserOption = (int)GameManager.AnimSpeed.SLOW;
         // Slow is the fallback when neither Medium nor Fast is on.
         if (m_animSpeedMed.isOn)
         {
-            _savedUserOptionAnn = (int)GameManager.AnimSpeed.MED;
+            _savedUserOption = (int)GameManager.AnimSpeed.MED;
         }
         else if (m_animSpeedFast.isOn)
         {
-            _savedUserOptionAnn = (int)GameManager.AnimSpeed.FAST;
+            _savedUserOption = (int)GameManager.AnimSpeed.FAST;
         }
-        PlayerPrefs.SetInt("Option_AnimSpeeds", _savedUserOptionAnn);
+        PlayerPrefs.SetInt("Option_AnimSpeeds", _savedUserOption);
 
         // Audio Blocks Option
-        _savedUserOptionAnn = (int)AudioManager.BlockType.BT_ALL;
+        _savedUserOption = (int)AudioManager.BlockType.BT_ALL;
         // All tracks is the fallback when neither theme toggle is on.
         if (m_audioBlocksClassic.isOn)
         {
-            _savedUserOptionAnn = (int)AudioManager.BlockType.BT_OLDSCHOOL;
+            _savedUserOption = (int)AudioManager.BlockType.BT_OLDSCHOOL;
         }
         else if (m_audioBlocksTurnZero.isOn)
         {
-            _savedUserOptionAnn = (int)AudioManager.BlockType.BT_TURNZERO;
+            _savedUserOption = (int)AudioManager.BlockType.BT_TURNZERO;
         }
-        PlayerPrefs.SetInt("Option_AudioBlocks", _savedUserOptionAnn);
+        PlayerPrefs.SetInt("Option_AudioBlocks", _savedUserOption);
 
         // Miscellaneous Options
-        _savedUserOptionAnn = m_toggleShowHelp.isOn ? 1 : 0;
-        PlayerPrefs.SetInt("Option_ShowHelpButton", _savedUserOptionAnn);
+        _savedUserOption = m_toggleShowHelp.isOn ? 1 : 0;
+        PlayerPrefs.SetInt("Option_ShowHelpButton", _savedUserOption);
 
         // Card Option
-        _savedUserOptionAnn = m_cardTypeCollectors.isOn ? 1 : 0;
+        _savedUserOption = m_cardTypeCollectors.isOn ? 1 : 0;
         // Card and map choices are stored as 1 for collectors and 0 otherwise. A locked collectors
         // toggle was set off on entry, so 0 is saved.
-        PlayerPrefs.SetInt("Option_CardType", _savedUserOptionAnn);
+        PlayerPrefs.SetInt("Option_CardType", _savedUserOption);
 
         // Map Option
-        _savedUserOptionAnn = m_mapTypeCollectors.isOn ? 1 : 0;
-        PlayerPrefs.SetInt("Option_MapType", _savedUserOptionAnn);
+        _savedUserOption = m_mapTypeCollectors.isOn ? 1 : 0;
+        PlayerPrefs.SetInt("Option_MapType", _savedUserOption);
     }
 
     /// <summary>
