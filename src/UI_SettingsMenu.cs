@@ -100,29 +100,29 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         float _ambianceVolume = PlayerPrefs.GetFloat("Settings_AmbianceVolume", 0.5f);
         m_ambianceVolumeSlider.value = _ambianceVolume;
 
-        // The saved announcement value is compared to raw ints: 0 selects Auto, 1 Pause, 2 None.
+        // The saved announcement value: 0 selects Auto, 1 Pause, 2 None.
         // Any other stored value leaves all three toggles off, so the label keeps its previous
         // text and the popup is not closed.
         int _savedUserOption = PlayerPrefs.GetInt("Option_Announcements", (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_Pause);
-        m_announcementsNone.isOn = _savedUserOption == 2;
+        m_announcementsNone.isOn = _savedUserOption == (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None;
         m_announcementsAuto.isOn = _savedUserOption == 0;
-        m_announcementsPause.isOn = _savedUserOption == 1;
+        m_announcementsPause.isOn = _savedUserOption == (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_Pause;
         // Updates the label and popup title from the toggles just set.
         OnAnnouncementsChanged();
 
         // Same pattern for animation speed: 0 Slow, 1 Medium, 2 Fast, with
         // GameManager.AnimSpeed.SLOW as the default.
         _savedUserOption = PlayerPrefs.GetInt("Option_AnimSpeeds", (int)GameManager.AnimSpeed.SLOW);
-        m_animSpeedSlow.isOn = _savedUserOption == 0;
-        m_animSpeedMed.isOn = _savedUserOption == 1;
-        m_animSpeedFast.isOn = _savedUserOption == 2;
+        m_animSpeedSlow.isOn = _savedUserOption == (int)GameManager.AnimSpeed.SLOW;
+        m_animSpeedMed.isOn = _savedUserOption == (int)GameManager.AnimSpeed.MED;
+        m_animSpeedFast.isOn = _savedUserOption == (int)GameManager.AnimSpeed.FAST;
         OnAnimSpeedChanged();
 
         // Music choice: 0 all tracks, 1 original theme, 2 turn zero theme.
         _savedUserOption = PlayerPrefs.GetInt("Option_AudioBlocks", (int)AudioManager.BlockType.BT_ALL);
-        m_audioBlocksAll.isOn = _savedUserOption == 0;
-        m_audioBlocksClassic.isOn = _savedUserOption == 1;
-        m_audioBlocksTurnZero.isOn = _savedUserOption == 2;
+        m_audioBlocksAll.isOn = _savedUserOption == (int)AudioManager.BlockType.BT_ALL;
+        m_audioBlocksClassic.isOn = _savedUserOption == (int)AudioManager.BlockType.BT_OLDSCHOOL;
+        m_audioBlocksTurnZero.isOn = _savedUserOption == (int)AudioManager.BlockType.BT_TURNZERO;
         OnAudioBlockChanged();
 
         // Card Option
@@ -147,7 +147,7 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         }
         // 0 selects standard and 1 selects collectors; OnCardTypeChanged below sets the label from
         // these toggles.
-        m_cardTypeStandard.isOn = _savedUserOption == 0;
+        m_cardTypeStandard.isOn = _savedUserOption == (int)CardArtManager.CardType.CT_STANDARD;
         m_cardTypeCollectors.isOn = _savedUserOption == 1;
 
         _savedUserOption = PlayerPrefs.GetInt("Option_MapType", (int)MapArtManager.MapType.MT_STANDARD);
@@ -164,7 +164,7 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
             m_mapTypeCollectors.interactable = true;
             m_mapTypeCollectorsText.color = Color.white;
         }
-        m_mapTypeStandard.isOn = _savedUserOption == 0;
+        m_mapTypeStandard.isOn = _savedUserOption == (int)MapArtManager.MapType.MT_STANDARD;
         m_mapTypeCollectors.isOn = _savedUserOption == 1;
 
         OnCardTypeChanged();
