@@ -780,7 +780,7 @@ public class UIP_GameSlot : MonoBehaviour
         {
             m_deleteButton.interactable = false;
             m_timer.enabled = true;
-            m_timer.text = PlayerTimers.GetTimeStringFromSeconds((int)save_struct.updateTime);
+            m_timer.text = PlayerTimers.GetTimeStringFromSeconds(save_struct.updateTime);
 
             PlayerOnlineStatus status = (save_struct.player1Timer == 0) 
                 ? PlayerOnlineStatus.STATUS_OFFLINE 
@@ -793,7 +793,7 @@ public class UIP_GameSlot : MonoBehaviour
         else if (slotType == ESlotType.Matchmaking)
         {
             m_timer.enabled = true;
-            m_timer.text = PlayerTimers.GetTimeStringFromSeconds((int)save_struct.updateTime);
+            m_timer.text = PlayerTimers.GetTimeStringFromSeconds(save_struct.updateTime);
         }
         else if (slotType == ESlotType.Active_Online)
         {
@@ -828,7 +828,7 @@ public class UIP_GameSlot : MonoBehaviour
 				}
                 
                 m_timer.enabled = true;
-                m_timer.text = PlayerTimers.GetTimeStringFromSeconds((int)save_struct.updateTime);
+                m_timer.text = PlayerTimers.GetTimeStringFromSeconds(save_struct.updateTime);
             }
             else if (m_state == ENetworkGameState.E_GAMESTATE_PLAYING)
             {
@@ -1054,7 +1054,7 @@ public class UIP_GameSlot : MonoBehaviour
             {
                 if(t.timerHours >= 24)
 				{
-                    int days = (int)(t.timerHours / 24);
+                    int days = (t.timerHours / 24);
                     int hours = t.timerHours - (days * 24);
 
                     m_timer.text = days.ToString() + "d " + hours.ToString() + "h";

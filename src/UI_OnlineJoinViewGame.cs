@@ -473,7 +473,7 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 	
 	private void UpdateTimerLabel()
 	{
-		int timerValueInSeconds = (int)m_gameData.updateTime;
+		int timerValueInSeconds = m_gameData.updateTime;
 		m_timerValueText.SetMessage( PlayerTimers.GetTimeStringFromSeconds( timerValueInSeconds ) );
 	}
 	

@@ -183,7 +183,7 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         m_resolutionListPopup.ClosePopupCancel();
 
         // Miscellaneous Options
-        _savedUserOption = PlayerPrefs.GetInt("Option_ShowHelpButton", (int)1);
+        _savedUserOption = PlayerPrefs.GetInt("Option_ShowHelpButton", 1);
         // The help button shows unless 0 is saved; it defaults to on.
         m_toggleShowHelp.isOn = _savedUserOption != 0;
 
