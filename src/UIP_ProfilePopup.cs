@@ -176,10 +176,10 @@ public class UIP_ProfilePopup : UI_NetworkBase
 		}
 		else if (m_requestedFriendId != 0)
 		{
-			int num = Network.AddFriendFromUsername(m_displayNameLabel.text);
+			int reply = Network.AddFriendFromUsername(m_displayNameLabel.text);
 			// Zero means the request is pending and a reply event will follow; any other value is
 			// treated as a reply code and shown at once with no minimum delay.
-			if (num == 0)
+			if (reply == 0)
 			{
 				m_messagePopupTitle.text = "Please Wait";
 				m_messagePopupText.text = "Adding \"" + m_displayNameLabel.text + "\" as a friend.";
@@ -189,7 +189,7 @@ public class UIP_ProfilePopup : UI_NetworkBase
 			}
 			else
 			{
-				ProcessFriendRequestReply(num);
+				ProcessFriendRequestReply(reply);
 			}
 		}
 	}
@@ -339,8 +339,8 @@ public class UIP_ProfilePopup : UI_NetworkBase
 		// refreshes the screen.
 		if (eventType == NetworkEvent.EventType.Event_UpdatedPlayerProfile)
 		{
-			uint num = (uint)eventData;
-			if (m_requestedFriendId == num)
+			uint userID = (uint)eventData;
+			if (m_requestedFriendId == userID)
 			{
 				Network.GetRemotePlayerProfileInfo((int)m_requestedFriendId, out var profileInfo);
 				DisplayProfileInfo(profileInfo);

@@ -157,9 +157,9 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 				obj.SetActive(value: false);
 			}
 			GameObject[] onlineOnlyObjects = m_OnlineOnlyObjects;
-			foreach (GameObject obj2 in onlineOnlyObjects)
+			foreach (GameObject obj in onlineOnlyObjects)
 			{
-				obj2.SetActive(value: true);
+				obj.SetActive(value: true);
 			}
 			m_addFriendPopupText.text = "ADD FRIEND";
 			m_friendListTitleText.text = "FRIENDS LIST";
@@ -169,14 +169,14 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 		else
 		{
 			GameObject[] offlineOnlyObjects2 = m_OfflineOnlyObjects;
-			foreach (GameObject obj3 in offlineOnlyObjects2)
+			foreach (GameObject obj in offlineOnlyObjects2)
 			{
-				obj3.SetActive(value: true);
+				obj.SetActive(value: true);
 			}
 			GameObject[] onlineOnlyObjects2 = m_OnlineOnlyObjects;
-			foreach (GameObject obj4 in onlineOnlyObjects2)
+			foreach (GameObject obj in onlineOnlyObjects2)
 			{
-				obj4.SetActive(value: false);
+				obj.SetActive(value: false);
 			}
 			SetOfflineStats(-1);
 			m_addFriendPopupText.text = "CREATE PROFILE";
@@ -311,8 +311,8 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 			}
 			if (Network.m_Network.m_bConnectedToServer)
 			{
-				int num = Network.AddFriendFromUsername(m_addFriendUserName.text);
-				if (num == 0)
+				int reply = Network.AddFriendFromUsername(m_addFriendUserName.text);
+				if (reply == 0)
 				{
 					m_messagePopupTitle.text = "Please Wait";
 					m_messagePopupText.text = "Adding \"" + m_addFriendUserName.text + "\" as a friend.";
@@ -322,7 +322,7 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 				}
 				else
 				{
-					ProcessFriendRequestReply(num);
+					ProcessFriendRequestReply(reply);
 				}
 			}
 			else if (m_offlineProfileManager.Create(m_addFriendUserName.text))
@@ -356,8 +356,8 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 		base.NetworkEventCallback(eventType, eventData);
 		if (eventType == NetworkEvent.EventType.Event_UpdatedPlayerProfile)
 		{
-			uint num = (uint)eventData;
-			if (m_requestedFriendId == num)
+			uint userID = (uint)eventData;
+			if (m_requestedFriendId == userID)
 			{
 				Network.GetRemotePlayerProfileInfo((int)m_requestedFriendId, out var info);
 				DisplayFriendProfileInfo(info);

@@ -454,20 +454,20 @@ public class UI_QuickMatch : UI_NetworkBase
     }
     private void RetreiveSettings()
     {
-        var local0 = PlayerPrefs.GetInt("matchmaking_RatingSpread", this.s_QuickMatchRateOptions[0]);
-        this.m_rankSpread = PlayerTimers.GetClosestValue(local0, this.s_QuickMatchRateOptions);
+        var savedRatingSpread = PlayerPrefs.GetInt("matchmaking_RatingSpread", this.s_QuickMatchRateOptions[0]);
+        this.m_rankSpread = PlayerTimers.GetClosestValue(savedRatingSpread, this.s_QuickMatchRateOptions);
         if (this.m_rankSpread < 0 || this.m_rankSpread >= this.s_QuickMatchRateOptions.Length)
         {
             this.m_rankSpread = 0;
         }
-        var local1 = PlayerPrefs.GetInt("matchmaking_Timer", PlayerTimers.s_playerTimerOptions[0]);
-        this.m_gameTime = PlayerTimers.GetClosestValue(local1, PlayerTimers.s_playerTimerOptions);
+        var savedTimer = PlayerPrefs.GetInt("matchmaking_Timer", PlayerTimers.s_playerTimerOptions[0]);
+        this.m_gameTime = PlayerTimers.GetClosestValue(savedTimer, PlayerTimers.s_playerTimerOptions);
         if (this.m_gameTime < 0 || this.m_gameTime >= PlayerTimers.s_playerTimerOptions.Length)
         {
             this.m_gameTime = 0;
         }
-        var local2 = PlayerPrefs.GetInt("matchmaking_WaitTime", this.s_PlayerWaitTimeOptions[0]);
-        this.m_waitTime = PlayerTimers.GetClosestValue(local2, this.s_PlayerWaitTimeOptions);
+        var savedWaitTime = PlayerPrefs.GetInt("matchmaking_WaitTime", this.s_PlayerWaitTimeOptions[0]);
+        this.m_waitTime = PlayerTimers.GetClosestValue(savedWaitTime, this.s_PlayerWaitTimeOptions);
         if (this.m_waitTime < 0 || this.m_waitTime >= this.s_PlayerWaitTimeOptions.Length)
         {
             this.m_waitTime = 0;
