@@ -151,13 +151,11 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 		}
 		if (Network.m_Network.m_bConnectedToServer)
 		{
-			GameObject[] offlineOnlyObjects = m_OfflineOnlyObjects;
-			foreach (GameObject obj in offlineOnlyObjects)
+			foreach (GameObject obj in m_OfflineOnlyObjects)
 			{
 				obj.SetActive(value: false);
 			}
-			GameObject[] onlineOnlyObjects = m_OnlineOnlyObjects;
-			foreach (GameObject obj in onlineOnlyObjects)
+			foreach (GameObject obj in m_OnlineOnlyObjects)
 			{
 				obj.SetActive(value: true);
 			}
@@ -168,13 +166,11 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 		}
 		else
 		{
-			GameObject[] offlineOnlyObjects2 = m_OfflineOnlyObjects;
-			foreach (GameObject obj in offlineOnlyObjects2)
+			foreach (GameObject obj in m_OfflineOnlyObjects)
 			{
 				obj.SetActive(value: true);
 			}
-			GameObject[] onlineOnlyObjects2 = m_OnlineOnlyObjects;
-			foreach (GameObject obj in onlineOnlyObjects2)
+			foreach (GameObject obj in m_OnlineOnlyObjects)
 			{
 				obj.SetActive(value: false);
 			}
@@ -553,8 +549,7 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 	private void ProcessFriendRequestReply(int eventData)
 	{
 		m_bProcessFriendRequestReply = false;
-		EUpdateFriendReply eUpdateFriendReply = (EUpdateFriendReply)eventData;
-		switch (eUpdateFriendReply)
+		switch ((EUpdateFriendReply)eventData)
 		{
 		case EUpdateFriendReply.E_UPDATE_FRIEND_FAILED:
 			m_messagePopupTitle.text = "ERROR";

@@ -97,8 +97,7 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
 
         // Ambience volume is kept directly in PlayerPrefs and defaults to 0.5 when nothing is
         // saved. Music and effects go through the audio settings handler instead.
-        float _ambianceVolume = PlayerPrefs.GetFloat("Settings_AmbianceVolume", 0.5f);
-        m_ambianceVolumeSlider.value = _ambianceVolume;
+        m_ambianceVolumeSlider.value = PlayerPrefs.GetFloat("Settings_AmbianceVolume", 0.5f);
 
         // The saved announcement value: 0 selects Auto, 1 Pause, 2 None.
         // Any other stored value leaves all three toggles off, so the label keeps its previous
