@@ -53,7 +53,7 @@ public class OnlineTests : IDisposable
 	}
 
 	// A component as a scene holds it: each empty inspector field of its class gets fresh child
-	// objects (arrays two of them, the class's structs filled alike). Can move to tests/GameScene.cs.
+	// objects (arrays two of them, the class's structs filled alike).
 	static T Build<T>(string name) where T : Component
 	{
 		T component = new GameObject(name, typeof(RectTransform)).AddComponent<T>();
