@@ -1054,7 +1054,7 @@ public class UIP_GameSlot : MonoBehaviour
             {
                 if(t.timerHours >= 24)
 				{
-                    int days = (t.timerHours / 24);
+                    int days = t.timerHours / 24;
                     int hours = t.timerHours - (days * 24);
 
                     m_timer.text = days.ToString() + "d " + hours.ToString() + "h";
