@@ -174,12 +174,12 @@ public class GameLog : MonoBehaviour {
 				} else{
 					logPlayerID = ( ts.m_GameWorld.GetSuperpowerFromPlayerID( logSourceInstanceID ) == 0 ? -1 : 1);
 					logItemName = "Turn " + turnIndex.ToString() + ", " + (logPlayerID == -1 ? "USSR " : "US ") + "AR" + actionIndex.ToString();
-					logItemDesc = TwilightCardDefinitions.GetCardName (logTargetInstanceID - 100);
+					logItemDesc = TwilightCardDefinitions.GetCardName (logTargetInstanceID - GameOptions.k_gameObjectInstanceIDOffset);
 				}
 				continue;
 			case GameEvent.EventType.LogBeginCardEvent:
 				{
-					int cardIndex = gtl.entries [eventIndex].logTargetInstanceID - 100;
+					int cardIndex = gtl.entries [eventIndex].logTargetInstanceID - GameOptions.k_gameObjectInstanceIDOffset;
 					logItemDetail = logItemDetail + "Event: " + TwilightCardDefinitions.GetCardName(cardIndex) + "\n";
 				}
 				continue;
@@ -217,7 +217,7 @@ public class GameLog : MonoBehaviour {
 					Int32 logPlayerIndex = gtl.entries [eventIndex].logSourceInstanceID;
 					Int32 logCardLabel = gtl.entries [eventIndex].logTargetInstanceID;
 					Int32 logSuperpower = (int)ts.m_GameWorld.GetSuperpowerFromPlayerID (logPlayerIndex);
-					string hlName = TwilightCardDefinitions.GetCardName (logCardLabel - 100);
+					string hlName = TwilightCardDefinitions.GetCardName (logCardLabel - GameOptions.k_gameObjectInstanceIDOffset);
 					logItemDesc = logItemDesc + (logItemDesc == "" ? "" : " & ") + hlName;
 
 					logItemDetail = logItemDetail + ((logSuperpower == 0) ? "USSR " : "US ") + "Headlines " + hlName + "\n";
@@ -242,7 +242,7 @@ public class GameLog : MonoBehaviour {
 					}
 
 					Int32 signedModifier = (modifierSign == 1) ? -modifier : modifier;
-					int realValue = roll + ops + signedModifier - ((int)2 * victoryMargin);
+					int realValue = roll + ops + signedModifier - (2 * victoryMargin);
 					logItemDetail = logItemDetail + ((realValue > 0) ? "SUCCESS: " : "FAILURE: ") + roll.ToString () + " [ + " + ops.ToString ();
 					if (modifier != 0)
 					{
@@ -282,11 +282,11 @@ public class GameLog : MonoBehaviour {
 			case GameEvent.EventType.LogWarResult:
 				{
 					Int32 logCountryID = gtl.entries [eventIndex].logTargetInstanceID;
-					Int32 logPackedTurn0 = gtl.entries [eventIndex].logData; //resultData0 [bits 16..23 = roll]+[bits 8..15 = modifier]+[bit 15 = isModifierNegative]+[bits 0..7 = battleValue]
-					Int32 roll = (logPackedTurn0>>16) & 0xFF;
-					Int32 modifier = (logPackedTurn0>>8) & 0x7F;
-					Int32 isModifierNeg = (logPackedTurn0 >> 15) & 0x1;
-					Int32 battleValue = (logPackedTurn0 >> 0) & 0xFF;
+					Int32 logPackedData0 = gtl.entries [eventIndex].logData; //resultData0 [bits 16..23 = roll]+[bits 8..15 = modifier]+[bit 15 = isModifierNegative]+[bits 0..7 = battleValue]
+					Int32 roll = (logPackedData0>>16) & 0xFF;
+					Int32 modifier = (logPackedData0>>8) & 0x7F;
+					Int32 isModifierNeg = (logPackedData0 >> 15) & 0x1;
+					Int32 battleValue = (logPackedData0 >> 0) & 0xFF;
 					logItemDetail = logItemDetail + "War in " + Country.GetCountryDisplayName (logCountryID) + "\n";
 					Int32 signedModifier = (isModifierNeg == 1) ? -modifier : modifier;
 					Int32 adjustedResult = roll + signedModifier;
@@ -348,9 +348,9 @@ public class GameLog : MonoBehaviour {
 
 			case GameEvent.EventType.LogSpaceRaceAdvance:
 				{
-					Int32 logPlayerID2 = gtl.entries [eventIndex].logSourceInstanceID;
+					Int32 logPlayer = gtl.entries [eventIndex].logSourceInstanceID;
 					Int32 logNewTrack = gtl.entries [eventIndex].logTargetInstanceID;
-					Int32 logSuperpower = (int)ts.m_GameWorld.GetSuperpowerFromPlayerID (logPlayerID2);
+					Int32 logSuperpower = (int)ts.m_GameWorld.GetSuperpowerFromPlayerID (logPlayer);
 					logItemDetail = logItemDetail + ((logSuperpower == 0) ? "USSR " : "US ") + "advances to " + logNewTrack.ToString () + " in the Space Race.\n";
 					continue;
 				}
@@ -365,7 +365,7 @@ public class GameLog : MonoBehaviour {
 					{
 						logItemDetail = logItemDetail + ((logSuperpower == 0) ? "USSR" : "US") + " has no cards to discard\n";
 					} else {
-						int cardIndex = cardLabel - 100;
+						int cardIndex = cardLabel - GameOptions.k_gameObjectInstanceIDOffset;
 						logItemDetail = logItemDetail + ((logSuperpower == 0) ? "USSR" : "US") + " discards " + TwilightCardDefinitions.GetCardName( cardIndex ) + "\n";
 					}
 					continue;
@@ -375,7 +375,7 @@ public class GameLog : MonoBehaviour {
 				{
 					Int32 logCard = gtl.entries [eventIndex].logSourceInstanceID;
 					Int32 logStatus = gtl.entries [eventIndex].logData;
-					int cardIndex = logCard - 100;
+					int cardIndex = logCard - GameOptions.k_gameObjectInstanceIDOffset;
 					logItemDetail = logItemDetail + TwilightCardDefinitions.GetCardName( cardIndex ) + ((logStatus!=0)?" is now in play.\n":" is no longer in play.\n");
 					continue;
 				}
@@ -420,19 +420,19 @@ public class GameLog : MonoBehaviour {
 						logItemDetail = logItemDetail + "Handicap influence: " + ((gPars.additionalInfluence > 0) ? "US +" : "USSR +") + Math.Abs(gPars.additionalInfluence).ToString () + "\n";
 					}
 
-					if (gPars.scenario == 0)
+					if (gPars.scenario == (int)GameData.EScenario.STANDARD_GAME)
 					{
 						logItemDetail = logItemDetail + "Scenario: Standard\n";
 					}
-					else if (gPars.scenario == 1)
+					else if (gPars.scenario == (int)GameData.EScenario.EARLY_WAR_SHORT_GAME)
 					{
 						logItemDetail = logItemDetail + "Scenario: Chinese Civil War\n";
 					}
-					else if (gPars.scenario == 2)
+					else if (gPars.scenario == (int)GameData.EScenario.LATE_WAR_SHORT_GAME)
 					{
 						logItemDetail = logItemDetail + "Scenario: Late War\n";
 					}
-					else if (gPars.scenario == 3)
+					else if (gPars.scenario == (int)GameData.EScenario.TURN_ZERO_SHORT_GAME)
 					{
 						logItemDetail = logItemDetail + "Scenario: Turn Zero\n";
 					}
@@ -474,7 +474,7 @@ public class GameLog : MonoBehaviour {
 					{
 						logItemDetail = logItemDetail + ((logSuperpower == 0) ? "USSR " : "US ") + "has no cards to reveal\n";
 					} else {
-						int cardIndex = cardLabel - 100;
+						int cardIndex = cardLabel - GameOptions.k_gameObjectInstanceIDOffset;
 						logItemDetail = logItemDetail + ((logSuperpower == 0) ? "USSR " : "US ") + "reveals " + TwilightCardDefinitions.GetCardName( cardIndex ) + "\n";
 					}
 					continue;
@@ -486,7 +486,7 @@ public class GameLog : MonoBehaviour {
 					Int32 cardLabel = gtl.entries [eventIndex].logTargetInstanceID;
 
 					Int32 logSuperpower = (int)ts.m_GameWorld.GetSuperpowerFromPlayerID (logPlayer);
-					int cardIndex = cardLabel - 100;
+					int cardIndex = cardLabel - GameOptions.k_gameObjectInstanceIDOffset;
 					logItemDetail = logItemDetail + ((logSuperpower == 0) ? "USSR" : "US") + " plays " + TwilightCardDefinitions.GetCardName(cardIndex) + "\n";
 					continue;
 				}
@@ -498,7 +498,7 @@ public class GameLog : MonoBehaviour {
 					Int32 logRollResult = gtl.entries [eventIndex].logData;
 
 					Int32 logSuperpower = (int)ts.m_GameWorld.GetSuperpowerFromPlayerID (logPlayer);
-					int cardIndex = cardLabel - 100;
+					int cardIndex = cardLabel - GameOptions.k_gameObjectInstanceIDOffset;
 					logItemDetail = logItemDetail + ((logSuperpower == 0) ? "USSR " : "US ") + "discards " + TwilightCardDefinitions.GetCardName(cardIndex) + "\n";
 					logItemDetail = logItemDetail + "Trap Roll: " + logRollResult.ToString() + ((logRollResult>4)?" > 4 -- Trap Remains in Effect\n":" <= 4 -- Trap Escaped\n");
 					continue;
@@ -551,7 +551,7 @@ public class GameLog : MonoBehaviour {
 					{
 						logItemDetail = logItemDetail + ((logSuperpower == 0) ? "US" : "USSR") + " has no cards in hand to reveal\n";
 					} else {
-						string cardName = TwilightCardDefinitions.GetCardName (cardLabel - 100);
+						string cardName = TwilightCardDefinitions.GetCardName (cardLabel - GameOptions.k_gameObjectInstanceIDOffset);
 						logItemDetail = logItemDetail + ((logSuperpower == 0) ? "US" : "USSR") + " reveals " + cardName + " from hand\n";
 						if (logPlayed!=0)
 						{
