@@ -710,13 +710,13 @@ public class GameWorld
 
 
             // CARD LOCATION
-            for (int notused = 0; notused < 5; notused++)
+            for (int location = 0; location < 5; location++)
             {
-                int counter = TwilightLib.GetInstanceList( playerID, (int)InstanceProperty.CARD_LOCATION + notused,
+                int counter = TwilightLib.GetInstanceList( playerID, (int)InstanceProperty.CARD_LOCATION + location,
                     tempHandle.AddrOfPinnedObject(), (int)ECard.ENUM_SIZE );
                 for (int i = 0; i < counter; i++)
                 {
-                    SetCardLocation((ECard)(tempArray[i] - GameOptions.k_gameObjectInstanceIDOffset), (ECardLocation)notused, true);
+                    SetCardLocation((ECard)(tempArray[i] - GameOptions.k_gameObjectInstanceIDOffset), (ECardLocation)location, true);
                 }
             }
 
