@@ -38,9 +38,9 @@ public class DragObject : AnimateObject
 		m_OnEndDrag.Add(endDragCallback);
 	}
 
-	public void SetIsDraggable(bool bGlowActive)
+	public void SetIsDraggable(bool bDraggable)
 	{
-		m_bDraggable = bGlowActive;
+		m_bDraggable = bDraggable;
 	}
 
 	public void SetSendHorizontalDragToParentScrollRect(bool bSendHorizontalDrag)
