@@ -111,7 +111,7 @@ public struct GameOptions
         TwilightStruggle game = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
         game.m_OptionPromptBar.GetComponent<Text>().text = m_OptionPrompt;
         game.m_GameWorld.UpdateSelectionStatus();
-        if ( selectedHint != 0xA001 )
+        if ( selectedHint != SelectionHint.CANCEL )
         {
             game.AdvanceTutorial();    
         }
@@ -128,7 +128,7 @@ public struct GameOptions
         TwilightStruggle game = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
         game.m_OptionPromptBar.GetComponent<Text>().text = m_OptionPrompt;
         game.m_GameWorld.UpdateSelectionStatus();
-        if (selectedHint != 0xA001)
+        if (selectedHint != SelectionHint.CANCEL)
         {
             game.AdvanceTutorial();
         }

@@ -295,7 +295,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
 
     public void SelectCard()
     {
-        ushort cardOptionId = (ushort)(m_DefinitionIndex + 100);
+        ushort cardOptionId = (ushort)(m_DefinitionIndex + GameOptions.k_gameObjectInstanceIDOffset);
         if (GameOptions.IsSelectableInstanceID(cardOptionId))
             GameOptions.SelectOptionByInstanceID(cardOptionId);
     }
@@ -640,7 +640,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
                             AnimationManager animationManager = animateObject.GetAnimationManager();
                             if (animationManager != null)
                             {
-                                animationManager.StartAnimation(animateObject, 6, 0, 6, 0, 0, 0f);
+                                animationManager.StartAnimation(animateObject, (int)EAnimationLocator.EVENTEFFECT, 0, (int)EAnimationLocator.EVENTEFFECT, 0, 0, 0f);
                             }
                         }
 

@@ -135,7 +135,7 @@ public class TwilightCardManager : CardManager {
 
 	public override GameObject CreateCard(int cardInstanceID, string cardName)
 	{
-		GameObject newCard = CreateCardFromDefinitionIndex(cardInstanceID - 100);
+		GameObject newCard = CreateCardFromDefinitionIndex(cardInstanceID - GameOptions.k_gameObjectInstanceIDOffset);
 		if (newCard != null)
 		{
 			FinishCreateCard(newCard, cardInstanceID);
