@@ -72,7 +72,7 @@ public class TwilightStruggle : MonoBehaviour
     [SerializeField]
     private CrisisCardResultPanel m_CrisisCardResultPanel;
 
-    private nint m_EventBuffer = System.IntPtr.Zero;
+    private IntPtr m_EventBuffer = System.IntPtr.Zero;
     private static GameLog m_GameLog;
 
     public GameObject m_OptionPromptBar;
@@ -230,7 +230,7 @@ public class TwilightStruggle : MonoBehaviour
     }
 
     [MonoPInvokeCallback(typeof(TwilightLib.SaveWorldDataDelegate))]
-    public static void OnSaveData(nint pSaveData, int size, nint pShortSaveStruct)
+    public static void OnSaveData(IntPtr pSaveData, int size, IntPtr pShortSaveStruct)
     {
         Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
         if ((ScreenTransitions.s_shortFilename == string.Empty) || (ScreenTransitions.s_fullFilename == string.Empty))
@@ -988,7 +988,7 @@ public class TwilightStruggle : MonoBehaviour
 
                     if ((playerinfo.avatarIndex0 != 0) && (profile != null))
                     {
-                        bool bNormalScenario = (m_GameWorld.m_GameParameters.scenario == 0);
+                        bool bNormalScenario = (m_GameWorld.m_GameParameters.scenario == (int)GameData.EScenario.STANDARD_GAME);
                         if (detailsGameOver != null)
                         {
                             if (bNormalScenario)
@@ -1297,7 +1297,7 @@ public class TwilightStruggle : MonoBehaviour
                     ProfileManager.OfflineProfileEntry profile = profile_manager.GetProfile(playerinfo.displayName);
                     if (profile != null)
                     {
-                        if (m_GameWorld.m_GameParameters.scenario == 0)
+                        if (m_GameWorld.m_GameParameters.scenario == (int)GameData.EScenario.STANDARD_GAME)
                         {
                             profile.forfeits++;
                         }
@@ -2041,7 +2041,7 @@ public class TwilightStruggle : MonoBehaviour
                     m_bBreakFromEventLoop = false;
                     while (m_EventsRemainingToProcess > 0 && !m_bBreakFromEventLoop && !m_PopupManager.BlockGameUpdate())
                     {
-                        m_EventBuffer = new IntPtr(((IntPtr)m_EventBuffer).ToInt64() + HandleEvent(m_EventBuffer));
+                        m_EventBuffer = new IntPtr(m_EventBuffer.ToInt64() + HandleEvent(m_EventBuffer));
                         --m_EventsRemainingToProcess;
                     }
                 }
@@ -2168,7 +2168,7 @@ public class TwilightStruggle : MonoBehaviour
         }
     }
 
-    public int HandleEvent(nint eventBuffer)
+    public int HandleEvent(IntPtr eventBuffer)
     {
         IntPtr unmanagedCurrentTail = eventBuffer;
         int eventType = (Int32)Marshal.ReadIntPtr(unmanagedCurrentTail);
@@ -2569,9 +2569,9 @@ public class TwilightStruggle : MonoBehaviour
                 m_GameWorld.SetCardLocation(card, (ECardLocation)cardLocation.location, false);
 
                 // play sound effects
-                ECardLocation prior_location = (ECardLocation)cardLocation.location;
-                if (((GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST) && (prior_location == ECardLocation.USSRHAND)) ||
-                    ((GameWorld.m_LocalPlayerSuperpower == EPlayer.US) && (prior_location == ECardLocation.USHAND)))
+                ECardLocation new_location = (ECardLocation)cardLocation.location;
+                if (((GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST) && (new_location == ECardLocation.USSRHAND)) ||
+                    ((GameWorld.m_LocalPlayerSuperpower == EPlayer.US) && (new_location == ECardLocation.USHAND)))
                 {
                     m_musicHandler.PlaySoundEffect(SoundEffects.CardDrawn);
                 }
@@ -2849,7 +2849,7 @@ public class TwilightStruggle : MonoBehaviour
 
                 m_GameWorld.SetSpaceRaceTrack(spaceracetrackevent.ussr_space, spaceracetrackevent.us_space);
 
-                if (m_GameWorld.m_GameParameters.scenario != 2)
+                if (m_GameWorld.m_GameParameters.scenario != (int)GameData.EScenario.LATE_WAR_SHORT_GAME)
                 {
                     if ((spaceracetrackevent.ussr_space == 0 && spaceracetrackevent.us_space > 0 && GameWorld.m_LocalPlayerSuperpower == EPlayer.US) ||
                         (spaceracetrackevent.us_space == 0 && spaceracetrackevent.ussr_space > 0 && GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST))
