@@ -19,10 +19,9 @@ public class TempCountryManager : MonoBehaviour
 
 	public Sprite GetFlag(string name)
 	{
-		CountryPrefab[] array = prefabs;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < prefabs.Length; i++)
 		{
-			CountryPrefab countryPrefab = array[i];
+			CountryPrefab countryPrefab = prefabs[i];
 			if (countryPrefab.name == name)
 			{
 				return countryPrefab.flag;
