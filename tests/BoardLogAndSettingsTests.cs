@@ -1,4 +1,4 @@
-// Tests of the slips that gave wrong results (../shared/slips.md), each through the job it broke:
+// Tests, each through the job a player does with it:
 // an in-play card (and the game log) kept when the board is rebuilt, the game log's DEFCON and VP
 // lines, the discard tray's order and the map choice in the settings.
 using System;
@@ -7,9 +7,9 @@ using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
-public class SlipTests
+public class BoardLogAndSettingsTests
 {
-	public SlipTests()
+	public BoardLogAndSettingsTests()
 	{
 		GameScene.Reset();
 	}
