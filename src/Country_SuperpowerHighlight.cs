@@ -25,9 +25,9 @@ public class Country_SuperpowerHighlight : MonoBehaviour {
 			return;
 		}
 
-		if (m_bIsUSA && world.m_PhasingPlayer == 2) {
+		if (m_bIsUSA && world.m_PhasingPlayer == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US) {
 			SetIsActivePlayer(true);
-		} else if (!m_bIsUSA && world.m_PhasingPlayer == 1) {
+		} else if (!m_bIsUSA && world.m_PhasingPlayer == (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET) {
 			SetIsActivePlayer(true);
 		} else {
 			SetIsActivePlayer(false);

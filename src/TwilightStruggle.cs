@@ -297,7 +297,7 @@ public class TwilightStruggle : MonoBehaviour
             m_lastScoreStateUSSR[region_index] = -1;
         }
 
-        m_announcementType = PlayerPrefs.GetInt("Option_Announcements", 1);
+        m_announcementType = PlayerPrefs.GetInt("Option_Announcements", (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_Pause);
 
         m_achievementManager = GameObject.Find("/ScreenManager").GetComponent<AchievementManagerWrapper>();
         if (m_achievementManager != null)
@@ -426,7 +426,7 @@ public class TwilightStruggle : MonoBehaviour
         {
             StartTutorial();
 
-            if (m_announcementType == 2)
+            if (m_announcementType == (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None)
                 m_announcementType = 0;
         }
     }
@@ -870,7 +870,7 @@ public class TwilightStruggle : MonoBehaviour
                 m_PauseScreen.GetComponent<UI_InGamePause>().OnExit();
             }
 
-            m_announcementType = PlayerPrefs.GetInt("Option_Announcements", 1);
+            m_announcementType = PlayerPrefs.GetInt("Option_Announcements", (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_Pause);
         }
     }
 
@@ -2265,7 +2265,7 @@ public class TwilightStruggle : MonoBehaviour
                 ret += Marshal.SizeOf(typeof(GameEvent.ShuffledDiscardIntoDeck));
 
                 AnnouncePopup_Reshuffle reshuffle = m_PopupManager.GetPopup(EPopups.ANNOUNCE_RESHUFFLE) as AnnouncePopup_Reshuffle;
-                if ((reshuffle != null) && (m_announcementType != 2))
+                if ((reshuffle != null) && (m_announcementType != (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None))
                 {
                     reshuffle.SetDisplayAutomatic(m_announcementType == 0);
                     m_PopupManager.SetPopup(EPopups.ANNOUNCE_RESHUFFLE);
@@ -2283,7 +2283,7 @@ public class TwilightStruggle : MonoBehaviour
                 GameEvent.EndTurn endTurn = (GameEvent.EndTurn)Marshal.PtrToStructure(unmanagedCurrentTail, typeof(GameEvent.EndTurn));
 
                 AnnouncePopup_EndTurn roundAnnounce = m_PopupManager.GetPopup(EPopups.ANNOUNCE_ENDTURN) as AnnouncePopup_EndTurn;
-                if ((roundAnnounce != null) && (m_announcementType != 2))
+                if ((roundAnnounce != null) && (m_announcementType != (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None))
                 {
                     roundAnnounce.SetDisplayAutomatic(m_announcementType == 0);
                     roundAnnounce.SetEndTurnData(endTurn.defcon, endTurn.ussr_ops, endTurn.usa_ops, endTurn.space_race);
@@ -2666,9 +2666,9 @@ public class TwilightStruggle : MonoBehaviour
 
                 GameEvent.ActionRound actionround = (GameEvent.ActionRound)Marshal.PtrToStructure(unmanagedCurrentTail, typeof(GameEvent.ActionRound));
 
-                if ((actionround.isSimulating == 0) && (actionround.action_round > 0) && (actionround.phasing_player_superpower != 0) && (m_announcementType != 2))
+                if ((actionround.isSimulating == 0) && (actionround.action_round > 0) && (actionround.phasing_player_superpower != 0) && (m_announcementType != (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None))
                 {
-                    if (actionround.phasing_player_superpower == 1)
+                    if (actionround.phasing_player_superpower == (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET)
                     {
                         AnnouncePopup_Round round_announce = m_PopupManager.GetPopup(EPopups.ANNOUNCE_ROUND_USSR) as AnnouncePopup_Round;
                         if (round_announce != null)
@@ -2680,7 +2680,7 @@ public class TwilightStruggle : MonoBehaviour
                             m_PopupManager.SetPopup(EPopups.ANNOUNCE_ROUND_USSR);
                         }
                     }
-                    else if (actionround.phasing_player_superpower == 2)
+                    else if (actionround.phasing_player_superpower == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US)
                     {
                         AnnouncePopup_Round round_announce = m_PopupManager.GetPopup(EPopups.ANNOUNCE_ROUND_USA) as AnnouncePopup_Round;
                         if (round_announce != null)
@@ -2720,7 +2720,7 @@ public class TwilightStruggle : MonoBehaviour
                 GameEvent.TurnNumber turnnumberevent = (GameEvent.TurnNumber)Marshal.PtrToStructure(unmanagedCurrentTail, typeof(GameEvent.TurnNumber));
 
                 AnnouncePopup_Turn turn_announce = m_PopupManager.GetPopup(EPopups.ANNOUNCE_TURN) as AnnouncePopup_Turn;
-                if ((turnnumberevent.isSimulating == 0) && (turn_announce != null) && (turnnumberevent.turn_number > 0) && (m_announcementType != 2))
+                if ((turnnumberevent.isSimulating == 0) && (turn_announce != null) && (turnnumberevent.turn_number > 0) && (m_announcementType != (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None))
                 {
                     turn_announce.SetDisplayAutomatic(m_announcementType == 0);
                     turn_announce.SetTurnNumber(turnnumberevent.turn_number, turnnumberevent.ussr_hand, turnnumberevent.usa_hand, turnnumberevent.has_extra_round);
@@ -2740,7 +2740,7 @@ public class TwilightStruggle : MonoBehaviour
                 GameEvent.HeadlineAnnounce announce_event = (GameEvent.HeadlineAnnounce)Marshal.PtrToStructure(unmanagedCurrentTail, typeof(GameEvent.HeadlineAnnounce));
 
                 AnnouncePopup_Headline headline_announce = m_PopupManager.GetPopup(EPopups.ANNOUNCE_HEADLINE) as AnnouncePopup_Headline;
-                if ((headline_announce != null) && (m_announcementType != 2))
+                if ((headline_announce != null) && (m_announcementType != (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None))
                 {
                     headline_announce.SetDisplayAutomatic(m_announcementType == 0);
 
@@ -2810,7 +2810,7 @@ public class TwilightStruggle : MonoBehaviour
                     {
                         m_musicHandler.PlaySoundEffect(SoundEffects.DefconChange);
 
-                        if (m_announcementType != 2)
+                        if (m_announcementType != (int)MedalAndAnnouncementManager.AnnouncementOption.ANN_None)
                         {
                             AnnouncePopup_Defcon defcon_announce = m_PopupManager.GetPopup(EPopups.ANNOUNCE_DEFCON) as AnnouncePopup_Defcon;
                             if (defcon_announce != null)
