@@ -35,24 +35,24 @@ public class InterfaceSelectionHints : MonoBehaviour
 	};
 
 	public static DragSelectionHintDefinition[] m_DragSelectionHintMapping = new DragSelectionHintDefinition[] {
-		new DragSelectionHintDefinition(40977	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_SCORING			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(40992	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_HEADLINE			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(40993	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_PLAYEVENT			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(40994	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPPONENTEVENT		, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41008	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_INFLUENCE		, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41024	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_REALIGNMENT		, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41040	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_COUP			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41056	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_SPACERACE			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(40995	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_GENERIC			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41121	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_GENERIC			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41104	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_GENERIC			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41105	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_DISCARD			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41106	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_DISCARD			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41107	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_DISCARD			, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41108	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_TRAP				, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41114	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_TRAP				, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41115	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_TRAP				, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(41138	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_STATECRAFT		, 0		, new Color32(255,255,255,255)	),
-		new DragSelectionHintDefinition(40996	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_PLAYERHAND		, 0		, new Color32(255,255,255,255)	)
+		new DragSelectionHintDefinition(SelectionHint.PLAY_SCORING_CARD	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_SCORING			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_HEADLINE_EVENT	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_HEADLINE			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_PLAY_EVENT	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_PLAYEVENT			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_RESOLVE_OPPONENT_EVENT	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPPONENTEVENT		, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_OPERATIONS_INFLUENCE	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_INFLUENCE		, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_OPERATIONS_REALIGNMENT	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_REALIGNMENT		, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_OPERATIONS_COUP	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_COUP			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_SPACE_RACE	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_SPACERACE			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_CARD_TO_GIVE	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_GENERIC			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.COPY_EFFECT	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_GENERIC			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.PUT_DISCARD_IN_HAND	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_GENERIC			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.DISCARD_CARD_FROM_HAND	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_DISCARD			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.DISCARD_CARD_FROM_OPP_HAND	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_DISCARD			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.DISCARD_CARD_FROM_DRAW_PILE	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_DISCARD			, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.DISCARD_CARD_FOR_TRAP	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_TRAP				, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.DISCARD_CARD_FOR_TRAP_NEW	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_TRAP				, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.PLAY_SCORING_CARD_FOR_TRAP	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_TRAP				, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.SELECT_STATECRAFT_CARD	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_STATECRAFT		, 0		, new Color32(255,255,255,255)	),
+		new DragSelectionHintDefinition(SelectionHint.ADD_CARD_TO_HAND	, (int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_PLAYERHAND		, 0		, new Color32(255,255,255,255)	)
 	};
 }

@@ -33,19 +33,19 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.DrawCardFromDeck, 0, 0, 120, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.DrawCardFromDeck, 0, 0, 125, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.DrawCardFromDeck, 0, 0, 112, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 0, 41010, 17, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 0, 41010, 17, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 0, 41010, 17, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 0, 41010, 14, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 0, 41010, 20, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 0, 41010, 22, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.SetupAction, 0, 41010, 15, 0, "Place 3 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"West Germany"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
-        new TutorialStep(TutorialStepType.SetupAction, 0, 41010, 15, 0, "Place 2 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"West Germany"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
-        new TutorialStep(TutorialStepType.SetupAction, 0, 41010, 15, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"West Germany"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
-        new TutorialStep(TutorialStepType.SetupAction, 0, 41010, 12, 0, "Place 2 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Italy"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
-        new TutorialStep(TutorialStepType.SetupAction, 0, 41010, 12, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Italy"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
-        new TutorialStep(TutorialStepType.SetupAction, 0, 41010, 13, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Greece"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
-        new TutorialStep(TutorialStepType.SetupAction, 0, 41010, 23, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Turkey"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 17, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 17, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 17, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 14, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 20, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 22, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 15, 0, "Place 3 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"West Germany"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
+        new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 15, 0, "Place 2 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"West Germany"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
+        new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 15, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"West Germany"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
+        new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 12, 0, "Place 2 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Italy"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
+        new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 12, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Italy"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
+        new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 13, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Greece"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
+        new TutorialStep(TutorialStepType.SetupAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 23, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Turkey"+TEXTEND_COUNTRYNAME+".", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, TEXTBEGIN_KEYWORD+"Twilight Struggle"+TEXTEND_KEYWORD+" is a game about the Cold War. The game is played over ten turns. To win, you’ll need to get to 20 "+TEXTBEGIN_KEYWORD+"Victory Points"+TEXTEND_KEYWORD+", or end up with more points than your opponent once the last turn is over.", 1, 0, null), 
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "In this tutorial you’ll play as the United States and your opponent will play as the USSR.", 1, 0, null), 
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "At the start of each turn, each player will be dealt a hand of cards. For the first turn, you get 8 cards.", 1, 0, null), 
@@ -60,8 +60,8 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.Wait, 2113536, 18, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 0, 23, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 2097152, 0, 0, 0, "The first phase of every turn is called the "+TEXTBEGIN_KEYWORD+"Headline Phase"+TEXTEND_KEYWORD+". Each player will secretly choose one card to play. A good choice here is "+TEXTBEGIN_CARDNAME+"Marshall Plan"+TEXTEND_CARDNAME+".", 1, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 0, 40992, 114, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 40992, 123, 0, "Play "+TEXTBEGIN_CARDNAME+"Marshall Plan"+TEXTEND_CARDNAME+" as your "+TEXTBEGIN_KEYWORD+"Headline Event"+TEXTEND_KEYWORD+"."+
+        new TutorialStep(TutorialStepType.OpponentAction, 0, SelectionHint.SELECT_HEADLINE_EVENT, 114, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.SELECT_HEADLINE_EVENT, 123, 0, "Play "+TEXTBEGIN_CARDNAME+"Marshall Plan"+TEXTEND_CARDNAME+" as your "+TEXTBEGIN_KEYWORD+"Headline Event"+TEXTEND_KEYWORD+"."+
             " To play it, "+TEXT_clickanddrag+" the card from your hand."+
             " Drop it onto the Headline Card banner that appears in the center of the screen after you start to drag.", 2, 0, null),
         new TutorialStep(TutorialStepType.Wait, 8192, 8, 0, 0, "", 0, 0, null),
@@ -77,7 +77,7 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.TextPopup, 6291456, 0, 0, 0, "Europe is divided into two subregions. Countries in Western Europe are shaded dark purple on the map. Eastern Europe is shaded light purple.", 2, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, TEXTBEGIN_COUNTRYNAME+"Austria"+TEXTEND_COUNTRYNAME+" and "+TEXTBEGIN_COUNTRYNAME+"Finland"+TEXTEND_COUNTRYNAME+" are considered to be in both Western and Eastern Europe, so they are shaded both colors.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(7, 14), new TutorialCallout(3, 7) }),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41010, 23, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Turkey"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 23, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Turkey"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(1, 23) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 23, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "Notice that your "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Turkey"+TEXTEND_COUNTRYNAME+
@@ -94,22 +94,22 @@ public class TutorialSteps1
             TEXTBEGIN_INTERNALNOTE+"Show Peru with 2 US & 0 USSR"+TEXTEND_INTERNALNOTE+"Control - Stability matched\n"+
             TEXTBEGIN_INTERNALNOTE+"Show Peru with 2 US & 1 USSR"+TEXTEND_INTERNALNOTE+"No Control - US needs 2 more than USSR\n"+
             TEXTBEGIN_INTERNALNOTE+"Show Peru with 3 US & 1 USSR"+TEXTEND_INTERNALNOTE+"Control - Exceeds opponent by 2", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41010, 13, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Greece"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 13, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Greece"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(7, 13) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 13, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41010, 12, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Italy"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 12, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Italy"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(7, 12) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 12, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41010, 15, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"West Germany"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 15, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"West Germany"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(8, 15) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 15, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41010, 10, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 10, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(8, 10) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 10, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41010, 9, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Benelux"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 9, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Benelux"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(7, 9) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 9, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41010, 11, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Spain/Portugal"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLACE_INFLUENCE_COUNTRY, 11, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Spain/Portugal"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(7, 11) }),
         new TutorialStep(TutorialStepType.Wait, 8192, 6, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 589824, 11, 11, 0, "", 0, 0, null),
@@ -122,10 +122,10 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.Wait, 2105344, 6, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 8192, 5, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "After "+TEXTBEGIN_CARDNAME+"Marshall Plan"+TEXTEND_CARDNAME+" is removed from play, your opponent will play "+TEXTBEGIN_CARDNAME+"COMECON"+TEXTEND_CARDNAME+".", 1, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 14, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 18, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 19, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 21, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 14, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 18, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 19, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 21, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 4194304, 0, 0, 0, 
               TEXTBEGIN_CARDNAME+"COMECON"+TEXTEND_CARDNAME+" allows placement of "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+ 
              " into Eastern Europe, so your opponent has added 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+
@@ -135,8 +135,8 @@ public class TutorialSteps1
               TEXTBEGIN_CARDNAME+"COMECON"+TEXTEND_CARDNAME+" also has an asterisk next to the Event Title, so it will be removed from play after the Event is finished.", 1, 0, null),
         new TutorialStep(TutorialStepType.Wait, 8192, 5, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 8388608, 0, 0, 0, "After both players have played their Headline card, the Headline Phase is over. The next Phase is Action Rounds. The players will alternate playing one card each for 6 Action Rounds. The USSR always takes the first Action Round.", 1, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 40976, 124, 0, "", 0, 0, null), 
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41008, 124, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLAY_EVENT_CARD, 124, 0, "", 0, 0, null), 
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.SELECT_OPERATIONS_INFLUENCE, 124, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 532480, 6, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 1048576, 0, 124, 0,
               "For the first Action Round, your Opponent chooses to play "+TEXTBEGIN_CARDNAME+"Indo-Pakistani War"+TEXTEND_CARDNAME+". Playing a card during an Action Round requires the player to choose either to play the card for its Event or to use its "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+".", 2, 0, new TutorialCallout[] {
@@ -154,7 +154,7 @@ public class TutorialSteps1
               new TutorialCallout(2, 14),
               new TutorialCallout(2, 20) }),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "Normally, adding 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" into a country costs 1 "+TEXTBEGIN_KEYWORD+"Operations Point"+TEXTEND_KEYWORD+". However, if your opponent already controls a country, it costs 2 "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+" to place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+".", 2, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41009, 12, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 12, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, 
               "Since you control "+TEXTBEGIN_COUNTRYNAME+"Italy"+TEXTEND_COUNTRYNAME+", the USSR uses the 2 "+TEXTBEGIN_KEYWORD+"Ops Points"+TEXTEND_KEYWORD+" from "+TEXTBEGIN_CARDNAME+"Indo-Pakistani War"+TEXTEND_CARDNAME+
               " to place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" into "+TEXTBEGIN_COUNTRYNAME+"Italy"+TEXTEND_COUNTRYNAME+" and then the Action Round is completed.", 2, 0, null),
@@ -166,18 +166,18 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "There are currently several areas of concern on the map. One possiblity is to strengthen your position in the Middle East. When you play a card for "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+", you may use those points to Attempt a Coup.  Let's try that now.", 1, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "When you Attempt a Coup, you spend all of the "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+" on one card to target a Country where your opponent has "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+". The lower the "+TEXTBEGIN_KEYWORD+"Stability Number"+TEXTEND_KEYWORD+" of the Country, the more likely that the Coup Attempt will succeed.", 1, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "When you play your opponent's event, you get to decide if the Event is played before or after you use the "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+". In this case, we'll play "+TEXTBEGIN_CARDNAME+"Fidel"+TEXTEND_CARDNAME+" and we'll choose to use the "+TEXTBEGIN_KEYWORD+"Ops Points"+TEXTEND_KEYWORD+" first.", 1, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 40976, 108, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLAY_EVENT_CARD, 108, 0, 
               TEXT_Click+" and Drag the "+TEXTBEGIN_CARDNAME+"Fidel"+TEXTEND_CARDNAME+" card from your hand.  Drop it onto the Attempt Coup banner that appears after you start to drag.", 2, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41040, 108, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.SELECT_OPERATIONS_COUP, 108, 0, 
               TEXT_Click+" and Drag the "+TEXTBEGIN_CARDNAME+"Fidel"+TEXTEND_CARDNAME+" card from your hand.  Drop it onto the Attempt Coup banner that appears after you start to drag.", 2, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 4194304, 41041, 28, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 4194304, SelectionHint.SELECT_COUP_COUNTRY, 28, 0, 
           "Now we have to choose the target country for the Coup Attempt. "+TEXTBEGIN_COUNTRYNAME+"Syria"+TEXTEND_COUNTRYNAME+" is a good choice since it has a low "+TEXTBEGIN_KEYWORD+"Stability Number"+TEXTEND_KEYWORD+". Select "+TEXTBEGIN_COUNTRYNAME+"Syria"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 3, new TutorialCallout[] {
           new TutorialCallout(3, 28) }), 
         new TutorialStep(TutorialStepType.TextPopup, 144, 0, 0, 0, "Before you "+TEXTBEGIN_KEYWORD+"Attempt a Coup"+TEXTEND_KEYWORD+", you will be shown a summary of the possible outcomes of the Coup Attempt.", 3, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "The Coup Strength is determined by rolling a six-sided die and adding the card's "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+". ", 3, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "The Coup Defense is double the "+TEXTBEGIN_KEYWORD+"Stability Number"+TEXTEND_KEYWORD+" of the target country. Since "+TEXTBEGIN_COUNTRYNAME+"Syria"+TEXTEND_COUNTRYNAME+" has a "+TEXTBEGIN_KEYWORD+"Stability Number"+TEXTEND_KEYWORD+" of 2, the Coup Defense is 4.", 3, 0, null),        
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "If the Coup Strength is greater than the Coup Defense, the "+TEXTBEGIN_KEYWORD+"Coup Attempt"+TEXTEND_KEYWORD+" is successful and your opponent must remove "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" equal to the difference between those values. If the difference is greater than your opponent's "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+", then the remainder will be added to your "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+".", 3, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 2048, 41041, 28, 0, "Click the Roll Die Button to initiate the "+TEXTBEGIN_KEYWORD+"Coup Attempt"+TEXTEND_KEYWORD+".", 3, 0, null),             
+        new TutorialStep(TutorialStepType.UserAction, 2048, SelectionHint.SELECT_COUP_COUNTRY, 28, 0, "Click the Roll Die Button to initiate the "+TEXTBEGIN_KEYWORD+"Coup Attempt"+TEXTEND_KEYWORD+".", 3, 0, null),             
         new TutorialStep(TutorialStepType.DieRollResult, 0, 4, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 1, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 32, 0, 0, 0, "You rolled a 4 and add 2 "+TEXTBEGIN_KEYWORD+"Ops Points"+TEXTEND_KEYWORD+" from "+TEXTBEGIN_CARDNAME+"Fidel"+TEXTEND_CARDNAME+" for a total Coup Strength of 6. You have succeeded in your "+TEXTBEGIN_KEYWORD+"Coup Attempt"+TEXTEND_KEYWORD+" since 6 is greater than the Coup Defense of 4. ", 3, 0, null), 
@@ -207,11 +207,11 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.TextPopup, 8388608, 0, 0, 0, "You used "+TEXTBEGIN_CARDNAME+"Fidel"+TEXTEND_CARDNAME+" for the "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+
           ", but your opponent played the Event. Since "+TEXTBEGIN_CARDNAME+"Fidel"+TEXTEND_CARDNAME+
           " has an asterisk next to the Event Title, it will be removed from the game.", 1, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 40976, 122, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41008, 122, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLAY_EVENT_CARD, 122, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.SELECT_OPERATIONS_INFLUENCE, 122, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 8192, 9, 0, 0, "", 0, 0, null), 
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41009, 30, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41009, 10, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 30, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 10, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 10, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "The USSR gets to play their 2nd Action Round in the turn. Your opponent chooses to play "+TEXTBEGIN_CARDNAME+"Independent Reds"+TEXTEND_CARDNAME+
             " for 2 "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+", placing 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Iran"+TEXTEND_COUNTRYNAME+" and another in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+".", 5, 0, new TutorialCallout[] {
@@ -219,7 +219,7 @@ public class TutorialSteps1
               new TutorialCallout(8, 10) }), 
         new TutorialStep(TutorialStepType.TextPopup, 1048576, 0, 122, 0, TEXTBEGIN_CARDNAME+"Independent Reds"+TEXTEND_CARDNAME+" is an Event associated with the US, so after the Soviets use the "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+", you can take advantage of the Event.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(30, 0) }), 
-        new TutorialStep(TutorialStepType.UserAction, 6291456, 41014, 20, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 6291456, SelectionHint.MATCH_INFLUENCE_COUNTRY, 20, 0, 
              "You can match the USSR "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in any of 5 different countries, but each of those countries currently only has 1 USSR "+
              TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+". Select "+TEXTBEGIN_COUNTRYNAME+"Yugoslavia"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(2, 20) }),
@@ -326,26 +326,26 @@ public class TutorialSteps1
              TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+
              TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" to control it.", 4, 0, new TutorialCallout[] {
                 new TutorialCallout(8, 10) }),
-        new TutorialStep(TutorialStepType.UserAction, 8388608, 40976, 127, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 8388608, SelectionHint.PLAY_EVENT_CARD, 127, 0, 
           			TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"US/Japan Mutual Defense Pact"+TEXTEND_CARDNAME+
           			" from your hand.  Drop it onto the "+TEXTBEGIN_KEYWORD+"Place Influence"+TEXTEND_KEYWORD+" banner that appears after you start to drag.", 2, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41008, 127, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.SELECT_OPERATIONS_INFLUENCE, 127, 0, 
          		TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"US/Japan Mutual Defense Pact"+TEXTEND_CARDNAME+" from your hand.  Drop it onto the "+TEXTBEGIN_KEYWORD+"Place Influence"+TEXTEND_KEYWORD+" banner that appears after you start to drag.", 2, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 4194304, 41009, 10, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 4194304, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 10, 0, 
              "Place 3 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 4, 0, new TutorialCallout[] {
               new TutorialCallout(8, 10) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 10, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 4194304, 41009, 10, 0, "Place 2 more "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 4, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 4194304, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 10, 0, "Place 2 more "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 4, 0, new TutorialCallout[] {
               new TutorialCallout(8, 10) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 10, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 4194304, 41009, 10, 0, "Place 1 more "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 4, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 4194304, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 10, 0, "Place 1 more "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 4, 0, new TutorialCallout[] {
               new TutorialCallout(8, 10) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 10, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, 
              "You now control "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" and qualify for "+TEXTBEGIN_KEYWORD+"Domination"+TEXTEND_KEYWORD+
              " in Europe! However, the USSR will have an Action Round to respond before you will have a chance to play "+
              TEXTBEGIN_CARDNAME+"Europe Scoring"+TEXTEND_CARDNAME+".", 4, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 4194304, 41009, 27, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 4194304, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 27, 0, 
              "You still have 1 "+TEXTBEGIN_KEYWORD+"Operations Point"+TEXTEND_KEYWORD+" left from "+
              TEXTBEGIN_CARDNAME+"US/Japan Mutual Defense Pact"+TEXTEND_CARDNAME+
              ". Let's use it in a different Region. Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Lebanon"+TEXTEND_COUNTRYNAME+
@@ -354,9 +354,9 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.Wait, 8192, 6, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 589824, 11, 27, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 0, 19, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 8392704, 40976, 109, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41040, 109, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41041, 10, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 8392704, SelectionHint.PLAY_EVENT_CARD, 109, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.SELECT_OPERATIONS_COUP, 109, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.SELECT_COUP_COUNTRY, 10, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.DieRollResult, 0, 1, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 1, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 32, 0, 0, 0, "For the USSR 3rd Action Round, your opponent has played "+TEXTBEGIN_CARDNAME+"Vietnam Revolts"+TEXTEND_CARDNAME+" for 2 "+TEXTBEGIN_KEYWORD+"Ops Points"+TEXTEND_KEYWORD+" to attempt a Coup in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+".", 3, 0, null), 
@@ -384,7 +384,7 @@ public class TutorialSteps1
              ". Even though it has an asterisk next to the Event Title, it will be placed in the discard pile since the Event was not played.", 1, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 0, 20, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "It is now your 3rd Action Round. The Soviet coup in "+TEXTBEGIN_COUNTRYNAME+"France"+TEXTEND_COUNTRYNAME+" has failed to break your "+TEXTBEGIN_KEYWORD+"Domination"+TEXTEND_KEYWORD+" of the Region. So you can play "+TEXTBEGIN_CARDNAME+"Europe Scoring"+TEXTEND_CARDNAME+" for a big points reward!", 1, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 40977, 102, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLAY_SCORING_CARD, 102, 0, 
           TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Europe Scoring"+TEXTEND_CARDNAME+
           " from your hand.  Drop it onto the Region Score Card banner that appears after you start to drag.", 2, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 80, 0, 0, 0, 
@@ -392,21 +392,21 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, 
           "You will gain 10 VP: 7 for "+TEXTBEGIN_KEYWORD+"Domination"+TEXTEND_KEYWORD+
           " and another 3 for your Battleground countries. The USSR will gain 5 VP: 3 for "+TEXTBEGIN_KEYWORD+"Presence"+TEXTEND_KEYWORD+" and 2 for Battlegrounds.", 3, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 1024, 40977, 102, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 1024, SelectionHint.PLAY_SCORING_CARD, 102, 0, 
           "Click the Commit Button to the right of the Scoring Summary to finalize your decision.", 3, 0, null),
         new TutorialStep(TutorialStepType.Wait, 8192, 6, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, 
              "The net difference of 5 VP has moved the "+TEXTBEGIN_KEYWORD+"Victory Point Track"+TEXTEND_KEYWORD+" in your favor. You need just 15 more "+TEXTBEGIN_KEYWORD+
              "Victory Points"+TEXTEND_KEYWORD+" to win the game!", 1, 0, new TutorialCallout[] {
               new TutorialCallout(11, 0) }),            
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 40976, 116, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 40993, 116, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41120, 0, 1, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 20, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 20, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 18, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 18, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41010, 16, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLAY_EVENT_CARD, 116, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.SELECT_PLAY_EVENT, 116, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.CHOOSE_EFFECT, 0, 1, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 20, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 20, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 18, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 18, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLACE_INFLUENCE_COUNTRY, 16, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 4194304, 0, 0, 0, 
             "For the USSR 4th Action Round, your opponent has played "+TEXTBEGIN_CARDNAME+"Warsaw Pact Formed"+TEXTEND_CARDNAME+
             " for the Event, placing 2 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Yugoslavia"+TEXTEND_COUNTRYNAME+
@@ -418,11 +418,11 @@ public class TutorialSteps1
               new TutorialCallout(2, 16) }),  
         new TutorialStep(TutorialStepType.Wait, 8421376, 0, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "It is now your 4th Action Round. The third way in which you can use "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+" is to Attempt Realignment. For each "+TEXTBEGIN_KEYWORD+"Ops Point"+TEXTEND_KEYWORD+" you spend, you can make one roll to remove "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in a country (provided that country isn't restricted by the "+TEXTBEGIN_KEYWORD+"DEFCON Status"+TEXTEND_KEYWORD+"). Perhaps the new leader of Cuba might be amenable to some persuasion?", 1, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 40976, 120, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLAY_EVENT_CARD, 120, 0, 
           		TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Olympic Games"+TEXTEND_CARDNAME+" from your hand.  Drop it onto the Realignment banner that appears after you start to drag.", 4, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41024, 120, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.SELECT_OPERATIONS_REALIGNMENT, 120, 0, 
          		TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Olympic Games"+TEXTEND_CARDNAME+" from your hand.  Drop it onto the Realignment banner that appears after you start to drag.", 4, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 4194304, 41025, 74, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 4194304, SelectionHint.SELECT_REALIGNMENT_COUNTRY, 74, 0, 
             "Since this card has 2 "+TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+
             ", you get to make 2 Realignment Attempts. Select "+TEXTBEGIN_COUNTRYNAME+"Cuba"+TEXTEND_COUNTRYNAME+" for your first attempt by "+TEXT_clicking+" on the highlighted country.", 4, 1, new TutorialCallout[] {
               new TutorialCallout(8, 74) }),
@@ -431,17 +431,17 @@ public class TutorialSteps1
               "The USSR gets a +1 bonus to its roll because it currently has more "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Cuba"+TEXTEND_COUNTRYNAME+
               ". Each player will also get a +1 bonus for each adjacent country that they control. Your Superpower counts for this, so you will get +1 for the US being adjacent to "+
               TEXTBEGIN_COUNTRYNAME+"Cuba"+TEXTEND_COUNTRYNAME+".", 3, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 2064, 41025, 74, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 2064, SelectionHint.SELECT_REALIGNMENT_COUNTRY, 74, 0, 
               "Click the Roll Die Button to initiate the Realignment Attempt.", 3, 0, null),             
         new TutorialStep(TutorialStepType.DieRollResult, 0, 3, 4, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 2, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 40, 0, 0, 0, 
               "You rolled a 4.  Adding your +1 bonus gives a total of 5. Your opponent rolled a 3. Adding the +1 bonus gives a total of 4. You won the roll by 1, so 1 USSR "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" is removed from "+TEXTBEGIN_COUNTRYNAME+"Cuba"+TEXTEND_COUNTRYNAME+".", 3, 0, null), 
-        new TutorialStep(TutorialStepType.UserAction, 0, 41025, 74, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.SELECT_REALIGNMENT_COUNTRY, 74, 0, 
           "The USSR no longer has control in "+TEXTBEGIN_COUNTRYNAME+"Cuba"+TEXTEND_COUNTRYNAME+", but their presence lingers. You still have one more Realignment Attempt remaining. Let's use the second roll against "+
           TEXTBEGIN_COUNTRYNAME+"Cuba"+TEXTEND_COUNTRYNAME+" to see if we can remove the USSR from the Region. Select "+TEXTBEGIN_COUNTRYNAME+"Cuba"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 4, 0, new TutorialCallout[] {
               new TutorialCallout(8, 74) }),
-        new TutorialStep(TutorialStepType.UserAction, 2064, 41025, 74, 0, "Click the Roll Die Button to initiate the Realignment Attempt.", 3, 0, null),             
+        new TutorialStep(TutorialStepType.UserAction, 2064, SelectionHint.SELECT_REALIGNMENT_COUNTRY, 74, 0, "Click the Roll Die Button to initiate the Realignment Attempt.", 3, 0, null),             
         new TutorialStep(TutorialStepType.DieRollResult, 0, 2, 5, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 2, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 40, 0, 0, 0, 
@@ -451,12 +451,12 @@ public class TutorialSteps1
              "Success!  All of the Soviet "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" is gone from "+TEXTBEGIN_COUNTRYNAME+"Cuba"+TEXTEND_COUNTRYNAME+
              ". Realignment Attempts are less dramatic than Coups, but can be just as important.", 3, 0, new TutorialCallout[] {
               new TutorialCallout(8, 74) }),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 40976, 106, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41008, 106, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41009, 31, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41009, 30, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41009, 29, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41009, 29, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLAY_EVENT_CARD, 106, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.SELECT_OPERATIONS_INFLUENCE, 106, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 31, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 30, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 29, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 29, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "The USSR has played "+TEXTBEGIN_CARDNAME+"The China Card"+TEXTEND_CARDNAME+" to "+TEXTBEGIN_KEYWORD+"Place Influence"+TEXTEND_KEYWORD+" in their 5th Action Round.", 2, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 1048576, 0, 106, 0, TEXTBEGIN_CARDNAME+"The China Card"+TEXTEND_CARDNAME+" is a unique card; when played, instead of going to the discard pile it goes to your opponent!  The USSR starts the game with it, and has now chosen to play it.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(31, 0) }),                    
@@ -472,16 +472,16 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "To advance to the next box on the Space Race Track, you need "+
             "to play a card worth 2 or more "+TEXTBEGIN_KEYWORD+"Ops Points"+TEXTEND_KEYWORD+" and then roll between 1 and 3 on a six-sided die.", 1, 0, new TutorialCallout[] {
               new TutorialCallout(12, 0) }),              
-        new TutorialStep(TutorialStepType.UserAction, 0, 40976, 113, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLAY_EVENT_CARD, 113, 0, 
           TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Arab-Israeli War"+TEXTEND_CARDNAME+
           " from your hand.  Drop it onto the Space Race banner that appears after you start to drag.", 4, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41056, 113, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.SELECT_SPACE_RACE, 113, 0, 
           TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Arab-Israeli War"+TEXTEND_CARDNAME+
           " from your hand.  Drop it onto the Space Race banner that appears after you start to drag.", 4, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 144, 0, 0, 0, 
           "Before you initiate a Space Race Attempt, you may review the possible outcomes.", 3, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, "You must roll between 1 and 3 on a six-sided die to advance on the Space Race Track.", 3, 0, null),               
-        new TutorialStep(TutorialStepType.UserAction, 2048, 41056, 113, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 2048, SelectionHint.SELECT_SPACE_RACE, 113, 0, 
             "Click the Roll Die Button to initiate the Space Race Attempt.", 3, 0, null),             
         new TutorialStep(TutorialStepType.DieRollResult, 0, 2, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 4, 0, 0, "", 0, 0, null),
@@ -490,9 +490,9 @@ public class TutorialSteps1
               TEXTBEGIN_KEYWORD+"Victory Points"+TEXTEND_KEYWORD+".", 3, 0, null), 
         new TutorialStep(TutorialStepType.TextPopup, 8, 0, 0, 0, 
               "The launch of the first man-made satellite into orbit is a success, and there is no war in the Middle East...  for now.", 3, 0, null), 
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 40976, 125, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41040, 125, 0, "", 0, 0, null),
-        new TutorialStep(TutorialStepType.OpponentAction, 4096, 41041, 30, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.PLAY_EVENT_CARD, 125, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.SELECT_OPERATIONS_COUP, 125, 0, "", 0, 0, null),
+        new TutorialStep(TutorialStepType.OpponentAction, 4096, SelectionHint.SELECT_COUP_COUNTRY, 30, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.DieRollResult, 0, 5, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 16384, 1, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 32, 0, 0, 0, 
@@ -521,33 +521,33 @@ public class TutorialSteps1
         new TutorialStep(TutorialStepType.TextPopup, 2097152, 0, 0, 0, 
               "Let's play "+TEXTBEGIN_CARDNAME+"Romanian Abdication"+TEXTEND_CARDNAME+", but this time we'll see an example of how to allow your opponent to play the Event first and then you can decide how to use the "+
               TEXTBEGIN_KEYWORD+"Operations Points"+TEXTEND_KEYWORD+" afterwards.", 1, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 2097152, 40976, 112, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 2097152, SelectionHint.PLAY_EVENT_CARD, 112, 0, 
           TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Romanian Abdication"+TEXTEND_CARDNAME+
           " from your hand.  Drop it onto the Trigger Event banner that appears after you start to drag.", 2, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 40994, 112, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.SELECT_RESOLVE_OPPONENT_EVENT, 112, 0, 
           TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Romanian Abdication"+TEXTEND_CARDNAME+
           " from your hand.  Drop it onto the Trigger Event banner that appears after you start to drag.", 2, 0, null),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 21, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, 
               "The USSR has gained control of Romania. Now you may use the "+TEXTBEGIN_KEYWORD+"Ops Points"+TEXTEND_KEYWORD+" from "+TEXTBEGIN_CARDNAME+"Romanian Abdication"+TEXTEND_CARDNAME+".", 2, 0, new TutorialCallout[] {
               new TutorialCallout(3, 21) }),
-        new TutorialStep(TutorialStepType.UserAction, 0, 40979, 112, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.PLAY_EVENT_CARD_REVEALED, 112, 0, 
           TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Romanian Abdication"+TEXTEND_CARDNAME+
           " again.  Drop it onto the "+TEXTBEGIN_KEYWORD+"Place Influence"+TEXTEND_KEYWORD+" banner that appears after you start to drag.", 2, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41008, 112, 0, 
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.SELECT_OPERATIONS_INFLUENCE, 112, 0, 
           TEXT_Click+" and Drag "+TEXTBEGIN_CARDNAME+"Romanian Abdication"+TEXTEND_CARDNAME+
           " again.  Drop it onto the "+TEXTBEGIN_KEYWORD+"Place Influence"+TEXTEND_KEYWORD+" banner that appears after you start to drag.", 2, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 4194304, 0, 0, 0, 
               TEXTBEGIN_COUNTRYNAME+"Thailand"+TEXTEND_COUNTRYNAME+" is a Battleground country in South East Asia. It is usually a key country in the fight for Asia. You aren't allowed to "+
               TEXTBEGIN_KEYWORD+"Place Influence"+TEXTEND_KEYWORD+" there now because you don't have "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in an adjacent country. Let's do something about that.", 2, 5, new TutorialCallout[] {
               new TutorialCallout(7, 39) }),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41009, 41, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Malaysia"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 41, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Malaysia"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(3, 41) }),
         new TutorialStep(TutorialStepType.Wait, 65536, 11, 41, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.TextPopup, 0, 0, 0, 0, 
               "You now have "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" adjacent to "+TEXTBEGIN_COUNTRYNAME+"Thailand"+TEXTEND_COUNTRYNAME+
               ", but you still aren't allowed to place Influence there because you weren't adjacent at the start of this action. Instead, let's spread out into South East Asia.", 2, 0, null),
-        new TutorialStep(TutorialStepType.UserAction, 0, 41009, 43, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Indonesia"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
+        new TutorialStep(TutorialStepType.UserAction, 0, SelectionHint.OPERATIONS_INFLUENCE_COUNTRY, 43, 0, "Place 1 "+TEXTBEGIN_KEYWORD+"Influence"+TEXTEND_KEYWORD+" in "+TEXTBEGIN_COUNTRYNAME+"Indonesia"+TEXTEND_COUNTRYNAME+" by "+TEXT_clicking+" on the highlighted country.", 2, 0, new TutorialCallout[] {
               new TutorialCallout(2, 43) }),
         new TutorialStep(TutorialStepType.Wait, 8192, 6, 0, 0, "", 0, 0, null),
         new TutorialStep(TutorialStepType.Wait, 589824, 11, 43, 0, "", 0, 0, null),
