@@ -174,27 +174,27 @@ public class ActionBannerManager : MonoBehaviour
     if (m_DragManager != null)
     {
       // Positive: Card is played as an event
-      m_DragManager.m_DragTargetZones[1] = m_ActiveBanner_Generic == null ? null : m_ActiveBanner_Generic.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_GENERIC] = m_ActiveBanner_Generic == null ? null : m_ActiveBanner_Generic.GetComponent<DragTargetZone>();
       // Positive: Card is played for event
-      m_DragManager.m_DragTargetZones[2] = m_ActiveBanner_PlayEvent == null ? null : m_ActiveBanner_PlayEvent.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_PLAYEVENT] = m_ActiveBanner_PlayEvent == null ? null : m_ActiveBanner_PlayEvent.GetComponent<DragTargetZone>();
       // Positive: Card is used for Ops point (Influence)
-      m_DragManager.m_DragTargetZones[3] = m_ActiveBanner_OpsInfluence == null ? null : m_ActiveBanner_OpsInfluence.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_INFLUENCE] = m_ActiveBanner_OpsInfluence == null ? null : m_ActiveBanner_OpsInfluence.GetComponent<DragTargetZone>();
       // Positive: Card is used for Ops point (Realignment)
-      m_DragManager.m_DragTargetZones[4] = m_ActiveBanner_OpsRealignment == null ? null : m_ActiveBanner_OpsRealignment.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_REALIGNMENT] = m_ActiveBanner_OpsRealignment == null ? null : m_ActiveBanner_OpsRealignment.GetComponent<DragTargetZone>();
       // Positive: Card is used for Ops point (Coup)
-      m_DragManager.m_DragTargetZones[5] = m_ActiveBanner_OpsCoup == null ? null : m_ActiveBanner_OpsCoup.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPS_COUP] = m_ActiveBanner_OpsCoup == null ? null : m_ActiveBanner_OpsCoup.GetComponent<DragTargetZone>();
       // Positive: Card is used for the Space Race
-      m_DragManager.m_DragTargetZones[6] = m_ActiveBanner_SpaceRace == null ? null : m_ActiveBanner_SpaceRace.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_SPACERACE] = m_ActiveBanner_SpaceRace == null ? null : m_ActiveBanner_SpaceRace.GetComponent<DragTargetZone>();
       // Positive: Card carries an opponent event
-      m_DragManager.m_DragTargetZones[7] = m_ActiveBanner_OpponentEvent == null ? null : m_ActiveBanner_OpponentEvent.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_OPPONENTEVENT] = m_ActiveBanner_OpponentEvent == null ? null : m_ActiveBanner_OpponentEvent.GetComponent<DragTargetZone>();
       // Negative: Scoring card is played, but starts adjusting influence
-      m_DragManager.m_DragTargetZones[11] = m_ActiveBanner_ScoringCard == null ? null : m_ActiveBanner_ScoringCard.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_SCORING] = m_ActiveBanner_ScoringCard == null ? null : m_ActiveBanner_ScoringCard.GetComponent<DragTargetZone>();
       // Negative: Card is a headline
-      m_DragManager.m_DragTargetZones[9] = m_ActiveBanner_Headline == null ? null : m_ActiveBanner_Headline.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_HEADLINE] = m_ActiveBanner_Headline == null ? null : m_ActiveBanner_Headline.GetComponent<DragTargetZone>();
       // Negative: Card is dropped as an invalid selection (discard), so just turn off the banner.
-      m_DragManager.m_DragTargetZones[10] = m_ActiveBanner_Discard == null ? null : m_ActiveBanner_Discard.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_DISCARD] = m_ActiveBanner_Discard == null ? null : m_ActiveBanner_Discard.GetComponent<DragTargetZone>();
       // Negative: Card is adding influence after Scoring card
-      m_DragManager.m_DragTargetZones[11] = m_ActiveBanner_ScoringCard == null ? null : m_ActiveBanner_ScoringCard.GetComponent<DragTargetZone>();
+      m_DragManager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_SCORING] = m_ActiveBanner_ScoringCard == null ? null : m_ActiveBanner_ScoringCard.GetComponent<DragTargetZone>();
     }
   }
 

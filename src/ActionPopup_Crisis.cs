@@ -73,7 +73,7 @@ public class ActionPopup_Crisis : Popup_Base
 		if (GameWorld.m_LocalPlayerSuperpower == EPlayer.USSR)
 		{
 			if (drag_manager != null)
-				drag_manager.m_DragTargetZones[12] = m_StatecraftTargetUSSR;
+				drag_manager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_STATECRAFT] = m_StatecraftTargetUSSR;
 
 			if (m_StatecraftLocatorUSSR != null)
 			{
@@ -113,7 +113,7 @@ public class ActionPopup_Crisis : Popup_Base
 		else if (GameWorld.m_LocalPlayerSuperpower == EPlayer.US)
 		{
 			if (drag_manager != null)
-				drag_manager.m_DragTargetZones[12] = m_StatecraftTargetUS;
+				drag_manager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_STATECRAFT] = m_StatecraftTargetUS;
 
 			if (m_StatecraftLocatorUS != null)
 			{
@@ -173,7 +173,7 @@ public class ActionPopup_Crisis : Popup_Base
     {
 		DragManager drag_manager = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>().GetDragManager();
 		if (drag_manager != null)
-			drag_manager.m_DragTargetZones[12] = null;
+			drag_manager.m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_STATECRAFT] = null;
 
 		HidePopupButtons();
         SetActive(false);

@@ -305,7 +305,7 @@ public class SpecialEventsTests
 		Assert.True(crisis.gameObject.activeSelf);
 		ushort statecraft = GameOptions.m_GameOption[Option(SelectionHint.SELECT_STATECRAFT_CARD)].selectionID;
 		DragObject card = ts.m_GameWorld.GetCardObject((ECard)(statecraft - 100)).GetComponent<DragObject>();
-		var pointer = new PointerEventData(null) { pointerEnter = ts.GetDragManager().m_DragTargetZones[12].gameObject };
+		var pointer = new PointerEventData(null) { pointerEnter = ts.GetDragManager().m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_STATECRAFT].gameObject };
 		card.OnBeginDrag(pointer);
 		card.OnEndDrag(pointer);
 
