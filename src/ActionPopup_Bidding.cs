@@ -91,7 +91,7 @@ public class ActionPopup_Bidding : Popup_Base
         realValue = realValue * -1;
       }
 
-      GameOptions.SelectOptionByHintWithData(41136, (uint)realValue);
+      GameOptions.SelectOptionByHintWithData(SelectionHint.SELECT_BIDFORSIDES, (uint)realValue);
       TwilightLib.CommitTemporaryMoveBuffer();
     }
     // Confirms that a selection has been made.
@@ -232,7 +232,7 @@ public class ActionPopup_Bidding : Popup_Base
     // Determine whether this local player won.
     // We need to reach into the bidding information ourselves and pluck it out...
     TwilightStruggle twObject = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
-    bool bLocalPlayerWon = false;
+    bool bLocalPlayerIsUSSR = false;
 
     var handlePlayerInfo = GCHandle.Alloc(new byte[256], GCHandleType.Pinned);
     var ptrPlayerInfo = handlePlayerInfo.AddrOfPinnedObject();
@@ -244,12 +244,12 @@ public class ActionPopup_Bidding : Popup_Base
       if (player1Bid > player2Bid)
       {
         // One Up on Player 2 bid.
-        bLocalPlayerWon = player1BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET;    // Can't bid on the 'neutral'.
+        bLocalPlayerIsUSSR = player1BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET;    // Can't bid on the 'neutral'.
       }
       else
       {
         // Neither won or Player 2 won.
-        bLocalPlayerWon = player2BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US;       // Can't bid on the 'neutral'.
+        bLocalPlayerIsUSSR = player2BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US;       // Can't bid on the 'neutral'.
       }
     }
     else if (players.displayName == player2Name)
@@ -257,12 +257,12 @@ public class ActionPopup_Bidding : Popup_Base
       if (player2Bid > player1Bid)
       {
         // One Up on Player 1 bid.
-        bLocalPlayerWon = player2BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET;    // Can't bid on the 'neutral'.
+        bLocalPlayerIsUSSR = player2BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET;    // Can't bid on the 'neutral'.
       }
       else
       {
         // Neither won or Player 1 won.
-        bLocalPlayerWon = player1BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US;       // Can't bid on the 'neutral'.
+        bLocalPlayerIsUSSR = player1BidSide == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US;       // Can't bid on the 'neutral'.
       }
     }
     else
@@ -285,8 +285,8 @@ public class ActionPopup_Bidding : Popup_Base
       m_loserInfluence.text = "0";
     }
 
-    m_localPlayerSideText.text = bLocalPlayerWon ? "USSR" : "USA";
-    m_localPlayerSideImage.sprite = bLocalPlayerWon ? m_spriteUSSR : m_spriteUSA;
+    m_localPlayerSideText.text = bLocalPlayerIsUSSR ? "USSR" : "USA";
+    m_localPlayerSideImage.sprite = bLocalPlayerIsUSSR ? m_spriteUSSR : m_spriteUSA;
   }
 
   private void UpdateCount()
