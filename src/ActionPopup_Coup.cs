@@ -154,7 +154,7 @@ public class ActionPopup_Coup : Popup_Base
 
     public void ShowPopupButtons(bool bIsResult, bool bDefconWarning)
     {
-        if (bIsResult && GameOptions.IsSelectableHint(41044))
+        if (bIsResult && GameOptions.IsSelectableHint(SelectionHint.SELECT_COUP_REROLL))
         {
             if (m_ActionButton_Roll != null)
             {
@@ -166,11 +166,11 @@ public class ActionPopup_Coup : Popup_Base
             }
             if (m_ActionButton_Commit != null)
             {
-                m_ActionButton_Commit.SetActive(GameOptions.IsSelectableHint(41043));
+                m_ActionButton_Commit.SetActive(GameOptions.IsSelectableHint(SelectionHint.SELECT_COUP_ACCEPT));
             }
             if (m_ActionButton_AcceptCoup != null)
             {
-                m_ActionButton_AcceptCoup.SetActive(GameOptions.IsSelectableHint(41043));
+                m_ActionButton_AcceptCoup.SetActive(GameOptions.IsSelectableHint(SelectionHint.SELECT_COUP_ACCEPT));
             }
             if (m_ActionButton_Check != null)
             {
@@ -251,9 +251,9 @@ public class ActionPopup_Coup : Popup_Base
 
     public override void OnActionButtonCancel()
     {
-        if (GameOptions.IsSelectableHint(40961))
+        if (GameOptions.IsSelectableHint(SelectionHint.CANCEL))
         {
-            GameOptions.SelectOptionByHint(40961);
+            GameOptions.SelectOptionByHint(SelectionHint.CANCEL);
         }
         m_PopupManager.SetPopup(EPopups.NONE);
     }
@@ -265,9 +265,9 @@ public class ActionPopup_Coup : Popup_Base
 
     public override void OnActionButtonRoll()
     {
-        if (GameOptions.IsSelectableHint(41044))
+        if (GameOptions.IsSelectableHint(SelectionHint.SELECT_COUP_REROLL))
         {
-            GameOptions.SelectOptionByHint(41044);
+            GameOptions.SelectOptionByHint(SelectionHint.SELECT_COUP_REROLL);
         }
         else if (m_SelectedCoupCountry != 0 && GameOptions.IsSelectableInstanceID(m_SelectedCoupCountry))
         {
@@ -278,9 +278,9 @@ public class ActionPopup_Coup : Popup_Base
 
     public override void OnActionButtonCommit()
     {
-        if (GameOptions.IsSelectableHint(41043))
+        if (GameOptions.IsSelectableHint(SelectionHint.SELECT_COUP_ACCEPT))
         {
-            GameOptions.SelectOptionByHint(41043);
+            GameOptions.SelectOptionByHint(SelectionHint.SELECT_COUP_ACCEPT);
             TwilightLib.CommitTemporaryMoveBuffer();
             GameOptions.SetWaitingMessage();
             {
@@ -403,18 +403,18 @@ public class ActionPopup_Coup : Popup_Base
             }
 
             string countryName = Country.GetCountryDisplayName(countryDefIndex).ToUpper();
-            string tString = " ";
+            string spaceString = " ";
             int nameLength = countryName.Length;
             for (int nChar = 0; nChar < nameLength; ++nChar)
             {
-                countryName = countryName.Insert((2 * nChar) + 1, tString);
+                countryName = countryName.Insert((2 * nChar) + 1, spaceString);
             }
             m_titleText.text = "M I L I T A R Y  C O U P  I N  " + countryName;
 
             //Get the card and place
-            TwilightCardManager twilightCardManagerScripts = twilightStruggleScript.gameObject.GetComponent<TwilightCardManager>();
+            TwilightCardManager twilightCardManagerScript = twilightStruggleScript.gameObject.GetComponent<TwilightCardManager>();
             ReturnCard();
-            m_playedCard = twilightCardManagerScripts.CreateTemporaryCard(stateInfo.coup_source_card_id);
+            m_playedCard = twilightCardManagerScript.CreateTemporaryCard(stateInfo.coup_source_card_id);
             TwilightCard twilightCardScript = m_playedCard.GetComponent<TwilightCard>();
             twilightCardScript.MakeFacedown(false);
             if (m_cardLocator != null)
@@ -439,14 +439,14 @@ public class ActionPopup_Coup : Popup_Base
                 {
                     int modifyCardID = stateInfo.coup_operations_adjust_id[cardEntry] & 0xFFFF;
                     int modifyPlayerID = (stateInfo.coup_operations_adjust_id[cardEntry] >> 16) & 0xFFFF;
-                    if (modifyCardID >= 100)
+                    if (modifyCardID >= GameOptions.k_gameObjectInstanceIDOffset)
                     {
                         if (m_affectingCards[cardEntry] != null)
                         {
                             DestroyImmediate(m_affectingCards[cardEntry]);
                         }
 
-                        GameObject affectingCard = twilightCardManagerScripts.CreateTemporaryCard(modifyCardID);
+                        GameObject affectingCard = twilightCardManagerScript.CreateTemporaryCard(modifyCardID);
 
                         if(affectingCard != null && modifyPlayerID != 0)
                         {
@@ -454,7 +454,7 @@ public class ActionPopup_Coup : Popup_Base
                             if (card != null)
                             {
                                 var sp = twilightStruggleScript.m_GameWorld.GetSuperpowerFromPlayerID(modifyPlayerID);
-                                twilightCardManagerScripts.SetCardIconBackground(card, sp);
+                                twilightCardManagerScript.SetCardIconBackground(card, sp);
                             }
                         }
                         m_affectingCardLocators[cardEntry].PlaceAnimateObject(affectingCard.GetComponent<AnimateObject>(),true, false);
@@ -619,8 +619,8 @@ public class ActionPopup_Coup : Popup_Base
                 {
                     for (int rolledDie = 0; rolledDie < 6; rolledDie++)
                     {
-                        int cntInfluence = rolledDie + 1;
-                        int totalInfluence = stateInfo.coup_operations_points + operationsAdjust + cntInfluence - stateInfo.coup_stability_target;
+                        int dieRoll = rolledDie + 1;
+                        int totalInfluence = stateInfo.coup_operations_points + operationsAdjust + dieRoll - stateInfo.coup_stability_target;
                         if (totalInfluence < 0)
                         {
                             totalInfluence = 0;
@@ -644,8 +644,8 @@ public class ActionPopup_Coup : Popup_Base
                 {
                     for (int rolledDie = 0; rolledDie < 6; rolledDie++)
                     {
-                        int cntInfluence = rolledDie + 1;
-                        int totalInfluence = stateInfo.coup_operations_points + operationsAdjust + cntInfluence - stateInfo.coup_stability_target;
+                        int dieRoll = rolledDie + 1;
+                        int totalInfluence = stateInfo.coup_operations_points + operationsAdjust + dieRoll - stateInfo.coup_stability_target;
                         if (totalInfluence < 0)
                         {
                             totalInfluence = 0;
