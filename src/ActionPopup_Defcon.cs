@@ -207,9 +207,9 @@ public class ActionPopup_Defcon : Popup_Base
             m_ButtonSpacer.SetActive(false);
         }
         
-		TwilightCardManager cardMgr = ((Component)ts).gameObject.GetComponent<TwilightCardManager>();
+		TwilightCardManager cardMgr = ts.gameObject.GetComponent<TwilightCardManager>();
 
-		m_playedCard = cardMgr.CreateTemporaryCard(100 + playedCardID);
+		m_playedCard = cardMgr.CreateTemporaryCard(GameOptions.k_gameObjectInstanceIDOffset + playedCardID);
 		m_playedCard.GetComponent<TwilightCard>().MakeFacedown(false);
 		
 		if (m_cardLocator != null)
