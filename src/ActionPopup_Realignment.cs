@@ -205,9 +205,9 @@ public class ActionPopup_Realignment : Popup_Base
 
 	public override void OnActionButtonCancel()
 	{
-		if (GameOptions.IsSelectableHint(40961))
+		if (GameOptions.IsSelectableHint(SelectionHint.CANCEL))
 		{
-			GameOptions.SelectOptionByHint(40961);
+			GameOptions.SelectOptionByHint(SelectionHint.CANCEL);
 		}
 		m_PopupManager.SetPopup(EPopups.NONE);
 	}
@@ -296,9 +296,9 @@ public class ActionPopup_Realignment : Popup_Base
 			return;
 		}
 		m_SelectedRealignCountry = (ushort)countryDefIndex;
-		GCHandle dataHandle = GCHandle.Alloc(new byte[256], GCHandleType.Pinned);
+		GCHandle dataHandle = GCHandle.Alloc(new byte[k_maxDataSize], GCHandleType.Pinned);
 		IntPtr dataPtr = dataHandle.AddrOfPinnedObject();
-		if (TwilightLib.GetGamePlayerRealignmentCountryState(currentPlayerID, countryDefIndex, dataPtr, 256) == 0)
+		if (TwilightLib.GetGamePlayerRealignmentCountryState(currentPlayerID, countryDefIndex, dataPtr, k_maxDataSize) == 0)
 		{
 			dataHandle.Free();
 			return;
@@ -383,7 +383,7 @@ public class ActionPopup_Realignment : Popup_Base
 			{
 				int cardId = playerRealignmentCountryState.realign_die_roll_adjust_id[cardIndex] & 0xFFFF;
 				int cardPlayerID = (playerRealignmentCountryState.realign_die_roll_adjust_id[cardIndex] >> 16) & 0xFFFF;
-				if (cardId >= 100)
+				if (cardId >= GameOptions.k_gameObjectInstanceIDOffset)
 				{
 					if (m_affectingCards[cardIndex] != null)
 					{
