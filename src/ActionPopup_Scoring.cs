@@ -365,7 +365,7 @@ public class ActionPopup_Scoring : Popup_Base
 
 	public void UpdateDisplay(int currentPlayerID, int sourceCardNumber, TwilightCard animateCard, TwilightStruggle ts, bool bIsResult)
 	{
-		m_SelectedScoringCardID = (ushort)(bIsResult ? 0 : sourceCardNumber + 100);		// adjust to card instance ID for selection
+		m_SelectedScoringCardID = (ushort)(bIsResult ? 0 : sourceCardNumber + GameOptions.k_gameObjectInstanceIDOffset);		// adjust to card instance ID for selection
 
 		m_ts = ts;
 		int winner_index = 0;
@@ -403,7 +403,7 @@ public class ActionPopup_Scoring : Popup_Base
 			}
 			else
 			{
-				GameObject go = ts.gameObject.GetComponent< TwilightCardManager >().CreateTemporaryCard( 100 + m_ScoringCardNumber );
+				GameObject go = ts.gameObject.GetComponent< TwilightCardManager >().CreateTemporaryCard( GameOptions.k_gameObjectInstanceIDOffset + m_ScoringCardNumber );
 				m_ownedCard = go.GetComponent<TwilightCard>();
 
 				if (m_ownedCard != null)
@@ -446,7 +446,7 @@ public class ActionPopup_Scoring : Popup_Base
 		m_ResultVictoryPoints = 0;
 
 		// want to show one of the scoring cards, just make any scoring card face down. We will leave the sprite to deal with which scoring card we want the region one to animate from
-		GameObject go = ts.gameObject.GetComponent< TwilightCardManager >().CreateTemporaryCard( 100 + m_ScoringCardNumber );
+		GameObject go = ts.gameObject.GetComponent< TwilightCardManager >().CreateTemporaryCard( GameOptions.k_gameObjectInstanceIDOffset + m_ScoringCardNumber );
 		m_ownedCard = go.GetComponent<TwilightCard>();
 
 		if (m_ownedCard != null)
@@ -464,17 +464,17 @@ public class ActionPopup_Scoring : Popup_Base
 
 	private string GetRegionString( int playerState )
 	{
-		if( playerState == 3 )
+		if( playerState == (int)GameData.EScoreState.ESCORESTATE__CONTROL )
 		{
 			return "${Key_Control}";
 		}
 
-		if( playerState == 2 )
+		if( playerState == (int)GameData.EScoreState.ESCORESTATE__DOMINATION )
 		{
 			return "${Panel_ScoringRegion_Domination}";
 		}
 
-		if( playerState == 1 )
+		if( playerState == (int)GameData.EScoreState.ESCORESTATE__NOT_CONTROLED )
 		{
 			return "${Panel_ScoringRegion_Presence}";
 		}
@@ -626,7 +626,7 @@ public class ActionPopup_Scoring : Popup_Base
 		m_USSR_NonBattlegroundText.text = scoreRegionState.control_nonbattleground_count_ussr.ToString();
         m_USSR_AdjacentText.text = scoreRegionState.control_adjacent_to_enemy_count_ussr.ToString();
 		m_USSR_RegionText.KeyText = GetRegionString( scoreRegionState.player_score_state_ussr );
-        m_USSR_FinalText.text = (regionIndex == 1 && scoreRegionState.player_score_state_ussr == 3) ? "WIN" : scoreRegionState.region_victory_points_ussr.ToString();
+        m_USSR_FinalText.text = (regionIndex == 1 && scoreRegionState.player_score_state_ussr == (int)GameData.EScoreState.ESCORESTATE__CONTROL) ? "WIN" : scoreRegionState.region_victory_points_ussr.ToString();
         m_USSR_EuropeWin.SetActive(regionIndex == 1 && scoreRegionState.player_state_victory_points_ussr >= 100);
         m_USSR_PDC_Base.SetActive(regionIndex != 7 && !m_USSR_EuropeWin.activeSelf);
         m_USSR_BattlegroundVPText.text = (((regionIndex == 7) ? 2 : 1) * scoreRegionState.control_battleground_count_ussr).ToString();
