@@ -316,10 +316,10 @@ public class ActionPopup_SpaceRace : Popup_Base
                 AnimateObject animObj = m_animateCard.GetComponent<AnimateObject>();
                 if (animObj != null)
                 {
-                    AnimationManager cardAnim = animObj.GetAnimationManager();
-                    if (cardAnim != null)
+                    AnimationManager animationManager = animObj.GetAnimationManager();
+                    if (animationManager != null)
                     {
-                        cardAnim.StartAnimationToLocator(animObj, startingLocator);
+                        animationManager.StartAnimationToLocator(animObj, startingLocator);
                     }
                 }
             }
@@ -329,9 +329,9 @@ public class ActionPopup_SpaceRace : Popup_Base
         }
 
         // Specific undo the SPACE_RACE_NO/SPACE_RACE_CARD_INITIATE options.
-        if (GameOptions.IsSelectableHint(40961))
+        if (GameOptions.IsSelectableHint(SelectionHint.CANCEL))
         {
-            GameOptions.SelectOptionByHint(40961);
+            GameOptions.SelectOptionByHint(SelectionHint.CANCEL);
         }
 
         m_PopupManager.SetPopup(EPopups.NONE);
@@ -380,10 +380,10 @@ public class ActionPopup_SpaceRace : Popup_Base
                 AnimateObject animObj = m_animateCard.GetComponent<AnimateObject>();
                 if (animObj != null)
                 {
-                    AnimationManager cardAnim = animObj.GetAnimationManager();
-                    if (cardAnim != null)
+                    AnimationManager animationManager = animObj.GetAnimationManager();
+                    if (animationManager != null)
                     {
-                        cardAnim.StartAnimationToLocator(animObj, resolveLocator);
+                        animationManager.StartAnimationToLocator(animObj, resolveLocator);
                     }
                 }
             }
@@ -392,9 +392,9 @@ public class ActionPopup_SpaceRace : Popup_Base
             m_animateCard = null;
         }
 
-        if (GameOptions.IsSelectableHint(41056))
+        if (GameOptions.IsSelectableHint(SelectionHint.SELECT_SPACE_RACE))
         {
-            GameOptions.SelectOptionByHint(41056);
+            GameOptions.SelectOptionByHint(SelectionHint.SELECT_SPACE_RACE);
         }
 
         m_PopupManager.SetPopup(EPopups.NONE);
@@ -461,17 +461,17 @@ public class ActionPopup_SpaceRace : Popup_Base
 
         byte[] spaceRaceStateBytes = new byte[k_maxDataSize];
         GCHandle spaceRaceStateData = GCHandle.Alloc(spaceRaceStateBytes, GCHandleType.Pinned);
-        IntPtr moveData = spaceRaceStateData.AddrOfPinnedObject();
-        TwilightLib.GetGamePlayerSpaceRaceState(currentPlayerID, moveData, k_maxDataSize);
-        GamePlayerSpaceRaceState dataState = (GamePlayerSpaceRaceState)Marshal.PtrToStructure(moveData, typeof(GamePlayerSpaceRaceState));
+        IntPtr spaceRaceStatePtr = spaceRaceStateData.AddrOfPinnedObject();
+        TwilightLib.GetGamePlayerSpaceRaceState(currentPlayerID, spaceRaceStatePtr, k_maxDataSize);
+        GamePlayerSpaceRaceState spaceRaceState = (GamePlayerSpaceRaceState)Marshal.PtrToStructure(spaceRaceStatePtr, typeof(GamePlayerSpaceRaceState));
 
-        if (rollResult == 0 || twilightStruggle.m_GameWorld.GetSuperpowerFromPlayerID(dataState.space_race_player_index)
+        if (rollResult == 0 || twilightStruggle.m_GameWorld.GetSuperpowerFromPlayerID(spaceRaceState.space_race_player_index)
             != GameWorld.m_LocalPlayerSuperpower)
         {
             twilightStruggle.m_musicHandler.PlaySoundEffect(SoundEffects.SpaceRace);
         }
 
-        bool bSpaceRaceForUSA = (twilightStruggle.m_GameWorld.GetSuperpowerFromPlayerID(dataState.space_race_player_index) == EPlayer.US);
+        bool bSpaceRaceForUSA = (twilightStruggle.m_GameWorld.GetSuperpowerFromPlayerID(spaceRaceState.space_race_player_index) == EPlayer.US);
         Colorize(bSpaceRaceForUSA);
 
         if (m_USSR_Display != null)
@@ -492,11 +492,11 @@ public class ActionPopup_SpaceRace : Popup_Base
                 AnimateObject animObj = m_animateCard.GetComponent<AnimateObject>();
                 if (animObj != null)
                 {
-                    AnimationManager cardAnim = animObj.GetAnimationManager();
-                    if (cardAnim != null)
+                    AnimationManager animationManager = animObj.GetAnimationManager();
+                    if (animationManager != null)
                     {
-                        m_cardLocator.SetAnimationManager(cardAnim);
-                        cardAnim.StartAnimationToLocator(animObj, m_cardLocator);
+                        m_cardLocator.SetAnimationManager(animationManager);
+                        animationManager.StartAnimationToLocator(animObj, m_cardLocator);
                     }
                 }
             }
@@ -504,7 +504,7 @@ public class ActionPopup_SpaceRace : Popup_Base
         else
         {
             // We'll basically create "fake" card.
-            GameObject originalCard = twilightStruggle.gameObject.GetComponent<TwilightCardManager>().CreateTemporaryCard(100 + playedCardNumber);
+            GameObject originalCard = twilightStruggle.gameObject.GetComponent<TwilightCardManager>().CreateTemporaryCard(GameOptions.k_gameObjectInstanceIDOffset + playedCardNumber);
             m_ownedCard = originalCard.GetComponent<TwilightCard>();
             if (m_ownedCard != null)
             {
@@ -520,25 +520,25 @@ public class ActionPopup_SpaceRace : Popup_Base
             originalCard.SetActive(true); // Place first so we don't visually see an animation.
         }
 
-        int superpowerLevel;
-        int opponentLevel;
+        int usaLevel;
+        int ussrLevel;
         if (bSpaceRaceForUSA)
         {
-            superpowerLevel = dataState.space_race_current_level;
-            opponentLevel = dataState.space_race_opponent_level;
+            usaLevel = spaceRaceState.space_race_current_level;
+            ussrLevel = spaceRaceState.space_race_opponent_level;
         }
         else
         {
-            opponentLevel = dataState.space_race_current_level;
-            superpowerLevel = dataState.space_race_opponent_level;
+            ussrLevel = spaceRaceState.space_race_current_level;
+            usaLevel = spaceRaceState.space_race_opponent_level;
         }
 
         if (rollResult != 0) // first time on popup, not undo
         {
-            bool bIsRollSuccess = (rollResult <= dataState.space_race_required_roll) || (rollResult >= 7);
-            if (bIsRollSuccess && dataState.space_race_advance_victory_points != 0)
+            bool bIsRollSuccess = (rollResult <= spaceRaceState.space_race_required_roll) || (rollResult >= 7);
+            if (bIsRollSuccess && spaceRaceState.space_race_advance_victory_points != 0)
             {
-                m_ResultVictoryPoints = dataState.space_race_advance_victory_points;
+                m_ResultVictoryPoints = spaceRaceState.space_race_advance_victory_points;
                 m_bResultVPForUSA = bSpaceRaceForUSA;
                 if (m_Result_VP_Display != null)
                 {
@@ -556,7 +556,7 @@ public class ActionPopup_SpaceRace : Popup_Base
                     }
                     if (m_Result_VP_Text_USA != null)
                     {
-                        m_Result_VP_Text_USA.text = dataState.space_race_advance_victory_points.ToString();
+                        m_Result_VP_Text_USA.text = spaceRaceState.space_race_advance_victory_points.ToString();
                     }
                 }
                 else
@@ -571,7 +571,7 @@ public class ActionPopup_SpaceRace : Popup_Base
                     }
                     if (m_Result_VP_Text_USSR != null)
                     {
-                        m_Result_VP_Text_USSR.text = dataState.space_race_advance_victory_points.ToString();
+                        m_Result_VP_Text_USSR.text = spaceRaceState.space_race_advance_victory_points.ToString();
                     }
                 }
             }
@@ -611,11 +611,11 @@ public class ActionPopup_SpaceRace : Popup_Base
                     message = "Key_RollSuccess"; // "Success!"
                     if (bSpaceRaceForUSA)
                     {
-                        superpowerLevel = dataState.space_race_next_level;
+                        usaLevel = spaceRaceState.space_race_next_level;
                     }
                     else
                     {
-                        opponentLevel = dataState.space_race_next_level;
+                        ussrLevel = spaceRaceState.space_race_next_level;
                     }
                 }
                 else
@@ -657,59 +657,59 @@ public class ActionPopup_SpaceRace : Popup_Base
                 m_AlternateTrack.SetActive(true);
             }
 
-            bool[] opponentUsedAbilityPrior = new bool[m_AlternateSpaceRaceSpaces.Length];
-            bool[] playerUsedAbilityPrior = new bool[m_AlternateSpaceRaceSpaces.Length];
+            bool[] ussrUsedAbilityPrior = new bool[m_AlternateSpaceRaceSpaces.Length];
+            bool[] usaUsedAbilityPrior = new bool[m_AlternateSpaceRaceSpaces.Length];
             for (int i = 0; i < m_AlternateSpaceRaceSpaces.Length; ++i)
             {
-                opponentUsedAbilityPrior[i] = false;
-                playerUsedAbilityPrior[i] = false;
+                ussrUsedAbilityPrior[i] = false;
+                usaUsedAbilityPrior[i] = false;
             }
             if (bSpaceRaceForUSA)
             {
-                if (opponentLevel > superpowerLevel)
+                if (ussrLevel > usaLevel)
                 {
                     // USA advanced from 1 space forward to the opponent's space, and could be something like A to C, in which case
                     // the space(s) skipped should show 'used' state.
-                    if (opponentLevel >= 4 && superpowerLevel < 4) // 4 is proxy for Coup. In Alt space race, only coup and defcon track ability (at time
+                    if (ussrLevel >= 4 && usaLevel < 4) // 4 is proxy for Coup. In Alt space race, only coup and defcon track ability (at time
                                                                    // of writing)
                     {
-                        opponentUsedAbilityPrior[4] = (dataState.opponent_used_coup_reroll != 0); // 4 is proxy for Coup. In Alt space race, only coup
+                        ussrUsedAbilityPrior[4] = (spaceRaceState.opponent_used_coup_reroll != 0); // 4 is proxy for Coup. In Alt space race, only coup
                                                                                                   // and defcon track ability (at time of writing)
                     }
                 }
-                else if (superpowerLevel > opponentLevel)
+                else if (usaLevel > ussrLevel)
                 {
                     // USSR advanced from 1 space forward to the opponent's space, and could be something like A to C, in which
                     // case the space(s) skipped should show 'used' state.
-                    if (superpowerLevel >= 4 && opponentLevel < 4) // 4 is proxy for Coup. In Alt space race, only coup and defcon track ability (at time
+                    if (usaLevel >= 4 && ussrLevel < 4) // 4 is proxy for Coup. In Alt space race, only coup and defcon track ability (at time
                                                                    // of writing)
                     {
-                        playerUsedAbilityPrior[4] = (dataState.player_used_coup_reroll != 0); // 4 is proxy for Coup. In Alt space race, only coup
+                        usaUsedAbilityPrior[4] = (spaceRaceState.player_used_coup_reroll != 0); // 4 is proxy for Coup. In Alt space race, only coup
                                                                                               // and defcon track ability (at time of writing)
                     }
                 }
             }
             else
             {
-                if (opponentLevel > superpowerLevel)
+                if (ussrLevel > usaLevel)
                 {
                     // USSR advanced from 1 space forward to the opponent's space, and could be something like A to C, in which
                     // case the space(s) skipped should show 'used' state.
-                    if (opponentLevel >= 4 && superpowerLevel < 4) // 4 is proxy for Coup. In Alt space race, only coup and defcon track ability (at time
+                    if (ussrLevel >= 4 && usaLevel < 4) // 4 is proxy for Coup. In Alt space race, only coup and defcon track ability (at time
                                                                    // of writing)
                     {
-                        opponentUsedAbilityPrior[4] = (dataState.player_used_coup_reroll != 0); // 4 is proxy for Coup. In Alt space race, only coup
+                        ussrUsedAbilityPrior[4] = (spaceRaceState.player_used_coup_reroll != 0); // 4 is proxy for Coup. In Alt space race, only coup
                                                                                                 // and defcon track ability (at time of writing)
                     }
                 }
-                else if (superpowerLevel > opponentLevel)
+                else if (usaLevel > ussrLevel)
                 {
                     // USA advanced from 1 space forward to the opponent's space, and could be something like A to C, in which case the
                     // space(s) skipped should show 'used' state.
-                    if (superpowerLevel >= 4 && opponentLevel < 4) // 4 is proxy for Coup. In Alt space race, only coup and defcon track ability (at time
+                    if (usaLevel >= 4 && ussrLevel < 4) // 4 is proxy for Coup. In Alt space race, only coup and defcon track ability (at time
                                                                    // of writing)
                     {
-                        playerUsedAbilityPrior[4] = (dataState.opponent_used_coup_reroll != 0); // 4 is proxy for Coup. In Alt space race, only coup
+                        usaUsedAbilityPrior[4] = (spaceRaceState.opponent_used_coup_reroll != 0); // 4 is proxy for Coup. In Alt space race, only coup
                                                                                                 // and defcon track ability (at time of writing)
                     }
                 }
@@ -719,31 +719,31 @@ public class ActionPopup_SpaceRace : Popup_Base
             {
                 if (m_AlternateSpaceRaceSpaces[i].Both != null)
                 {
-                    m_AlternateSpaceRaceSpaces[i].Both.SetActive((i == superpowerLevel) && (i == opponentLevel));
+                    m_AlternateSpaceRaceSpaces[i].Both.SetActive((i == usaLevel) && (i == ussrLevel));
                 }
                 if (m_AlternateSpaceRaceSpaces[i].USA != null)
                 {
-                    m_AlternateSpaceRaceSpaces[i].USA.SetActive((i == superpowerLevel) && (i != opponentLevel));
+                    m_AlternateSpaceRaceSpaces[i].USA.SetActive((i == usaLevel) && (i != ussrLevel));
                 }
                 if (m_AlternateSpaceRaceSpaces[i].USSR != null)
                 {
-                    m_AlternateSpaceRaceSpaces[i].USSR.SetActive((i == opponentLevel) && (i != superpowerLevel));
+                    m_AlternateSpaceRaceSpaces[i].USSR.SetActive((i == ussrLevel) && (i != usaLevel));
                 }
                 if (m_AlternateSpaceRaceSpaces[i].ActiveAbilityUSSR != null)
                 {
-                    m_AlternateSpaceRaceSpaces[i].ActiveAbilityUSSR.SetActive((i <= opponentLevel) && (i > superpowerLevel));
+                    m_AlternateSpaceRaceSpaces[i].ActiveAbilityUSSR.SetActive((i <= ussrLevel) && (i > usaLevel));
                 }
                 if (m_AlternateSpaceRaceSpaces[i].ActiveAbilityUSA != null)
                 {
-                    m_AlternateSpaceRaceSpaces[i].ActiveAbilityUSA.SetActive((i <= superpowerLevel) && (i > opponentLevel));
+                    m_AlternateSpaceRaceSpaces[i].ActiveAbilityUSA.SetActive((i <= usaLevel) && (i > ussrLevel));
                 }
                 if (m_AlternateSpaceRaceSpaces[i].AbilityUsedUSSR != null)
                 {
-                    m_AlternateSpaceRaceSpaces[i].AbilityUsedUSSR.SetActive(opponentUsedAbilityPrior[i]);
+                    m_AlternateSpaceRaceSpaces[i].AbilityUsedUSSR.SetActive(ussrUsedAbilityPrior[i]);
                 }
                 if (m_AlternateSpaceRaceSpaces[i].AbilityUsedUSA != null)
                 {
-                    m_AlternateSpaceRaceSpaces[i].AbilityUsedUSA.SetActive(playerUsedAbilityPrior[i]);
+                    m_AlternateSpaceRaceSpaces[i].AbilityUsedUSA.SetActive(usaUsedAbilityPrior[i]);
                 }
             }
         }
@@ -764,23 +764,23 @@ public class ActionPopup_SpaceRace : Popup_Base
             {
                 if (m_spaceRaceSpaces[i].Both != null)
                 {
-                    m_spaceRaceSpaces[i].Both.SetActive((i == superpowerLevel) && (i == opponentLevel));
+                    m_spaceRaceSpaces[i].Both.SetActive((i == usaLevel) && (i == ussrLevel));
                 }
                 if (m_spaceRaceSpaces[i].USA != null)
                 {
-                    m_spaceRaceSpaces[i].USA.SetActive((i == superpowerLevel) && (i != opponentLevel));
+                    m_spaceRaceSpaces[i].USA.SetActive((i == usaLevel) && (i != ussrLevel));
                 }
                 if (m_spaceRaceSpaces[i].USSR != null)
                 {
-                    m_spaceRaceSpaces[i].USSR.SetActive((i == opponentLevel) && (i != superpowerLevel));
+                    m_spaceRaceSpaces[i].USSR.SetActive((i == ussrLevel) && (i != usaLevel));
                 }
                 if (m_spaceRaceSpaces[i].ActiveAbilityUSSR != null)
                 {
-                    m_spaceRaceSpaces[i].ActiveAbilityUSSR.SetActive((i <= opponentLevel) && (i > superpowerLevel));
+                    m_spaceRaceSpaces[i].ActiveAbilityUSSR.SetActive((i <= ussrLevel) && (i > usaLevel));
                 }
                 if (m_spaceRaceSpaces[i].ActiveAbilityUSA != null)
                 {
-                    m_spaceRaceSpaces[i].ActiveAbilityUSA.SetActive((i <= superpowerLevel) && (i > opponentLevel));
+                    m_spaceRaceSpaces[i].ActiveAbilityUSA.SetActive((i <= usaLevel) && (i > ussrLevel));
                 }
                 if (m_spaceRaceSpaces[i].AbilityUsedUSSR != null)
                 {
