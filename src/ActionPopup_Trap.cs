@@ -275,7 +275,7 @@ public class ActionPopup_Trap : Popup_Base
             if (m_USSR_Display != null) { m_USSR_Display.SetActive(!bIsUSA); }
             if (m_USA_Display != null) { m_USA_Display.SetActive(bIsUSA); }
 
-            string cardName = TwilightCardDefinitions.GetCardName(trapData.trap_source_id - 100).ToUpper();
+            string cardName = TwilightCardDefinitions.GetCardName(trapData.trap_source_id - GameOptions.k_gameObjectInstanceIDOffset).ToUpper();
             string filler = " ";
             cardName = cardName.Replace("*", "");
             int length = cardName.Length;
@@ -317,10 +317,10 @@ public class ActionPopup_Trap : Popup_Base
             {
                 m_rightSideResult.SetActive(false);
 
-                m_bShowingSkipButton = GameOptions.IsSelectableHint(41116);
-                m_bShowingSkipDisplay = (!GameOptions.IsSelectableHint(41108) &&
-                                         !GameOptions.IsSelectableHint(41114) &&
-                                         !GameOptions.IsSelectableHint(41115));
+                m_bShowingSkipButton = GameOptions.IsSelectableHint(SelectionHint.SKIP_ACTION_ROUND_FOR_TRAP);
+                m_bShowingSkipDisplay = (!GameOptions.IsSelectableHint(SelectionHint.DISCARD_CARD_FOR_TRAP) &&
+                                         !GameOptions.IsSelectableHint(SelectionHint.DISCARD_CARD_FOR_TRAP_NEW) &&
+                                         !GameOptions.IsSelectableHint(SelectionHint.PLAY_SCORING_CARD_FOR_TRAP));
             }
         }
         m_skipDisplay.SetActive(m_bShowingSkipDisplay);
@@ -333,7 +333,7 @@ public class ActionPopup_Trap : Popup_Base
 
     public void OnSkipActionRoundButtonPressed()
     {
-        if (GameOptions.SelectOptionByHint(41116))
+        if (GameOptions.SelectOptionByHint(SelectionHint.SKIP_ACTION_ROUND_FOR_TRAP))
         {
             m_PopupManager.SetPopup(EPopups.NONE);
         }
