@@ -172,9 +172,9 @@ public class ActionPopup_War : Popup_Base
 
     override public void OnActionButtonCancel()
     {
-        if (GameOptions.IsSelectableHint(40961))
+        if (GameOptions.IsSelectableHint(SelectionHint.CANCEL))
         {
-            GameOptions.SelectOptionByHint(40961);
+            GameOptions.SelectOptionByHint(SelectionHint.CANCEL);
         }
         m_PopupManager.SetPopup(EPopups.NONE);
     }
@@ -265,15 +265,15 @@ public class ActionPopup_War : Popup_Base
 
         ShowPopupButtons(warData.war_die_result != 0, (pendingDefcon <= 1));
 
-        string cardName = Country.GetCountryDisplayName(countryDefIndex).ToUpper();
+        string warCountryName = Country.GetCountryDisplayName(countryDefIndex).ToUpper();
         string filler = " ";
-        int length = cardName.Length;
+        int length = warCountryName.Length;
         for (int i = 0; i < length; i++)
         {
-            cardName = cardName.Insert(i * 2 + 1, filler);
+            warCountryName = warCountryName.Insert(i * 2 + 1, filler);
         }
 
-        m_titleText.text = "W A R   I N   " + cardName;
+        m_titleText.text = "W A R   I N   " + warCountryName;
 
         // War CARD
         TwilightCardManager cardMan = ts.gameObject.GetComponent<TwilightCardManager>();
@@ -327,7 +327,7 @@ public class ActionPopup_War : Popup_Base
             if (index < m_AdjacentCountryLocators.Length)
             {
                 m_AdjacentCountryLocators[index].flagImage.gameObject.SetActive(true);
-                string countryName = Country.GetCountryDisplayName(87);
+                string countryName = Country.GetCountryDisplayName((int)ECountry.CHINA);
                 m_AdjacentCountryLocators[index].flagImage.sprite = tempCountryManager.GetFlag(countryName);
                 m_AdjacentCountryLocators[index].tooltip.m_tooltipText = countryName;
                 index++;
