@@ -72,9 +72,9 @@ public class ActionPopup_YesNo : Popup_Base {
         }
     }
 
-    string WordWrapOptionText(string option_textA)
+    string WordWrapOptionText(string optionText)
     {
-        string text = option_textA;
+        string text = optionText;
         int iLen = text.Length;
         if (iLen <= 15)
         {
@@ -298,13 +298,13 @@ public class ActionPopup_YesNo : Popup_Base {
         {
             case ECard.OLYMPICGAMES:
                 {
-                    SetTwoButtonInterface(41200, "Participate", 41201, "Boycott");
+                    SetTwoButtonInterface(SelectionHint.YES, "Participate", SelectionHint.NO, "Boycott");
                     m_descText.text = "Participate in Olympic Games?";
                     break;
                 }
             case ECard.WARGAMES:
                 {
-                    SetTwoButtonInterface(41200, "End the Game", 41201, "Keep Playing");
+                    SetTwoButtonInterface(SelectionHint.YES, "End the Game", SelectionHint.NO, "Keep Playing");
                     m_descText.text = "Give your opponent 6 VP & end the game?";
                     break;
                 }
@@ -325,17 +325,17 @@ public class ActionPopup_YesNo : Popup_Base {
                     m_diceRollGroup.SetActive(false);
 
                     m_buttons[0].m_text.text = "Africa";
-                    m_buttons[0].m_hint = 41092;
+                    m_buttons[0].m_hint = SelectionHint.SELECT_REGION_AFRICA;
                     m_buttons[1].m_text.text = "Asia";
-                    m_buttons[1].m_hint = 41090;
+                    m_buttons[1].m_hint = SelectionHint.SELECT_REGION_ASIA;
                     m_buttons[2].m_text.text = "Central America";
-                    m_buttons[2].m_hint = 41093;
+                    m_buttons[2].m_hint = SelectionHint.SELECT_REGION_CENTRAL_AMERICA;
                     m_buttons[3].m_text.text = "Europe";
-                    m_buttons[3].m_hint = 41089;
+                    m_buttons[3].m_hint = SelectionHint.SELECT_REGION_EUROPE;
                     m_buttons[4].m_text.text = "Middle East";
-                    m_buttons[4].m_hint = 41091;
+                    m_buttons[4].m_hint = SelectionHint.SELECT_REGION_MIDDLE_EAST;
                     m_buttons[5].m_text.text = "South America";
-                    m_buttons[5].m_hint = 41094;
+                    m_buttons[5].m_hint = SelectionHint.SELECT_REGION_SOUTH_AMERICA;
 
                     m_descText.text = "Select a Region";
                     m_scrollbar.SetActive(true);
@@ -355,7 +355,7 @@ public class ActionPopup_YesNo : Popup_Base {
 
     public void UpdateDisplayUseAbility(TwilightCardInPlay cardInPlay)
     {
-        int cardID = (int)cardInPlay.GetSourceCard().GetCardInstanceID() - 100;
+        int cardID = cardInPlay.GetSourceCard().GetCardInstanceID() - GameOptions.k_gameObjectInstanceIDOffset;
 
         m_rollButton.SetActive(false);
         m_cancelButton.SetActive(true);
@@ -411,7 +411,7 @@ public class ActionPopup_YesNo : Popup_Base {
 
         // Summon card
         TwilightCardManager cardManager = gameManager.gameObject.GetComponent<TwilightCardManager>();
-        m_playedCard = cardManager.CreateTemporaryCard(100 + cardID);
+        m_playedCard = cardManager.CreateTemporaryCard(GameOptions.k_gameObjectInstanceIDOffset + cardID);
         TwilightCard twilightCard = m_playedCard.GetComponent<TwilightCard>();
         twilightCard.MakeFacedown(false);
         if (m_cardLocator != null)
@@ -440,7 +440,7 @@ public class ActionPopup_YesNo : Popup_Base {
             if (iOption < m_buttonsLarge.Length)
             {
                 // Only include options that match the hint
-                if (GameOptions.m_GameOption[i].selectionHint == 41120) {
+                if (GameOptions.m_GameOption[i].selectionHint == SelectionHint.CHOOSE_EFFECT) {
                     string sText = GameOptions.m_GameOption[i].optionText;
                     m_buttonsLarge[iOption].m_base.SetActive(true);
                     m_buttonsLarge[iOption].m_text.text = sText;
@@ -510,7 +510,7 @@ public class ActionPopup_YesNo : Popup_Base {
                 ushort selectionID = GameOptions.m_GameOption[i].selectionID;
 
                 // Only include options that match the hint and are of the correct card ID
-                if (GameOptions.m_GameOption[i].selectionHint == 41130 && cardInPlay.IsAbilityInstance(selectionID))
+                if (GameOptions.m_GameOption[i].selectionHint == SelectionHint.USE_ABILITY && cardInPlay.IsAbilityInstance(selectionID))
                 {
                     string sText = GameOptions.m_GameOption[i].optionText;
                     m_buttonsLarge[iOption].m_base.SetActive(true);
