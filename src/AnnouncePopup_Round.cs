@@ -232,8 +232,8 @@ public class AnnouncePopup_Round : Popup_Base
 
         // Parse the data                    
         int typeSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(GameEvent.CardInPlayStatus));
-        bool bScoringTrap = false;
-        bool bScoringCubican = false;
+        bool bTrap = false;
+        bool bCubanMissile = false;
         bool bScarePurge = false;
         bool bContainment = false;
         bool bBrezhnev = false;
@@ -254,16 +254,16 @@ public class AnnouncePopup_Round : Popup_Base
             // player owns the card. Containment, Brezhnev, Vietnam Revolts and nuclear subs count
             // only when this player owns it. NORAD counts whoever owns it, and ids that match no
             // case are skipped.
-            switch (statusCard.sourcecard_instance_id - 100)
+            switch (statusCard.sourcecard_instance_id - GameOptions.k_gameObjectInstanceIDOffset)
             {
                 case 42: // Trap
                 case 44: // Trap
                     if (statusCard.owner_index != playerID)
-                        bScoringTrap = true;
+                        bTrap = true;
                     break;
                 case 40: // Cuban Missile
                     if (statusCard.owner_index != playerID)
-                        bScoringCubican = true;
+                        bCubanMissile = true;
                     break;
 
                 case 31: // scare_purges
@@ -312,9 +312,9 @@ public class AnnouncePopup_Round : Popup_Base
             m_CardIcon_KremlinFlu.SetActive(bAffectedByKremlinFlu);
 
         if (m_CardIcon_Trap != null)
-            m_CardIcon_Trap.SetActive(bScoringTrap);
+            m_CardIcon_Trap.SetActive(bTrap);
         if (m_CardIcon_CubanMissile != null)
-            m_CardIcon_CubanMissile.SetActive(bScoringCubican);
+            m_CardIcon_CubanMissile.SetActive(bCubanMissile);
         // From here on the icons are used without a null check, so each one must be assigned.
         m_CardIcon_ScarePurge.SetActive(bScarePurge);
         m_CardIcon_Containment.SetActive(bContainment);

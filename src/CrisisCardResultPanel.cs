@@ -141,7 +141,7 @@ public class CrisisCardResultPanel : MonoBehaviour {
             return;
         }
 
-        GameObject card = cardManager.GetCardFromInstanceID(display.m_CrisisCardNumber + 100, false);
+        GameObject card = cardManager.GetCardFromInstanceID(display.m_CrisisCardNumber + GameOptions.k_gameObjectInstanceIDOffset, false);
         if (card == null) {
             return;
         }
