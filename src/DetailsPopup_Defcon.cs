@@ -23,7 +23,7 @@ public class DetailsPopup_Defcon : Popup_Base {
     {
         TwilightStruggle ts_script = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
 
-        UpdateDisplay(ts_script.m_GameWorld.m_DefconLevel, ts_script.m_GameWorld.m_MilitaryOps[0], ts_script.m_GameWorld.m_MilitaryOps[1], ts_script);
+        UpdateDisplay(ts_script.m_GameWorld.m_DefconLevel, ts_script.m_GameWorld.m_MilitaryOps[(int)EPlayer.USSR], ts_script.m_GameWorld.m_MilitaryOps[(int)EPlayer.US], ts_script);
         ts_script.m_musicHandler.PlaySoundEffect(SoundEffects.DefconChange);
         ShowPopupButtons();
         gameObject.SetActive(true);
@@ -60,9 +60,9 @@ public class DetailsPopup_Defcon : Popup_Base {
             m_USA_Display.SetActive(localPlayerUS);
         }
 
-        int mosc = m_milOpsSpaces.Length-1;
+        int lastSpace = m_milOpsSpaces.Length-1;
 
-        for (int n = 0; n < mosc; n++) {
+        for (int n = 0; n < lastSpace; n++) {
             if (m_milOpsSpaces[n].Both != null) {
                 m_milOpsSpaces[n].Both.SetActive(n == USOps && n == USSROps);
             }
@@ -73,14 +73,14 @@ public class DetailsPopup_Defcon : Popup_Base {
                 m_milOpsSpaces[n].USSR.SetActive(n != USOps && n == USSROps);
             }
         }
-        if (m_milOpsSpaces[mosc].Both != null) {
-            m_milOpsSpaces[mosc].Both.SetActive(USOps >= mosc && USSROps >= mosc);
+        if (m_milOpsSpaces[lastSpace].Both != null) {
+            m_milOpsSpaces[lastSpace].Both.SetActive(USOps >= lastSpace && USSROps >= lastSpace);
         }
-        if (m_milOpsSpaces[mosc].USA != null) {
-            m_milOpsSpaces[mosc].USA.SetActive(USOps >= mosc && USSROps < mosc);
+        if (m_milOpsSpaces[lastSpace].USA != null) {
+            m_milOpsSpaces[lastSpace].USA.SetActive(USOps >= lastSpace && USSROps < lastSpace);
         }
-        if (m_milOpsSpaces[mosc].USSR != null) {
-            m_milOpsSpaces[mosc].USSR.SetActive(USOps < mosc && USSROps >= mosc);
+        if (m_milOpsSpaces[lastSpace].USSR != null) {
+            m_milOpsSpaces[lastSpace].USSR.SetActive(USOps < lastSpace && USSROps >= lastSpace);
         }            
         
         for (int n = 0; n < m_defconTrack.Length; n++) {

@@ -43,11 +43,11 @@ public class DetailsPopup_FinalScoring : Popup_Base {
         }        
 
         var managedDataBuffer = new byte[k_maxDataSize];
-        var scoreFinalState = GCHandle.Alloc(managedDataBuffer, GCHandleType.Pinned);
-        var dataPointer = scoreFinalState.AddrOfPinnedObject();
+        var dataHandle = GCHandle.Alloc(managedDataBuffer, GCHandleType.Pinned);
+        var dataPointer = dataHandle.AddrOfPinnedObject();
 
         if (TwilightLib.GetGameFinalScoreState(true, dataPointer, k_maxDataSize) == 0) {
-            scoreFinalState.Free();
+            dataHandle.Free();
         }
         else {
             GameData.GameFinalScoreState data = (GameData.GameFinalScoreState) Marshal.PtrToStructure(dataPointer, typeof(GameData.GameFinalScoreState));
@@ -103,7 +103,7 @@ public class DetailsPopup_FinalScoring : Popup_Base {
                 m_finalScore.text = total.ToString("D2");
                 m_finalScoreBackground.color = m_colorUSA;
             }
-            scoreFinalState.Free();            
+            dataHandle.Free();            
         }
         
     }   

@@ -121,8 +121,8 @@ public class DetailsPopup_GameOver : Popup_Base {
 		int opponent_index = 1 - player_index;
 
         var managedDataBuffer = new byte[k_maxDataSize];
-        var playerInfo = GCHandle.Alloc(managedDataBuffer, GCHandleType.Pinned);
-        var dataPointer = playerInfo.AddrOfPinnedObject();
+        var dataHandle = GCHandle.Alloc(managedDataBuffer, GCHandleType.Pinned);
+        var dataPointer = dataHandle.AddrOfPinnedObject();
 
         TwilightLib.GetGamePlayerInfo(ts_script.m_GameWorld.m_PlayerID[player_index], dataPointer, k_maxDataSize);
         var winnerInfo = (GamePlayerInfo) Marshal.PtrToStructure(dataPointer, typeof(GamePlayerInfo));
@@ -150,7 +150,7 @@ public class DetailsPopup_GameOver : Popup_Base {
 			default: m_WinConditionText.text = "The Game has Ended!"; break;
 		}
 
-        playerInfo.Free();
+        dataHandle.Free();
 	}
 
 }

@@ -216,8 +216,8 @@ public class DetailsPopup_OnlinePlayerRating : Popup_Base {
 
 			for (int i = 0; i < 2; ++i)
 			{
-				int initialRating = (int)resultData.result_player_data[i].initialRating;
-				int updatedRating = (int)resultData.result_player_data[i].updatedRating;
+				int initialRating = resultData.result_player_data[i].initialRating;
+				int updatedRating = resultData.result_player_data[i].updatedRating;
 				int diff = updatedRating - initialRating;
 
 				// determine player using their online ID

@@ -78,9 +78,9 @@ public class DetailsPopup_SpaceRace : Popup_Base {
 
 		int playerIndex = ts.GetLocalPlayerIndex();
 		TwilightLib.GetGamePlayerSpaceRaceState(playerIndex, pData, k_maxDataSize);
-		GamePlayerSpaceRaceState gamePlayerSpaceRaceINfo = (GamePlayerSpaceRaceState) Marshal.PtrToStructure( pData, typeof(GamePlayerSpaceRaceState) );
+		GamePlayerSpaceRaceState spaceRaceState = (GamePlayerSpaceRaceState) Marshal.PtrToStructure( pData, typeof(GamePlayerSpaceRaceState) );
 
-		bool bIsUSA = ts.m_GameWorld.GetSuperpowerFromPlayerID((int)playerIndex) == EPlayer.US;
+		bool bIsUSA = ts.m_GameWorld.GetSuperpowerFromPlayerID(playerIndex) == EPlayer.US;
 		if( m_USSR_Display != null ) m_USSR_Display.SetActive( !bIsUSA );
 		if( m_USA_Display != null ) m_USA_Display.SetActive( bIsUSA );
 
@@ -89,13 +89,13 @@ public class DetailsPopup_SpaceRace : Popup_Base {
 
 		if( bIsUSA )
 		{
-			usaSpaceRaceTrack = gamePlayerSpaceRaceINfo.space_race_current_level;
-			ussrSpaceRaceTrack = gamePlayerSpaceRaceINfo.space_race_opponent_level;
+			usaSpaceRaceTrack = spaceRaceState.space_race_current_level;
+			ussrSpaceRaceTrack = spaceRaceState.space_race_opponent_level;
 		}
 		else
 		{
-			ussrSpaceRaceTrack = gamePlayerSpaceRaceINfo.space_race_current_level;
-			usaSpaceRaceTrack = gamePlayerSpaceRaceINfo.space_race_opponent_level;
+			ussrSpaceRaceTrack = spaceRaceState.space_race_current_level;
+			usaSpaceRaceTrack = spaceRaceState.space_race_opponent_level;
 		}
 
 		if ((ts.m_GameWorld.m_GameParameters.additionalCardFlags & 8u) != 0)
@@ -118,14 +118,14 @@ public class DetailsPopup_SpaceRace : Popup_Base {
 				{
 					if (ussrSpaceRaceTrack >= 4 && usaSpaceRaceTrack < 4)
 					{
-						ussrAbilityUsed[4] = gamePlayerSpaceRaceINfo.opponent_used_coup_reroll != 0;
+						ussrAbilityUsed[4] = spaceRaceState.opponent_used_coup_reroll != 0;
 					}
 				}
 				else if(usaSpaceRaceTrack > ussrSpaceRaceTrack)
 				{
 					if (usaSpaceRaceTrack >= 4 && ussrSpaceRaceTrack < 4)
 					{
-						usaAbilityUsed[4] = gamePlayerSpaceRaceINfo.player_used_coup_reroll != 0;
+						usaAbilityUsed[4] = spaceRaceState.player_used_coup_reroll != 0;
 					}
 				}
 			}
@@ -135,14 +135,14 @@ public class DetailsPopup_SpaceRace : Popup_Base {
 				{
 					if (ussrSpaceRaceTrack >= 4 && usaSpaceRaceTrack < 4)
 					{
-						ussrAbilityUsed[4] = gamePlayerSpaceRaceINfo.player_used_coup_reroll != 0;
+						ussrAbilityUsed[4] = spaceRaceState.player_used_coup_reroll != 0;
 					}
 				}
 				else if(usaSpaceRaceTrack > ussrSpaceRaceTrack)
 				{
 					if (usaSpaceRaceTrack >= 4 && ussrSpaceRaceTrack < 4)
 					{
-						usaAbilityUsed[4] = gamePlayerSpaceRaceINfo.opponent_used_coup_reroll != 0;
+						usaAbilityUsed[4] = spaceRaceState.opponent_used_coup_reroll != 0;
 					}
 				} 
 			}
