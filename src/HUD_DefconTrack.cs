@@ -49,10 +49,10 @@ public class HUD_DefconTrack : MonoBehaviour
                     m_ColorMilOpsUSSR[i].a = 1.0f;
                     if (m_MilOpsGridUSSR[i] != null)
                     {
-                        Image Graphic = m_MilOpsGridUSSR[i].GetComponent<Image>();
-                        if (Graphic != null)
+                        Image image = m_MilOpsGridUSSR[i].GetComponent<Image>();
+                        if (image != null)
                         {
-                            Graphic.color = m_ColorMilOpsUSSR[i];
+                            image.color = m_ColorMilOpsUSSR[i];
                         }
                     }
 
@@ -69,10 +69,10 @@ public class HUD_DefconTrack : MonoBehaviour
                     m_ColorMilOpsUS[i].a = 1.0f;
                     if (m_MilOpsGridUS[i] != null)
                     {
-                        Image Graphic = m_MilOpsGridUS[i].GetComponent<Image>();
-                        if (Graphic != null)
+                        Image image = m_MilOpsGridUS[i].GetComponent<Image>();
+                        if (image != null)
                         {
-                            Graphic.color = m_ColorMilOpsUS[i];
+                            image.color = m_ColorMilOpsUS[i];
                         }
                     }
                 }
@@ -151,10 +151,10 @@ public class HUD_DefconTrack : MonoBehaviour
 
             if (m_MilOpsGridUSSR[i] != null)
             {
-                Image Graphic = m_MilOpsGridUSSR[i].GetComponent<Image>();
-                if (Graphic != null)
+                Image image = m_MilOpsGridUSSR[i].GetComponent<Image>();
+                if (image != null)
                 {
-                    Graphic.color = m_ColorMilOpsUSSR[i];
+                    image.color = m_ColorMilOpsUSSR[i];
                 }
             }
         }
@@ -185,10 +185,10 @@ public class HUD_DefconTrack : MonoBehaviour
 
             if (m_MilOpsGridUS[i] != null)
             {
-                Image Graphic = m_MilOpsGridUS[i].GetComponent<Image>();
-                if (Graphic != null)
+                Image image = m_MilOpsGridUS[i].GetComponent<Image>();
+                if (image != null)
                 {
-                    Graphic.color = m_ColorMilOpsUS[i];
+                    image.color = m_ColorMilOpsUS[i];
                 }
             }
         }

@@ -130,7 +130,7 @@ public class HUD_PlayerDisplay : MonoBehaviour
     {
         if ( m_twilightStruggle.m_GameWorld != null )
         {
-            m_playerId = (int)m_twilightStruggle.m_GameWorld.m_PlayerID[m_PlayerIndex];
+            m_playerId = m_twilightStruggle.m_GameWorld.m_PlayerID[m_PlayerIndex];
             m_bIsOnlineGame = TwilightLib.GetIsOnlineGame();
             if (m_playerId == -1)
             {
@@ -156,7 +156,7 @@ public class HUD_PlayerDisplay : MonoBehaviour
 
     void SetPlayerInfo()
     {
-        TwilightLib.GetGamePlayerInfo((int)m_playerId, m_bufPtr, k_maxDataSize);
+        TwilightLib.GetGamePlayerInfo(m_playerId, m_bufPtr, k_maxDataSize);
         GamePlayerInfo playerInfo = (GamePlayerInfo)Marshal.PtrToStructure(m_bufPtr, typeof(GamePlayerInfo));
 
         m_PlayerNameText.text = playerInfo.displayName;
@@ -173,7 +173,7 @@ public class HUD_PlayerDisplay : MonoBehaviour
     
     public void SetPlayerNameOverride()
     {
-        TwilightLib.GetGamePlayerInfo((int)m_playerIDOverride, m_bufPtr, k_maxDataSize);
+        TwilightLib.GetGamePlayerInfo(m_playerIDOverride, m_bufPtr, k_maxDataSize);
         GamePlayerInfo playerInfo = (GamePlayerInfo)Marshal.PtrToStructure(m_bufPtr, typeof(GamePlayerInfo));
 
         m_PlayerNameText.text = playerInfo.displayName;
@@ -189,7 +189,7 @@ public class HUD_PlayerDisplay : MonoBehaviour
 
     void UpdatePlayerAIState()
     {
-        TwilightLib.GetGamePlayerAIState((int)m_playerId, m_bufPtr, k_maxDataSize);
+        TwilightLib.GetGamePlayerAIState(m_playerId, m_bufPtr, k_maxDataSize);
         GamePlayerAIState aiState = (GamePlayerAIState)Marshal.PtrToStructure(m_bufPtr, typeof(GamePlayerAIState));
         if (aiState.isAIThinking == 1)
         {
@@ -206,7 +206,7 @@ public class HUD_PlayerDisplay : MonoBehaviour
 
     void UpdatePlayerOnlineTimer()
     {
-        TwilightLib.GetGamePlayerTimer((int)m_playerId, m_bufPtr, k_maxDataSize);
+        TwilightLib.GetGamePlayerTimer(m_playerId, m_bufPtr, k_maxDataSize);
         GamePlayerTimer gameTimer = (GamePlayerTimer)Marshal.PtrToStructure(m_bufPtr, typeof(GamePlayerTimer));
 
         m_AI_WaitIcon.gameObject.SetActive(false);
@@ -223,7 +223,7 @@ public class HUD_PlayerDisplay : MonoBehaviour
     }
     public void UpdatePlayerOnlineTimerOverride()
     {
-        TwilightLib.GetGamePlayerTimer((int)m_playerIDOverride, m_bufPtr, k_maxDataSize);
+        TwilightLib.GetGamePlayerTimer(m_playerIDOverride, m_bufPtr, k_maxDataSize);
         GamePlayerTimer gameTimer = (GamePlayerTimer)Marshal.PtrToStructure(m_bufPtr, typeof(GamePlayerTimer));
         if (gameTimer.timerHours >= 24)
         {

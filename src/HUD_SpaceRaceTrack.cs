@@ -44,8 +44,8 @@ public class HUD_SpaceRaceTrack : MonoBehaviour
 			GameWorld gw = script.m_GameWorld;
 			if (gw == null) return;
 
-			SetSpaceRaceUSSR( gw.m_PlayerID[0] );
-			SetSpaceRaceUS( gw.m_PlayerID[1] );
+			SetSpaceRaceUSSR( gw.m_PlayerID[(int)EPlayer.USSR] );
+			SetSpaceRaceUS( gw.m_PlayerID[(int)EPlayer.US] );
 
 			if ( (int)GameWorld.m_LocalPlayerSuperpower >= 0 && (int)GameWorld.m_LocalPlayerSuperpower < gw.m_SpaceRaceTrack.Length )
 			{

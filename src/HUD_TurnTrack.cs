@@ -94,24 +94,24 @@ public class HUD_TurnTrack : MonoBehaviour
 		if ( txtComp == null )
 			return;
 
-		string score_mod_string = "";
+		string action_round_string = "";
 
 		if ( end_of_turn != 0 )
 		{
-			score_mod_string = "End of Turn";
+			action_round_string = "End of Turn";
 		}
 		else
 		{
-			if ( action_round == -1 ) score_mod_string = "Setup";
-			else if ( action_round == 0 ) score_mod_string = "Headline";
+			if ( action_round == -1 ) action_round_string = "Setup";
+			else if ( action_round == 0 ) action_round_string = "Headline";
 			else
 			{
-				score_mod_string = "AR " + action_round.ToString();
-				if ( phasing_player == 1 )	score_mod_string += ": USSR";
-				else if ( phasing_player == 2 ) score_mod_string += ": US";
+				action_round_string = "AR " + action_round.ToString();
+				if ( phasing_player == (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET )	action_round_string += ": USSR";
+				else if ( phasing_player == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US ) action_round_string += ": US";
 			}
 		}
 
-		txtComp.text = score_mod_string;
+		txtComp.text = action_round_string;
 	}
 }
