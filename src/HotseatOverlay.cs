@@ -34,69 +34,69 @@ public class HotseatOverlay : MonoBehaviour
     }
     public void SetData(string name, int avatarIndex, bool bIsUSA)
     {
-        TwilightStruggle m_twilightStruggle = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
+        TwilightStruggle twilightStruggle = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
         m_HotseatName.text = name;
         m_HotseatAvatar.SetAvatar(avatarIndex);
         m_HotseatColorizer.Colorize(bIsUSA);
 
-        bool bIsPhasingPlayerIsUSA = bIsUSA;
-        if (m_twilightStruggle.m_GameWorld.m_PhasingPlayer == 2)
+        bool bPhasingPlayerIsUSA = bIsUSA;
+        if (twilightStruggle.m_GameWorld.m_PhasingPlayer == (int)ETwilightEnums.ESuperpower.SUPERPOWER_US)
         {
-            bIsPhasingPlayerIsUSA = true;
+            bPhasingPlayerIsUSA = true;
         }
-        else if (m_twilightStruggle.m_GameWorld.m_PhasingPlayer == 1)
+        else if (twilightStruggle.m_GameWorld.m_PhasingPlayer == (int)ETwilightEnums.ESuperpower.SUPERPOWER_SOVIET)
         {
-            bIsPhasingPlayerIsUSA = false;
+            bPhasingPlayerIsUSA = false;
         }
 
-        if ( bIsPhasingPlayerIsUSA )
+        if ( bPhasingPlayerIsUSA )
         {
             m_USAPhasingPlayerBase.SetActive(true);
             m_USSRPhasingPlayerBase.SetActive(false);
-            m_USA_TurnText.text = "TURN " + ( (m_twilightStruggle.m_GameWorld.m_Turn < 1) ? 1 : m_twilightStruggle.m_GameWorld.m_Turn ).ToString();
-            if (m_twilightStruggle.m_GameWorld.m_Turn < 1)
+            m_USA_TurnText.text = "TURN " + ( (twilightStruggle.m_GameWorld.m_Turn < 1) ? 1 : twilightStruggle.m_GameWorld.m_Turn ).ToString();
+            if (twilightStruggle.m_GameWorld.m_Turn < 1)
             {
                 m_USA_RoundText.text = "SETUP";
             }
             else
             {
-                m_USA_RoundText.text = ((m_twilightStruggle.m_GameWorld.m_ActionRound > 0) ? "ROUND " + m_twilightStruggle.m_GameWorld.m_ActionRound.ToString() : "HEADLINE");
+                m_USA_RoundText.text = ((twilightStruggle.m_GameWorld.m_ActionRound > 0) ? "ROUND " + twilightStruggle.m_GameWorld.m_ActionRound.ToString() : "HEADLINE");
             }
-            m_USA_PhasingPlayerNode.SetActive(bIsPhasingPlayerIsUSA == bIsUSA);
-            if ( m_twilightStruggle.m_GameWorld.m_VPTrack == 0 )
+            m_USA_PhasingPlayerNode.SetActive(bPhasingPlayerIsUSA == bIsUSA);
+            if ( twilightStruggle.m_GameWorld.m_VPTrack == 0 )
             {
                 m_USA_VPLeaderText.text = "";
                 m_USA_VPText.text = "";
             }
             else 
             {
-                m_USA_VPLeaderText.text = (m_twilightStruggle.m_GameWorld.m_VPTrack > 0 ? "USA LEADS" : "USSR LEADS");
-                m_USA_VPText.text = Mathf.Abs(m_twilightStruggle.m_GameWorld.m_VPTrack).ToString() + " VICTORY POINT" + ((Mathf.Abs(m_twilightStruggle.m_GameWorld.m_VPTrack) > 1) ? "S" : "");
+                m_USA_VPLeaderText.text = (twilightStruggle.m_GameWorld.m_VPTrack > 0 ? "USA LEADS" : "USSR LEADS");
+                m_USA_VPText.text = Mathf.Abs(twilightStruggle.m_GameWorld.m_VPTrack).ToString() + " VICTORY POINT" + ((Mathf.Abs(twilightStruggle.m_GameWorld.m_VPTrack) > 1) ? "S" : "");
             }
         }
         else
         {
             m_USSRPhasingPlayerBase.SetActive(true);
             m_USAPhasingPlayerBase.SetActive(false);
-            m_USSR_TurnText.text = "TURN " + ( (m_twilightStruggle.m_GameWorld.m_Turn < 1) ? 1 : m_twilightStruggle.m_GameWorld.m_Turn ).ToString();
-            if (m_twilightStruggle.m_GameWorld.m_Turn < 1)
+            m_USSR_TurnText.text = "TURN " + ( (twilightStruggle.m_GameWorld.m_Turn < 1) ? 1 : twilightStruggle.m_GameWorld.m_Turn ).ToString();
+            if (twilightStruggle.m_GameWorld.m_Turn < 1)
             {
                 m_USSR_RoundText.text = "SETUP";
             }
             else 
             {
-                m_USSR_RoundText.text = ((m_twilightStruggle.m_GameWorld.m_ActionRound > 0) ? "ROUND " + m_twilightStruggle.m_GameWorld.m_ActionRound.ToString() : "HEADLINE");
+                m_USSR_RoundText.text = ((twilightStruggle.m_GameWorld.m_ActionRound > 0) ? "ROUND " + twilightStruggle.m_GameWorld.m_ActionRound.ToString() : "HEADLINE");
             }
-            m_USSR_PhasingPlayerNode.SetActive(bIsPhasingPlayerIsUSA == bIsUSA);
-            if ( m_twilightStruggle.m_GameWorld.m_VPTrack == 0 )
+            m_USSR_PhasingPlayerNode.SetActive(bPhasingPlayerIsUSA == bIsUSA);
+            if ( twilightStruggle.m_GameWorld.m_VPTrack == 0 )
             {
                 m_USSR_VPLeaderText.text = "";
                 m_USSR_VPText.text = "";
             }
             else 
             {
-                m_USSR_VPLeaderText.text = (m_twilightStruggle.m_GameWorld.m_VPTrack > 0 ? "USA LEADS" : "USSR LEADS");
-                m_USSR_VPText.text = Mathf.Abs(m_twilightStruggle.m_GameWorld.m_VPTrack).ToString() + " VICTORY POINT" + ((Mathf.Abs(m_twilightStruggle.m_GameWorld.m_VPTrack) > 1) ? "S" : "");
+                m_USSR_VPLeaderText.text = (twilightStruggle.m_GameWorld.m_VPTrack > 0 ? "USA LEADS" : "USSR LEADS");
+                m_USSR_VPText.text = Mathf.Abs(twilightStruggle.m_GameWorld.m_VPTrack).ToString() + " VICTORY POINT" + ((Mathf.Abs(twilightStruggle.m_GameWorld.m_VPTrack) > 1) ? "S" : "");
             }
         }
     }
