@@ -86,19 +86,19 @@ public class ScorePanel : MonoBehaviour
 		}
 		base.gameObject.SetActive(value: true);
 		// Each victory point adds 0.125, so 8 points fill the bar and 4 points give 0.5.
-		float num = (float)(0.125f * (double)score_state.region_victory_points_usa);
-		float num2 = (float)(0.125f * (double)score_state.region_victory_points_ussr);
-		if ((double)num != (double)m_TargetFillUSA)
+		float fillUSA = (float)(0.125f * (double)score_state.region_victory_points_usa);
+		float fillUSSR = (float)(0.125f * (double)score_state.region_victory_points_ussr);
+		if (fillUSA != m_TargetFillUSA)
 		{
 			// The animation starts from the bar's current fill, not from the stored target.
-			StartCoroutine(AnimateBar(m_ImageUSA, m_ImageUSA.fillAmount, num, m_animateTime));
+			StartCoroutine(AnimateBar(m_ImageUSA, m_ImageUSA.fillAmount, fillUSA, m_animateTime));
 		}
-		if ((double)num2 != (double)m_TargetFillUSSR)
+		if (fillUSSR != m_TargetFillUSSR)
 		{
-			StartCoroutine(AnimateBar(m_ImageUSSR, m_ImageUSSR.fillAmount, num2, m_animateTime));
+			StartCoroutine(AnimateBar(m_ImageUSSR, m_ImageUSSR.fillAmount, fillUSSR, m_animateTime));
 		}
-		m_TargetFillUSSR = num2;
-		m_TargetFillUSA = num;
+		m_TargetFillUSSR = fillUSSR;
+		m_TargetFillUSA = fillUSA;
 	}
 
 	public void UpdateBarsNormal(GameData.GameFinalRegionScoreState score_state)
@@ -108,28 +108,28 @@ public class ScorePanel : MonoBehaviour
 			m_TS = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
 		}
 		// Each score-state step adds 0.25, so state 4 fills the bar and state 2 gives 0.5.
-		float num = (float)(0.25f * (double)score_state.player_score_state_usa);
-		float num2 = (float)(0.25f * (double)score_state.player_score_state_ussr);
-		if ((double)num != (double)m_TargetFillUSA)
+		float fillUSA = (float)(0.25f * (double)score_state.player_score_state_usa);
+		float fillUSSR = (float)(0.25f * (double)score_state.player_score_state_ussr);
+		if (fillUSA != m_TargetFillUSA)
 		{
-			StartCoroutine(AnimateBar(m_ImageUSA, m_ImageUSA.fillAmount, num, m_animateTime));
+			StartCoroutine(AnimateBar(m_ImageUSA, m_ImageUSA.fillAmount, fillUSA, m_animateTime));
 			// The achievement only counts a rise to a state above 1, on the local player's own
 			// side, after turn 0, and only when an achievement manager exists.
-			if ((double)num > (double)m_TargetFillUSA && score_state.player_score_state_usa > 1 && GameWorld.m_LocalPlayerSuperpower == EPlayer.US && m_TS.m_GameWorld.m_Turn > 0 && m_TS.m_achievementManager != null)
+			if (fillUSA > m_TargetFillUSA && score_state.player_score_state_usa > (int)GameData.EScoreState.ESCORESTATE__NOT_CONTROLED && GameWorld.m_LocalPlayerSuperpower == EPlayer.US && m_TS.m_GameWorld.m_Turn > 0 && m_TS.m_achievementManager != null)
 			{
 				m_TS.m_achievementManager.IncrementAchievement(EAchievements.DominateAnyRegion, 1);
 			}
 		}
-		if ((double)num2 != (double)m_TargetFillUSSR)
+		if (fillUSSR != m_TargetFillUSSR)
 		{
-			StartCoroutine(AnimateBar(m_ImageUSSR, m_ImageUSSR.fillAmount, num2, m_animateTime));
-			if ((double)num2 > (double)m_TargetFillUSSR && score_state.player_score_state_ussr > 1 && GameWorld.m_LocalPlayerSuperpower == EPlayer.USSR && m_TS.m_GameWorld.m_Turn > 0 && m_TS.m_achievementManager != null)
+			StartCoroutine(AnimateBar(m_ImageUSSR, m_ImageUSSR.fillAmount, fillUSSR, m_animateTime));
+			if (fillUSSR > m_TargetFillUSSR && score_state.player_score_state_ussr > (int)GameData.EScoreState.ESCORESTATE__NOT_CONTROLED && GameWorld.m_LocalPlayerSuperpower == EPlayer.USSR && m_TS.m_GameWorld.m_Turn > 0 && m_TS.m_achievementManager != null)
 			{
 				m_TS.m_achievementManager.IncrementAchievement(EAchievements.DominateAnyRegion, 1);
 			}
 		}
-		m_TargetFillUSSR = num2;
-		m_TargetFillUSA = num;
+		m_TargetFillUSSR = fillUSSR;
+		m_TargetFillUSA = fillUSA;
 		// Icons are only refreshed on the normal path, each following its nonzero flag.
 		if (m_IconScoringCardDiscarded != null)
 		{
