@@ -96,7 +96,7 @@ public class Tutorial
 
 		GameParameters gameParams = new GameParameters();
 		gameParams.scenario = 0;
-		gameParams.chooseSidesMethod = 1;		// standard sides: the first player is the US
+		gameParams.chooseSidesMethod = (int)EChooseSidesMethod.CREATORUS;		// standard sides: the first player is the US
 		gameParams.additionalInfluence = 0;
 		gameParams.additionalCardFlags = 0u;
 
