@@ -218,7 +218,7 @@ public class SpecialEventsTests
 		Assert.True(GameScene.Get<GameObject>(trap, "m_USSR_Display").activeSelf);
 		// a card dragged onto the popup's drop zone: its option is taken and the popup cleared (TwilightCard)
 		GameOption discard = GameOptions.m_GameOption[Option(SelectionHint.DISCARD_CARD_FOR_TRAP)];
-		DragObject card = ts.m_GameWorld.GetCardObject((ECard)(discard.selectionID - 100)).GetComponent<DragObject>();
+		DragObject card = ts.m_GameWorld.GetCardObject((ECard)(discard.selectionID - GameOptions.k_gameObjectInstanceIDOffset)).GetComponent<DragObject>();
 		var pointer = new PointerEventData(null) { pointerEnter = trap.transform.Find("DropZone").gameObject };
 		card.OnBeginDrag(pointer);
 		card.OnEndDrag(pointer);
@@ -228,7 +228,7 @@ public class SpecialEventsTests
 		bool escaped = trap.m_dieMessage.text == "SUCCESS!";
 		Assert.Equal(escaped, State<GameData.PlayerTrapState>((p, size) => TwilightLib.GetGamePlayerTrapState(k_Player, p, size)) == null);
 		trap.OnActionButtonCheck();
-		Play(ts, () => ts.m_GameWorld.m_CardLocation[discard.selectionID - 100] == ECardLocation.DISCARDED);
+		Play(ts, () => ts.m_GameWorld.m_CardLocation[discard.selectionID - GameOptions.k_gameObjectInstanceIDOffset] == ECardLocation.DISCARDED);
 		GameScene.AssertNoExceptions();
 	}
 
@@ -304,14 +304,14 @@ public class SpecialEventsTests
 		Play(ts, () => Option(SelectionHint.SELECT_STATECRAFT_CARD) >= 0, () => 0);
 		Assert.True(crisis.gameObject.activeSelf);
 		ushort statecraft = GameOptions.m_GameOption[Option(SelectionHint.SELECT_STATECRAFT_CARD)].selectionID;
-		DragObject card = ts.m_GameWorld.GetCardObject((ECard)(statecraft - 100)).GetComponent<DragObject>();
+		DragObject card = ts.m_GameWorld.GetCardObject((ECard)(statecraft - GameOptions.k_gameObjectInstanceIDOffset)).GetComponent<DragObject>();
 		var pointer = new PointerEventData(null) { pointerEnter = ts.GetDragManager().m_DragTargetZones[(int)InterfaceSelectionHints.EDragTargetType.E_DRAGTARGET_STATECRAFT].gameObject };
 		card.OnBeginDrag(pointer);
 		card.OnEndDrag(pointer);
 
 		Play(ts, () => check.activeSelf);
 		var s = State<GameData.CrisisCardResolutionState>(TwilightLib.GetCrisisCardResolutionState).Value;
-		Assert.Equal((int)ECard.YALTAANDPOTSDAMCONFERENCES + 100, s.crisis_card_instance_id);
+		Assert.Equal((int)ECard.YALTAANDPOTSDAMCONFERENCES + GameOptions.k_gameObjectInstanceIDOffset, s.crisis_card_instance_id);
 		Assert.Equal(statecraft, GameWorld.m_LocalPlayerSuperpower == EPlayer.US ? s.statecraft_card_usa : s.statecraft_card_ussr);
 		CrisisCardResultDisplay slot = GameScene.Get<CrisisCardResultDisplay[]>(GameScene.Get<CrisisCardResultPanel>(ts, "m_CrisisCardResultPanel"), "m_CrisisCardResultDisplays")[0];
 		Assert.Equal((int)ECard.YALTAANDPOTSDAMCONFERENCES, slot.m_CrisisCardNumber);
@@ -374,13 +374,13 @@ public class SpecialEventsTests
 					popup.OnActionButtonRoll();
 				}
 			}
-			else if (GameOptions.IsSelectableInstanceIDWithHint(id, hint) && id < 100)
+			else if (GameOptions.IsSelectableInstanceIDWithHint(id, hint) && id < GameOptions.k_gameObjectInstanceIDOffset)
 			{
 				ClickCountry(ts, id);
 			}
 			else if (GameOptions.IsSelectableInstanceIDWithHint(id, hint) && (hint == SelectionHint.PLAY_EVENT_CARD || hint == SelectionHint.PLAY_EVENT_CARD_REVEALED))
 			{
-				dragged = ts.m_GameWorld.GetCardObject((ECard)(id - 100)).GetComponent<DragObject>();
+				dragged = ts.m_GameWorld.GetCardObject((ECard)(id - GameOptions.k_gameObjectInstanceIDOffset)).GetComponent<DragObject>();
 				dragged.OnBeginDrag(new PointerEventData(null));
 			}
 			else if (GameOptions.IsSelectableInstanceIDWithHint(id, hint))
@@ -388,7 +388,7 @@ public class SpecialEventsTests
 				// dropped on the banner of the option (a card played goes on from its drag)
 				DragSelectionHintDefinition zone = InterfaceSelectionHints.m_DragSelectionHintMapping.First(d => d.m_SelectionHint == hint);
 				var pointer = new PointerEventData(null) { pointerEnter = ts.GetDragManager().m_DragTargetZones[zone.m_DragTargetZoneIndex].gameObject };
-				dragged = dragged ?? ts.m_GameWorld.GetCardObject((ECard)(id - 100)).GetComponent<DragObject>();
+				dragged = dragged ?? ts.m_GameWorld.GetCardObject((ECard)(id - GameOptions.k_gameObjectInstanceIDOffset)).GetComponent<DragObject>();
 				if (hint == SelectionHint.SELECT_HEADLINE_EVENT || hint == SelectionHint.PLAY_SCORING_CARD)
 				{
 					dragged.OnBeginDrag(pointer);
