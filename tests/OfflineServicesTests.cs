@@ -1,4 +1,4 @@
-// Tests of the offline services through the given screens as a scene joins them: offline
+// Tests of the offline services through the game's screens as a scene joins them: offline
 // profiles (friends list in offline mode, avatar select, create-game screen), achievements
 // (score panel -> commit -> platform service), paid content (create-game screen, store page).
 // Scenes are built with tests/GameScene.cs; each test starts from a clean world.

@@ -1,4 +1,4 @@
-// Tests of the online jobs through the given online screens, on the in-process server behind
+// Tests of the online jobs through the game's online screens, on the in-process server behind
 // TwilightLib: two accounts (Alice, Bob) in one process, logged out and in (Network.Disconnect +
 // SetLogin) as the other. The server keeps its data under a per-test temp data folder.
 using System;
@@ -25,7 +25,7 @@ public class OnlineTests : IDisposable
 		Directory.CreateDirectory(m_folder);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_folder);
 		TwilightLib.Initialize(m_folder, 1);
-		// The accounts exist before the game starts (the given screens have no page to make one).
+		// The accounts exist before the game starts (the game's screens have no page to make one).
 		m_alice = NewAccount("Alice");
 		m_bob = NewAccount("Bob");
 		TwilightLib.NetworkDisconnect();

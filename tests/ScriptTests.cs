@@ -1,4 +1,4 @@
-// Tests of the given scripts that do their job on the engine stand-in alone: each builds the
+// Tests of the game's scripts that do their job on the engine stand-in alone: each builds the
 // objects a scene would hold, wires them as the inspector would and runs frames through Host.
 using System;
 using System.IO;
